@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Ralrilor.Digest
+{
+	public abstract class BaseFormatConverter : ErrorProcessor
+	{
+		private readonly bool _DosFormattingRemoved = true;
+		public bool DosFormattingRemoved { get { return _DosFormattingRemoved; } }
+
+		public abstract List<TextEntity> GetTextEntities(string filename, byte[] data);
+
+		public BaseFormatConverter(bool dosFormattingEnabled)
+		{
+			_DosFormattingRemoved = dosFormattingEnabled;
+		}
+
+		public virtual List<TextEntity> GetTextEntities(string filename, Stream data)
+		{
+			if (data.Length > Int32.MaxValue) throw new ArgumentOutOfRangeException("Can not process files with length more then " + Int32.MaxValue + " bytes");
+			byte[] bytes = new byte[data.Length];
+			
+			data.Position = 0;
+			data.Read(bytes, 0, (int)data.Length);
+
+			return GetTextEntities(filename, bytes);
+		}
+	}
+}

@@ -1,0 +1,100 @@
+using System.IO;
+using System.Security.Principal;
+using System.Security.AccessControl;
+
+namespace Ralrilor.Digest
+{
+    public static class FileUtilities
+    {
+        /// <summary>
+        /// Can the file be opened exclusively (is it not locked)?
+        /// </summary>
+        public static bool CanRead(string filepath)
+        {
+            #pragma warning disable 168
+            if (File.Exists(filepath))
+            {
+                try
+                {
+                    using (FileStream fs = new FileStream(filepath
+                        , System.IO.FileMode.Open
+                        , System.IO.FileAccess.ReadWrite
+                        , System.IO.FileShare.None))
+                    {
+                    }
+                }
+                catch
+                {
+                    return false;
+                }
+                return true;
+            }
+            return false;
+            #pragma warning restore 168
+        }
+
+        public static void WriteData(byte[] data, string filename)
+        {
+            using (FileStream stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                BinaryWriter b = new BinaryWriter(stream);
+                b.Write(data);
+                b.Flush();
+                b.Close();
+                stream.Close();
+            }
+        }
+
+        public static string ReadStringData(string filename)
+        {
+            using (FileStream stream = new FileStream(filename, FileMode.Open,
+                                                FileAccess.Read, FileShare.None))
+            {
+                using (StreamReader reader = new StreamReader(stream))
+                {
+                    return reader.ReadToEnd();
+                }
+            }
+        }
+
+        public static byte[] ReadData(string filename)
+        {
+            using (FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                BinaryReader b = new BinaryReader(stream);
+                byte[] data = b.ReadBytes((int)stream.Length);
+                b.Close();
+                return data;
+            }
+        }
+
+        public static void WriteDataToFileWithPermitions(string filePath, string data)
+        {
+            SetAllPermitionsToFile(filePath);
+            using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.Write))
+            {
+                using (StreamWriter reader = new StreamWriter(stream))
+                {
+                    reader.Write(data);
+                }
+            }
+        }
+
+        public static void SetAllPermitionsToFile(string file)
+        {
+            using (FileStream f = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.Write))
+            {
+                FileSecurity fileSecurity = f.GetAccessControl();
+                SecurityIdentifier everyoneSid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                NTAccount everyone = (NTAccount)everyoneSid.Translate(typeof(NTAccount));
+
+                FileSystemAccessRule everyoneFileSystemAccessRule = new FileSystemAccessRule(everyone
+                    , FileSystemRights.FullControl
+                    , AccessControlType.Allow);
+                fileSecurity.AddAccessRule(everyoneFileSystemAccessRule);
+                File.SetAccessControl(file, fileSecurity);
+            }
+
+        }
+    }
+}

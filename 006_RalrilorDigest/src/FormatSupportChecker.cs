@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using System.IO;
+using System.Xml;
+namespace Ralrilor.Digest
+{
+    class FormatSupportChecker
+    {
+        public static readonly string FileName = "ShellMenuItems.xml";
+        public static readonly string FilePath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), FileName);
+        public static string _nodeName = "FileMasks";
+
+        private Dictionary<int, string> _supportedFormats = new Dictionary<int, string>();
+
+        public Dictionary<int,string>.ValueCollection SupportedFormats
+        {
+            get
+            {
+                return _supportedFormats.Values;
+            }
+        }
+
+        public FormatSupportChecker(string fileName)
+        {
+            string masks = "";
+            try
+            {
+                XmlTextReader reader = new XmlTextReader(fileName);
+                reader.XmlResolver = null;
+                while (reader.Read())
+                {
+                    XmlNodeType type = reader.NodeType;
+                    if (type == XmlNodeType.Element)
+                    {
+                        if (reader.Name == _nodeName)
+                            masks = reader.ReadString();
+                    }
+                }
+                MatchCollection matches = Regex.Matches(masks, @"\.[^\|]+", RegexOptions.IgnoreCase);
+                foreach (Match match in matches)
+                {
+                    _supportedFormats.Add(_supportedFormats.Count, match.Value);
+                }
+            }
+            catch
+            {
+                throw new IOException("Can't read file :" + FileName + " or file didn't exist");
+            }
+        }
+
+        public bool IsSupportedFormat(IEnumerable<string> filesList)
+        {
+            foreach (string file in filesList)
+            {
+                string ext = Path.GetExtension(file);
+                if (!_supportedFormats.ContainsValue(ext))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+
+namespace Ralrilor.Digest
+{	
+	class PostProcessing
+	{
+		private static void RemoveSameErrors(List<LogMessage> errors)
+		{
+			if (errors.Count == 0)
+				return;
+
+			List<LogMessage> tempErrors = new List<LogMessage>();
+			tempErrors.Add(errors[0]);
+			for (int i = 1; i < errors.Count; i++)
+			{
+				if (!FindMessage(errors[i], tempErrors))
+					tempErrors.Add(errors[i]);
+			}
+
+			errors.Clear();
+			errors.AddRange(tempErrors);
+		}
+
+		private static bool FindMessage(LogMessage message, List<LogMessage> messages)
+		{
+			foreach (LogMessage msg in messages)
+				if (msg.ToString() == message.ToString())
+					return true;
+
+			return false;
+		}
+
+		private static bool HaveDocsErrors(TextProcessingResult result)
+		{
+			foreach (Document doc in result.Documents)
+				if (doc.HaveErrors())
+					return true;
+
+			return false;
+		}
+
+		private static bool HaveDocsWarnings(TextProcessingResult result)
+		{
+			foreach (Document doc in result.Documents)
+				if (doc.HaveWarnings())
+					return true;
+
+			return false;
+		}
+
+		public static TextProcessingResult FormPostProcessResult(TextProcessingResult result)
+		{
+			RemoveSameErrors(result.Errors);
+			if (HaveDocsErrors(result))
+			{
+				LogMessage msgDocError = new LogMessage(LogMessage.MessageType.Fatal, "Some documents have errors.");
+				result.Warnings.Add(msgDocError);
+			}
+			if (HaveDocsWarnings(result))
+			{
+				LogMessage msgDocError = new LogMessage(LogMessage.MessageType.Warning, "Some documents have warnings.");
+				result.Warnings.Add(msgDocError);
+			}
+			return result;
+		}
+	}
+}

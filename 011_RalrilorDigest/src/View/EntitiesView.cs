@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+
+namespace Ralrilor.Digest.View
+{
+    public abstract class EntitiesView : GeneralView
+    {
+        public static readonly string macroEntity = "$$Entity$$";
+        public readonly EntityType EntityType;
+        public readonly String DocId;
+
+        public EntitiesView(Document document, EntityType entityType, String docID) : base(document)
+        {
+            EntityType = entityType;
+            DocId = docID;
+        }
+
+        protected override string ContentBody
+        {
+            get
+            {
+                return FormEntities();
+            }
+        }
+
+        protected virtual String ConvertEntity(String entitity)
+        {
+            return entitity;
+        }
+
+        private string FormEntities()
+        {
+            String addressesAsHtmlString = "";
+            List<Entity> entities = Document.GetEntities(EntityType);
+
+            int suffix = 0;
+            foreach (Entity curr in entities)
+            { 
+                String linkNameString = DigestUriFormer.FormEntity(DocId, curr.EntityType, HttpUtility.HtmlEncode(suffix.ToString()), true);
+                String linkedString = Resource.LinkedColoredSentence.Replace(macroLink, linkNameString);
+
+                String entityTextWithLink = linkedString.Replace(macroTextForLink, HttpUtility.HtmlEncode(ConvertEntity(curr.Text)));
+
+                addressesAsHtmlString += Resource.Entity.Replace(macroEntity, entityTextWithLink);
+                suffix++;
+            }
+
+            return addressesAsHtmlString;
+        }                
+    }
+
+    public class AddressesView : EntitiesView
+    {             
+        public AddressesView(Document document, String docId) : base(document, EntityType.Addresses, docId) { }
+
+        public override string Title
+        {
+            get { return "Addresses"; }
+        }
+    }
+}
