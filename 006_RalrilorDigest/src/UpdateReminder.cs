@@ -154,7 +154,7 @@ namespace Ralrilor.Digest
             if (errorMessage != null)
                 return false;
 
-            Torvovio.Text.Strings strings = new Torvovio.Text.Strings();
+            Evmenex.Text.Strings strings = new Evmenex.Text.Strings();
             strings.Text = file;
             try
             {
