@@ -1,6 +1,6 @@
 using System;
 
-using Evmenex.ASCnvLib.Converter;
+using static Evmenex.ASCnvLib.Converter;
 using Evmenex.ASCnvLib.ASCnvLibDll;
 using System.Collections.Generic;
 

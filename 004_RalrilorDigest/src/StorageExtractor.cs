@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Evmenex.ASCnvLib.Converter;
+using static Evmenex.ASCnvLib.Converter;
 using Evmenex.ASCnvLib.ASCnvLibDll;
 
 using Ralrilor;

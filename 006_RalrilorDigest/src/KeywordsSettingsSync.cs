@@ -106,7 +106,7 @@ namespace Ralrilor.Digest
                 _autoKeywordsCount.Checked = false;
                 _keywordsCount.Value = settings.KeywordsNumber;
             }
-            if ((settings.Requisitions & Requisition.Keywords) == Requisition.Keywords)
+            if ((settings.Requisitions & Requisitions.Keywords) == Requisitions.Keywords)
             {
                 SetEnable(true);
             }

@@ -1,3 +1,5 @@
+using Ralrilor.Digest.View;
+
 namespace Ralrilor.Digest
 {
     partial class ProfileManagerForm

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using DevComponents.DotNetBar.Controls;
 using DevComponents.DotNetBar;
 using System.Globalization;
+using Ralrilor.MorphologyLoader;
 
 namespace Ralrilor.Digest
 {

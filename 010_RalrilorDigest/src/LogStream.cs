@@ -10,7 +10,9 @@ namespace Ralrilor.Digest
         Action,
         Error,
         Exception,
-        Warning
+        Warning,
+        ERROR = Error,
+        WARNING = Warning
     }
 
     public enum LogDetailization

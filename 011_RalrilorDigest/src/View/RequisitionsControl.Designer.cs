@@ -35,7 +35,7 @@ namespace Ralrilor.Digest.View
             this.digestSizeControl1 = new Ralrilor.Digest.View.DigestSizeControl();
             this.Digest = new Ralrilor.Digest.View.RequisitionCheckBox();
             this.Keywords = new Ralrilor.Digest.View.RequisitionCheckBox();
-            this.keywordsControl1 = new Ralrilor.Digest.View.KeywordsControl();
+            this.keywordsControl1 = new Ralrilor.Digest.Tabs.RibbonKeywordsControl();
             groupBox1 = new System.Windows.Forms.GroupBox();
             groupBox2 = new System.Windows.Forms.GroupBox();
             groupBox3 = new System.Windows.Forms.GroupBox();
@@ -176,7 +176,7 @@ namespace Ralrilor.Digest.View
         private RequisitionCheckBox Digest;
         private RequisitionCheckBox NamedEntities;
         private RequisitionCheckBox SourceStructure;
-        private KeywordsControl keywordsControl1;
+        private Ralrilor.Digest.Tabs.RibbonKeywordsControl keywordsControl1;
         private DigestSizeControl digestSizeControl1;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.GroupBox groupBox2;
