@@ -69,7 +69,7 @@ namespace Ralrilor.Digest.View
         {
             if (Document == null)
                 return "";
-            string resultStr = Resource.GeneralHtmlBlock.Replace(macroDocumentName, Document.Name);
+            string resultStr = Resource.GeneralHtmlBlock.Replace(macroDocumentName, HttpUtility.HtmlEncode(Document.Name));
             resultStr = resultStr.Replace(macroRootPath, ExePath);
             resultStr = resultStr.Replace(macroBgImage, BackgroundImagePath);
 

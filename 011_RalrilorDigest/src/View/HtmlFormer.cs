@@ -253,7 +253,7 @@ namespace Ralrilor.Digest.View
 				{
 					sb.Append(FormHtmlLinkNode(parent.Name, parent.Uri) + "</UL>");
 				}
-				else
+				else if (parent != this)
 				{
 					sb.Append("</UL>");
 				}

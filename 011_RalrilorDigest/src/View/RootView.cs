@@ -142,9 +142,9 @@ namespace Ralrilor.Digest.View
         private string FormFile(string file)
         {
             if (FileBeenTextExtracted(file))
-                return file;
+                return HttpUtility.HtmlEncode(file);
             else
-                return file + macroFileHasNotTextData;
+                return HttpUtility.HtmlEncode(file) + macroFileHasNotTextData;
         }
 
         /// <summary>
