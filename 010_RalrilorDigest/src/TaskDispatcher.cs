@@ -81,9 +81,10 @@ namespace Ralrilor.Digest
 
         public bool TryAddTask(TaskProcessor task)
         {
+            lock (activeTasks)
             lock (anticipantTasks)
             {
-                if (anticipantTasks.Count == maxAnticipantTaskCount)
+                if (activeTasks.Count + anticipantTasks.Count >= maxActiveTaskCount + maxAnticipantTaskCount)
                 {
                     return false;
                 }
