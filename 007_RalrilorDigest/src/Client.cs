@@ -220,7 +220,7 @@ namespace Ralrilor.Digest
 
                 while (r < length)
                 {
-                    int p = transport._stream.Read(trData, 0, client.ReceiveBufferSize);
+                    int p = transport._stream.Read(trData, 0, trData.Length);
                     if (p == 0)
                         throw new Exception("The connection is closed by server");
                     if (p + r > length) p = length - r;
