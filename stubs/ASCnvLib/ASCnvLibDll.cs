@@ -2,7 +2,6 @@
 // types of its container walk (ConvertFilesInMemoryContainer), written from their callers in 004.
 namespace Evmenex.ASCnvLib.ASCnvLibDll
 {
-    /// <summary>What an extracted item is.</summary>
     public enum DataKinds
     {
         DATA_DOCUMENT,
@@ -27,7 +26,6 @@ namespace Evmenex.ASCnvLib.ASCnvLibDll
         ACTION_CONVERT
     }
 
-    /// <summary>An item of a container.</summary>
     public class ItemInfo
     {
         public ItemInfo(long size)
@@ -35,11 +33,10 @@ namespace Evmenex.ASCnvLib.ASCnvLibDll
             Size = size;
         }
 
-        /// <summary>Uncompressed size in bytes.</summary>
         public long Size { get; private set; }
     }
 
-    /// <summary>Data handed to a callback: RawData is the item's bytes (Extracted), Data its text (Converted).</summary>
+    /// <summary>RawData is an item's bytes (Extracted), Data its text (Converted).</summary>
     public class FileData
     {
         public FileData(char[] data, byte[] rawData)

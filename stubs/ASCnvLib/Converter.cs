@@ -1,42 +1,45 @@
-// Stand-in for Evmenex.ASCnvLib, the maker's converter library (not public): plain real conversion of documents
-// to text (text files, HTML, RTF, OOXML/ODF, Outlook .msg body) and a walk over ZIP archives, written from its
-// callers in 004 (Formats, FormatConverter, StorageExtractor, MsgExtractor).
+// Stand-in for Evmenex.ASCnvLib, the maker's converter library (not public), written from its callers in 004
+// (Formats, FormatConverter, StorageExtractor, MsgExtractor): format detection by content (PDF, TIFF, OLE compound
+// file/MSG, ZIP, text), text files in UTF-8, UTF-16 (with a BOM, or without one as MsgExtractor hands on a message
+// body) and the ANSI code page, HTML with its tags stripped, and ZIP containers walked through the callbacks.
+// Anything else ends in an ErrorInfo: Code 1 unknown format, 2 damaged data, 3 not converted by this library.
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
 using Evmenex.ASCnvLib.ASCnvLibDll;
+using OpenMcdf;
 
 namespace Evmenex.ASCnvLib
 {
     public static class Converter
     {
-        private const int MaxNesting = 16;
+        private const int Unknown = 1, Damaged = 2, NotConverted = 3;
 
-        /// <summary>The detected format of a document or item.</summary>
+        // Mono reports UTF-8 as Encoding.Default; the ANSI code page is then Windows-1252.
+        private static readonly Encoding Ansi = Encoding.Default.CodePage == 65001 ? Encoding.GetEncoding(1252) : Encoding.Default;
+        private static readonly Encoding StrictUtf8 = new UTF8Encoding(false, true);
+
+        /// <summary>The detected format: PDF, TIFF, MSG, OLE, ZIP, OFFICE (an OpenXML/ODF package), RTF, HTML, TXT or UNKNOWN.</summary>
         public class SourceInfo
         {
-            internal SourceInfo(string formatId, bool isTextDocument, bool isMailMessage)
-            {
-                FormatId = formatId;
-                IsTextDocument = isTextDocument;
-                IsMailMessage = isMailMessage;
-            }
+            public string FormatId { get; internal set; }
 
-            /// <summary>TXT, HTML, RTF, DOCX, XLSX, PPTX, ODT, ODS, ODP, MSG, DOC, XLS, PPT, OLE, PDF, TIFF, PNG,
-            /// JPEG, GIF, BMP, ZIP or UNKNOWN.</summary>
-            public string FormatId { get; private set; }
+            public bool IsTextDocument { get; internal set; }
 
-            public bool IsTextDocument { get; private set; }
+            public bool IsMailMessage { get; internal set; }
 
-            public bool IsMailMessage { get; private set; }
+            internal DataKinds Kind;
+            internal string Text;
+            internal ErrorInfo Error;
         }
 
-        /// <summary>Why something could not be converted: Code 1 unknown format, 2 damaged data,
-        /// 3 format not converted by this library, 4 nesting too deep.</summary>
         public class ErrorInfo
         {
-            internal ErrorInfo(int code, string message)
+            public ErrorInfo(int code, string message)
             {
                 Code = code;
                 Message = message;
@@ -47,159 +50,229 @@ namespace Evmenex.ASCnvLib
             public string Message { get; private set; }
         }
 
-        /// <summary>Detects the format; isStorage tells whether it is a container (ZIP archive or Outlook .msg).
-        /// Returns false with errorInfo set when the data can be neither converted nor extracted.</summary>
+        /// <summary>Detects the format; isStorage tells whether it is a ZIP container.</summary>
         public static bool ConvertIsMemorySupported(string fileName, byte[] data, ref bool isStorage,
             out SourceInfo sourceInfo, out ErrorInfo errorInfo)
         {
-            Detected detected = DocumentReader.Detect(fileName, data, true);
-            sourceInfo = detected.Info;
-            errorInfo = detected.Error;
-            isStorage = detected.IsContainer || detected.Info.IsMailMessage;
+            sourceInfo = Detect(fileName, data);
+            errorInfo = sourceInfo.Error;
+            isStorage = sourceInfo.Kind == DataKinds.DATA_CONTAINER;
             return errorInfo == null;
         }
 
-        /// <summary>Detects the format by content only.</summary>
         public static bool ConvertIsMemorySupported(byte[] data, out SourceInfo sourceInfo, out ErrorInfo errorInfo)
         {
             bool isStorage = false;
             return ConvertIsMemorySupported(null, data, ref isStorage, out sourceInfo, out errorInfo);
         }
 
-        /// <summary>Converts one document (detected by content) to text; the text ends with CRLF.</summary>
+        /// <summary>Converts a document to text with CRLF line ends, ending with CRLF.</summary>
         public static bool ConvertMemoryToMemory(byte[] data, out string text, out SourceInfo sourceInfo, out ErrorInfo errorInfo)
         {
-            Detected detected = DocumentReader.Detect(null, data, true);
-            sourceInfo = detected.Info;
-            string converted = null;
-            errorInfo = detected.IsContainer
-                ? new ErrorInfo(DocumentReader.NotConverted, "A container has no text of its own; its items are converted one by one.")
-                : DocumentReader.Convert(detected, data, out converted);
-            text = errorInfo == null ? converted : null;
+            sourceInfo = Detect(null, data);
+            errorInfo = ToText(sourceInfo, out text);
             return errorInfo == null;
         }
 
         /// <summary>
-        /// A container (ZIP) is walked: for each item BeforeExtract, then Extracted with its bytes and format (and an
-        /// error for unknown or damaged items), then per the answer: skipped, walked into (containers) or converted
-        /// (documents; Converted gets the text or the error). A plain document is converted and handed to Converted
-        /// once with itemName null. When the data itself can't be converted or opened, errorInfo is set and no callback
-        /// is called. Options: "ProcessOpenXmlAsDocuments = 0" walks OOXML/ODF files as ZIP containers.
+        /// A ZIP container is walked: for each item BeforeExtract, then Extracted with its bytes, format and detection
+        /// error, then as Extracted answers: skipped, walked into (ACTION_EXTRACT on a container) or converted, the text
+        /// or the error going to Converted. A document is converted and handed to Converted with itemName null; when it
+        /// can't be, errorInfo is set and no callback is called. OpenXML/ODF packages count as documents (the callers'
+        /// option "ProcessOpenXmlAsDocuments = 1"), which are not converted here.
         /// </summary>
         public static bool ConvertFilesInMemoryContainer(string fileName, byte[] data, string options,
             BeforeExtractCb onBeforeExtract, ExtractedCb onExtracted, ConvertedCb onConverted,
             out SourceInfo sourceInfo, out ErrorInfo errorInfo, object context)
         {
-            Match option = Regex.Match(options ?? "", @"ProcessOpenXmlAsDocuments\s*=\s*(\d+)", RegexOptions.IgnoreCase);
-            bool openXmlAsDocuments = !option.Success || option.Groups[1].Value.Trim('0').Length > 0;
-
-            Detected detected = DocumentReader.Detect(fileName, data, openXmlAsDocuments);
-            sourceInfo = detected.Info;
-            if (detected.IsContainer)
+            sourceInfo = Detect(fileName, data);
+            if (sourceInfo.Kind == DataKinds.DATA_CONTAINER)
             {
-                errorInfo = null;
-                new Walk(onBeforeExtract, onExtracted, onConverted, context, openXmlAsDocuments).Container(data, "", 0);
-                return true;
+                try
+                {
+                    Walk(data, "", onBeforeExtract, onExtracted, onConverted, context);
+                    errorInfo = null;
+                }
+                catch (InvalidDataException e)
+                {
+                    errorInfo = new ErrorInfo(Damaged, "Damaged ZIP archive: " + e.Message);
+                }
+                return errorInfo == null;
             }
-
             string text;
-            errorInfo = DocumentReader.Convert(detected, data, out text);
-            if (errorInfo != null)
-            {
-                return false;
-            }
-            if (onConverted != null)
+            errorInfo = ToText(sourceInfo, out text);
+            if (errorInfo == null)
             {
                 onConverted(null, new ItemInfo(data.Length), new FileData(text.ToCharArray(), null), sourceInfo, null, context);
             }
-            return true;
+            return errorInfo == null;
         }
 
-        private sealed class Walk
+        private static void Walk(byte[] data, string prefix, BeforeExtractCb onBeforeExtract, ExtractedCb onExtracted,
+            ConvertedCb onConverted, object context)
         {
-            private readonly BeforeExtractCb before;
-            private readonly ExtractedCb extracted;
-            private readonly ConvertedCb converted;
-            private readonly object context;
-            private readonly bool openXmlAsDocuments;
-
-            public Walk(BeforeExtractCb before, ExtractedCb extracted, ConvertedCb converted, object context, bool openXmlAsDocuments)
+            using (ZipArchive zip = new ZipArchive(new MemoryStream(data)))
             {
-                this.before = before;
-                this.extracted = extracted;
-                this.converted = converted;
-                this.context = context;
-                this.openXmlAsDocuments = openXmlAsDocuments;
-            }
-
-            public void Container(byte[] data, string prefix, int depth)
-            {
-                using (var zip = new ZipArchive(new MemoryStream(data, false), ZipArchiveMode.Read))
+                foreach (ZipArchiveEntry entry in zip.Entries.Where(e => e.Name.Length > 0))
                 {
-                    foreach (ZipArchiveEntry entry in zip.Entries)
+                    string name = prefix + entry.FullName.Replace('/', '\\');
+                    string outFileName = name;
+                    ItemInfo itemInfo = new ItemInfo(entry.Length);
+                    if (onBeforeExtract(name, itemInfo, ref outFileName, context) == ExtractActions.ACTION_SKIP)
                     {
-                        if (entry.Name.Length == 0)
-                        {
-                            continue; // a folder
-                        }
-                        Item(entry, prefix + entry.FullName.Replace('/', '\\'), depth);
+                        continue;
                     }
+                    MemoryStream raw = new MemoryStream();
+                    using (Stream stream = entry.Open())
+                    {
+                        stream.CopyTo(raw);
+                    }
+                    byte[] bytes = raw.ToArray();
+                    SourceInfo info = Detect(name, bytes);
+                    ProcessActions action = onExtracted(name, itemInfo, info.Kind, new FileData(null, bytes), info, info.Error,
+                        ref outFileName, context);
+                    if (info.Error != null || action == ProcessActions.ACTION_SKIP)
+                    {
+                        continue;
+                    }
+                    if (info.Kind == DataKinds.DATA_CONTAINER && action == ProcessActions.ACTION_EXTRACT)
+                    {
+                        Walk(bytes, name + "\\", onBeforeExtract, onExtracted, onConverted, context);
+                        continue;
+                    }
+                    string text;
+                    ErrorInfo error = ToText(info, out text);
+                    onConverted(name, itemInfo, error == null ? new FileData(text.ToCharArray(), null) : null, info, error, context);
                 }
             }
+        }
 
-            private void Item(ZipArchiveEntry entry, string itemName, int depth)
+        private static SourceInfo Detect(string name, byte[] data)
+        {
+            if (StartsWith(data, "%PDF"))
             {
-                var itemInfo = new ItemInfo(entry.Length);
-                string outFileName = itemName;
-                if (before != null && before(itemName, itemInfo, ref outFileName, context) == ExtractActions.ACTION_SKIP)
-                {
-                    return;
-                }
+                return Format("PDF", DataKinds.DATA_DOCUMENT);
+            }
+            if (StartsWith(data, "II*\0") || StartsWith(data, "MM\0*"))
+            {
+                return Format("TIFF", DataKinds.DATA_IMAGE);
+            }
+            if (StartsWith(data, "\xD0\xCF\x11\xE0\xA1\xB1\x1A\xE1"))
+            {
+                return Compound(data);
+            }
+            if (StartsWith(data, "PK\x03\x04") || StartsWith(data, "PK\x05\x06"))
+            {
+                return Zip(data);
+            }
+            if (StartsWith(data, "{\\rtf"))
+            {
+                return Format("RTF", DataKinds.DATA_DOCUMENT);
+            }
+            return Text(name, data);
+        }
 
-                byte[] raw = null;
-                Detected detected;
-                ErrorInfo error;
+        private static SourceInfo Compound(byte[] data)
+        {
+            try
+            {
+                using (RootStorage root = RootStorage.Open(new MemoryStream(data), StorageModeFlags.None))
+                {
+                    bool mail = root.ContainsEntry("__substg1.0_001A001E") || root.ContainsEntry("__substg1.0_001A001F");
+                    SourceInfo info = Format(mail ? "MSG" : "OLE", DataKinds.DATA_DOCUMENT);
+                    info.IsTextDocument = !mail;
+                    info.IsMailMessage = mail;
+                    return info;
+                }
+            }
+            catch (Exception e)
+            {
+                return Failed("OLE", Damaged, "Damaged compound file: " + e.Message);
+            }
+        }
+
+        private static SourceInfo Zip(byte[] data)
+        {
+            try
+            {
+                using (ZipArchive zip = new ZipArchive(new MemoryStream(data)))
+                {
+                    bool package = zip.GetEntry("[Content_Types].xml") != null || zip.GetEntry("mimetype") != null;
+                    return package ? Format("OFFICE", DataKinds.DATA_DOCUMENT) : Format("ZIP", DataKinds.DATA_CONTAINER);
+                }
+            }
+            catch (InvalidDataException e)
+            {
+                return Failed("ZIP", Damaged, "Damaged ZIP archive: " + e.Message);
+            }
+        }
+
+        private static SourceInfo Text(string name, byte[] data)
+        {
+            string text;
+            if (StartsWith(data, "\xEF\xBB\xBF") || StartsWith(data, "\xFF\xFE") || StartsWith(data, "\xFE\xFF"))
+            {
+                text = new StreamReader(new MemoryStream(data), true).ReadToEnd();
+            }
+            else if (Array.IndexOf(data, (byte)0) >= 0)
+            {
+                text = Encoding.Unicode.GetString(data);
+            }
+            else
+            {
                 try
                 {
-                    using (Stream input = entry.Open())
-                    using (var copy = new MemoryStream())
-                    {
-                        input.CopyTo(copy);
-                        raw = copy.ToArray();
-                    }
-                    detected = DocumentReader.Detect(itemName, raw, openXmlAsDocuments);
-                    error = detected.Error != null && detected.Error.Code != DocumentReader.NotConverted ? detected.Error : null;
+                    text = StrictUtf8.GetString(data);
                 }
-                catch (Exception e)
+                catch (DecoderFallbackException)
                 {
-                    detected = DocumentReader.Unreadable("The item can't be extracted: " + e.Message);
-                    error = detected.Error;
-                }
-
-                ProcessActions action = extracted == null ? ProcessActions.ACTION_CONVERT
-                    : extracted(itemName, itemInfo, detected.Kind, raw == null ? null : new FileData(null, raw),
-                        detected.Info, error, ref outFileName, context);
-                if (error != null || action == ProcessActions.ACTION_SKIP)
-                {
-                    return;
-                }
-
-                if (detected.IsContainer && depth < MaxNesting)
-                {
-                    Container(raw, itemName + "\\", depth + 1);
-                    return;
-                }
-
-                string text = null;
-                error = detected.IsContainer
-                    ? new ErrorInfo(DocumentReader.TooDeep, "Containers are nested too deep.")
-                    : DocumentReader.Convert(detected, raw, out text);
-                if (converted != null)
-                {
-                    converted(itemName, itemInfo, error == null ? new FileData(text.ToCharArray(), null) : null,
-                        detected.Info, error, context);
+                    text = Ansi.GetString(data);
                 }
             }
+            if (text.Any(c => c < ' ' && !char.IsWhiteSpace(c)))
+            {
+                return Failed("UNKNOWN", Unknown, "Unknown or unsupported format.");
+            }
+            bool html = Regex.IsMatch(text, @"^\s*<(!doctype\s+html|html|head|body)\b", RegexOptions.IgnoreCase)
+                || Regex.IsMatch(name ?? "", @"\.html?$", RegexOptions.IgnoreCase);
+            SourceInfo info = Format(html ? "HTML" : "TXT", DataKinds.DATA_DOCUMENT);
+            info.Text = html ? StripTags(text) : text;
+            return info;
+        }
+
+        private static string StripTags(string html)
+        {
+            const RegexOptions options = RegexOptions.IgnoreCase | RegexOptions.Singleline;
+            string text = Regex.Replace(html, @"<!--.*?-->|<(script|style)\b.*?</\1\s*>", "", options);
+            text = Regex.Replace(text, @"\s+", " ");
+            text = Regex.Replace(text, @"<(br|/?(p|div|h\d|li|tr|td|th|table|title))\b[^>]*>", "\n", options);
+            text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", ""));
+            return Regex.Replace(text, @"\s*\n\s*", "\n").Trim();
+        }
+
+        private static ErrorInfo ToText(SourceInfo info, out string text)
+        {
+            text = info.Text == null ? null : Regex.Replace(info.Text, @"\r\n|\r|\n", "\r\n");
+            if (text != null && !text.EndsWith("\r\n"))
+            {
+                text += "\r\n";
+            }
+            return info.Error ?? (text == null ? new ErrorInfo(NotConverted, info.FormatId + " is not converted to text here.") : null);
+        }
+
+        private static SourceInfo Format(string formatId, DataKinds kind)
+        {
+            return new SourceInfo { FormatId = formatId, Kind = kind, IsTextDocument = kind == DataKinds.DATA_DOCUMENT };
+        }
+
+        private static SourceInfo Failed(string formatId, int code, string message)
+        {
+            return new SourceInfo { FormatId = formatId, Kind = DataKinds.DATA_UNKNOWN, Error = new ErrorInfo(code, message) };
+        }
+
+        private static bool StartsWith(byte[] data, string signature)
+        {
+            return data.Length >= signature.Length && signature.Select((c, i) => data[i] == c).All(same => same);
         }
     }
 }

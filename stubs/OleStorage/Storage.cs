@@ -1,6 +1,6 @@
 // Stand-in for Edanmo.OleStorage, a third-party VB.NET wrapper over COM structured storage (ole32 IStorage), not on
-// NuGet: the members MsgExtractor uses, handing on to OpenMcdf 3.3.0. Errors are COMExceptions with STG_E_* codes, as
-// from COM.
+// NuGet: the members MsgExtractor calls, handing on to OpenMcdf 3.3.0. A missing stream raises a COMException, as
+// from COM, which is what MsgExtractor catches.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,35 +10,17 @@ using OpenMcdf;
 
 namespace Edanmo.OleStorage
 {
-    /// <summary>A storage (folder) of a compound file; the root one is read into memory, so the file is not held open.</summary>
+    /// <summary>A storage of a compound file; the file is read into memory, so it is not held open.</summary>
     public class Storage
     {
-        internal const int StgEFileNotFound = unchecked((int)0x80030002);
-        internal const int StgEInvalidHeader = unchecked((int)0x800300FB);
+        private const int StgEFileNotFound = unchecked((int)0x80030002);
 
         private readonly RootStorage root;
         private readonly OpenMcdf.Storage storage;
 
         public Storage(string fileName)
         {
-            byte[] data;
-            try
-            {
-                data = File.ReadAllBytes(fileName);
-            }
-            catch (FileNotFoundException e)
-            {
-                throw new COMException(e.Message, StgEFileNotFound);
-            }
-            try
-            {
-                root = Open(data);
-            }
-            catch (Exception e)
-            {
-                throw new COMException("Not a valid compound file: " + e.Message, StgEInvalidHeader);
-            }
-            storage = root;
+            storage = root = RootStorage.Open(new MemoryStream(File.ReadAllBytes(fileName)), StorageModeFlags.None);
         }
 
         private Storage(OpenMcdf.Storage storage)
@@ -50,10 +32,8 @@ namespace Edanmo.OleStorage
         {
             try
             {
-                using (Open(File.ReadAllBytes(fileName)))
-                {
-                    return true;
-                }
+                new Storage(fileName).Close();
+                return true;
             }
             catch (Exception)
             {
@@ -61,7 +41,6 @@ namespace Edanmo.OleStorage
             }
         }
 
-        /// <summary>The storages and streams right under this storage.</summary>
         public IEnumerable<StatStg> Elements()
         {
             return storage.EnumerateEntries().Select(e => new StatStg(e.Name,
@@ -80,15 +59,9 @@ namespace Edanmo.OleStorage
 
         public Storage OpenStorage(string name)
         {
-            OpenMcdf.Storage child;
-            if (!storage.TryOpenStorage(name, out child))
-            {
-                throw new COMException("Storage not found: " + name, StgEFileNotFound);
-            }
-            return new Storage(child);
+            return new Storage(storage.OpenStorage(name));
         }
 
-        /// <summary>Closing the root storage releases the whole file; closing a sub-storage does nothing.</summary>
         public void Close()
         {
             if (root != null)
@@ -96,14 +69,8 @@ namespace Edanmo.OleStorage
                 root.Dispose();
             }
         }
-
-        private static RootStorage Open(byte[] data)
-        {
-            return RootStorage.Open(new MemoryStream(data, false), StorageModeFlags.None);
-        }
     }
 
-    /// <summary>Name and type of an element of a storage.</summary>
     public class StatStg
     {
         public enum ElementType
@@ -123,7 +90,6 @@ namespace Edanmo.OleStorage
         public ElementType Type { get; private set; }
     }
 
-    /// <summary>A stream of a compound file, read-only.</summary>
     public class Stream
     {
         private readonly CfbStream stream;
@@ -138,7 +104,6 @@ namespace Edanmo.OleStorage
             get { return stream.Length; }
         }
 
-        /// <summary>Reads up to count bytes (fewer only at the end of the stream); returns how many were read.</summary>
         public int Read(byte[] buffer, int offset, int count)
         {
             int total = 0;
