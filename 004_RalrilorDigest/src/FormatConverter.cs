@@ -114,7 +114,7 @@ namespace Ralrilor.Digest
             {
                 if (errorInfo != null)
                 {
-                    AddErrorInTextEntity(sourceInfo.FormatId, itemName, errorInfo);
+                    AddErrorInTextEntity(sourceInfo?.FormatId, itemName, errorInfo);
                     return ProcessActions.ACTION_SKIP;
                 }
 
@@ -131,7 +131,7 @@ namespace Ralrilor.Digest
             }
             catch (Exception exc)
             {
-                AddExeptionInTextEntity(sourceInfo.FormatId, itemName, exc.ToString());
+                AddExeptionInTextEntity(sourceInfo?.FormatId, itemName, exc.ToString());
                 return ProcessActions.ACTION_SKIP;
             }
         }
@@ -145,7 +145,7 @@ namespace Ralrilor.Digest
             {
                 if (errorInfo != null)
                 {
-                    AddErrorInTextEntity(sourceInfo.FormatId, itemName, errorInfo);
+                    AddErrorInTextEntity(sourceInfo?.FormatId, itemName, errorInfo);
                     return false;
                 }
 
@@ -165,7 +165,7 @@ namespace Ralrilor.Digest
             }
             catch (Exception exc)
             {
-                AddExeptionInTextEntity(sourceInfo.FormatId, itemName, exc.ToString());
+                AddExeptionInTextEntity(sourceInfo?.FormatId, itemName, exc.ToString());
                 return false;
             }
 

@@ -57,7 +57,7 @@ namespace Ralrilor.Digest
             long flagCount = 0;
 
             string dictionary =
-                @"{\rtf1\ansi\mac\deff0\deftab720{\fonttbl;}{\f0\fnil \froman \fswiss \fmodern \fscript \fdecor MS Sans SerifSymbolArialTimes New RomanCourier{\colortbl\red0\green0\blue0" + "\n\r" +
+                @"{\rtf1\ansi\mac\deff0\deftab720{\fonttbl;}{\f0\fnil \froman \fswiss \fmodern \fscript \fdecor MS Sans SerifSymbolArialTimes New RomanCourier{\colortbl\red0\green0\blue0" + "\r\n" +
                 @"\par \pard\plain\f0\fs20\b\i\u\tab\tx";
             Array.Copy(UTF8Encoding.ASCII.GetBytes(dictionary), 0, outputbuf, 0, 207);
             outpos = 207;
@@ -181,10 +181,11 @@ namespace Ralrilor.Digest
                     }
                 }
 
+                // Where the RTF names no \ansicpg, the ANSI code page is 1252.
                 codePages.Add( 0, 
                     Convert.ToInt32(
                     System.Text.RegularExpressions.Regex.Match(
-                    System.Text.RegularExpressions.Regex.Match(source, @"\\ansicpg\d+").Value, @"\d+").Value));
+                    System.Text.RegularExpressions.Regex.Match(source + @"\ansicpg1252", @"\\ansicpg\d+").Value, @"\d+").Value));
             }
 
             private void Append2Out(string Text)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -123,12 +124,16 @@ namespace Ralrilor.Digest
             Edanmo.OleStorage.Stream stream;
             try
             {
-                stream = msgFile.OpenStream("__substg1.0_10090102");
-                byte[] compressed = new byte[stream.Length];
-                stream.Read(compressed, 0, (int)stream.Length);
+                byte[] rtf = new byte[0];
+                if (msgFile.Elements().Any(element => element.Name == "__substg1.0_10090102"))
+                {
+                    stream = msgFile.OpenStream("__substg1.0_10090102");
+                    byte[] compressed = new byte[stream.Length];
+                    stream.Read(compressed, 0, (int)stream.Length);
 
-                LZFuDecompessor decompressor = new LZFuDecompessor();
-                byte[] rtf = decompressor.Decompress(compressed, out cpg);
+                    LZFuDecompessor decompressor = new LZFuDecompessor();
+                    rtf = decompressor.Decompress(compressed, out cpg);
+                }
                 if (rtf.Length > 0)
                 {
                     string body = Encoding.Unicode.GetString(rtf);

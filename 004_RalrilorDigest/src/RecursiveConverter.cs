@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Ralrilor.Converters;
 
 namespace Ralrilor.Digest
 {
@@ -31,6 +32,11 @@ namespace Ralrilor.Digest
 			entities.Add(new DataEntity(filename, data));
 			ConvertData(entities);
 
+			foreach (TextEntity entity in textEntities)
+			{
+				if (DosFormattingRemoved && entity.Text != null)
+					entity.Text = StringsGlue.RemoveNewLines(entity.Text);
+			}
 			return textEntities;
 		}
 
@@ -67,14 +73,14 @@ namespace Ralrilor.Digest
 					}
 					else
 					{
-						TextEntity emptyText = new TextEntity("", dataEntity.Name, null, PDFConverter.FormatID, dataEntity.Data.Length);
+						TextEntity emptyText = new TextEntity(PDFConverter.FormatID, dataEntity.Name, "", null, dataEntity.Data.Length);
 						emptyText.Errors.Add(new LogMessage(6, messageOCRNotEnable));
 						textEntities.Add(emptyText);
 					}
                 }
 				else if (Converters.PDFEnable && Converters.OCREnable &&
 				         Formats.IsTiff(dataEntity.Name, dataEntity.Data) &&
-				         converterSelection != TextProcessParams.OcrConverterSelectionParams.OcrOnly)
+				         converterSelection != TextProcessParams.OcrConverterSelectionParams.VectorOnly)
 				{
 					PDFConverter converter = new OCRPDFConverter(Converters.OCRInput, Converters.OCROutput, Converters.OCRError, Converters.WaitingForStartTime, Converters.AutoDeletingTime);
 					TextEntity text = converter.Convert(dataEntity.Name, dataEntity.Data);

@@ -57,7 +57,7 @@ namespace Ralrilor.Digest
                 name = "";
             foreach(DataEntity dataEntity in dataEnities)
             {
-                dataEntity.Name = Path.Combine(name, dataEntity.Name);
+                dataEntity.Name = name + "\\" + dataEntity.Name;
             }
         }
 

@@ -29,7 +29,7 @@ namespace Ralrilor.Digest
         /// <summary>
         /// Output text.
         /// </summary>
-        public readonly string Text;
+        public string Text;
 
         /// <summary>
         /// Constructor of converter result.
@@ -43,8 +43,10 @@ namespace Ralrilor.Digest
             this.sourceInfo = new SourceInfo();
 
             this.Name = name;
+            this.SourceInfo.Converter = converter;
             this.SourceInfo.FileName = name;
             this.SourceInfo.OCR = ocr;
+            this.SourceInfo.TypeID = typeID;
         }
 
         /// <summary>
