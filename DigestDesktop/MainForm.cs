@@ -4,6 +4,7 @@ using System.Web;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
+using DevComponents.Editors;
 using Iveonik.Controls;
 using Ralrilor.Digest.Properties;
 using Ralrilor.Digest.View;
@@ -16,13 +17,38 @@ namespace Ralrilor.Digest
 	/// </summary>
 	public class MainForm : Office2007Form
 	{
-		private RibbonBar ribbonBar;
+		private FlowLayoutPanel ribbonPanel;
 		private ButtonItem addFilesButton;
 		private ButtonItem pasteButton;
 		private ButtonItem removeButton;
 		private ButtonItem sourcesButton;
 		private ButtonItem resultButton;
 		private ButtonItem makeDigestButton;
+		private ButtonItem digestButton;
+		private ButtonItem keywordsButton;
+		private ButtonItem entitiesButton;
+		private ButtonItem sourceButton;
+		private CheckBoxItem digestCheckBox;
+		private CheckBoxItem keywordsCheckBox;
+		private CheckBoxItem entitiesCheckBox;
+		private CheckBoxItem sourceCheckBox;
+		private CheckBoxItem relativeSizeCheckBox;
+		private CheckBoxItem absoluteSizeCheckBox;
+		private IntegerInput relativeSizeInput;
+		private IntegerInput absoluteSizeInput;
+		private CheckBoxItem setExpressionsCheckBox;
+		private CheckBoxItem autoKeywordsCheckBox;
+		private IntegerInput keywordsNumberInput;
+		private CheckBoxItem preferVectorCheckBox;
+		private CheckBoxItem vectorOnlyCheckBox;
+		private CheckBoxItem preferOcrCheckBox;
+		private CheckBoxItem ocrOnlyCheckBox;
+		private CheckBoxItem dosFormattingCheckBox;
+		private CheckBoxItem unicodeNormalizeCheckBox;
+		private ButtonItem myKeywordsButton;
+		private ButtonItem myStopWordsButton;
+		private GalleryContainer profilesGallery;
+		private ButtonItem profileManagerButton;
 		private ReflectionLabel titleLabel;
 		private FileListControl fileList;
 		private WebbrowserIS sourceBrowser;
@@ -36,6 +62,10 @@ namespace Ralrilor.Digest
 		private ResultViewer resultViewer;
 		private ProxyProcessorAsync proxyProcessorAsync;
 		private LanroRaForm lanroRaForm;
+		private SettingsSyncManager settingsSyncManager = new SettingsSyncManager();
+		private TemplatesManager templatesManager;
+		private TemplatesSync templatesSync;
+		private GalleryProfilesSync galleryProfilesSync;
 
 		public MainForm()
 		{
@@ -53,6 +83,26 @@ namespace Ralrilor.Digest
 			proxyProcessorAsync = new ProxyProcessorAsync();
 			proxyProcessorAsync.Transport = new TCPDigestTransport(connection.ServerAddress, connection.PortNumber);
 			lanroRaForm = new LanroRaForm(proxyProcessorAsync, Assembly.GetExecutingAssembly());
+
+			settingsSyncManager.AddItem(new RequisitionsCheckBoxSync(digestCheckBox, keywordsCheckBox, entitiesCheckBox, sourceCheckBox,
+				digestButton, keywordsButton, entitiesButton, sourceButton));
+			settingsSyncManager.AddItem(new RequisitionsButtonsSync(digestButton, keywordsButton, entitiesButton, sourceButton,
+				digestCheckBox, keywordsCheckBox, entitiesCheckBox, sourceCheckBox));
+			settingsSyncManager.AddItem(new DigestSettingsSync(relativeSizeCheckBox, absoluteSizeCheckBox, relativeSizeInput, absoluteSizeInput, digestCheckBox));
+			settingsSyncManager.AddItem(new KeywordsSettingsSync(setExpressionsCheckBox, autoKeywordsCheckBox, keywordsNumberInput, keywordsCheckBox));
+			settingsSyncManager.AddItem(new ConversionRadioButtonsSync(preferVectorCheckBox, vectorOnlyCheckBox, preferOcrCheckBox, ocrOnlyCheckBox));
+			settingsSyncManager.AddItem(new PreprocessingCheckBoxSync(dosFormattingCheckBox, unicodeNormalizeCheckBox));
+			settingsSyncManager.AddItem(new OwnKeywordsSync(new WordsForm(), myKeywordsButton, this));
+			settingsSyncManager.AddItem(new OwnStopWordsSync(new WordsForm(), myStopWordsButton, this));
+
+			IOSync.CurrentDataDirectory = IOSync.DesktopDataDirPath;
+			templatesManager = new TemplatesManager(IOSync.CurrentDataDirectory);
+			templatesSync = new TemplatesSync(templatesManager, settingsSyncManager);
+			galleryProfilesSync = new GalleryProfilesSync(profilesGallery, templatesManager);
+			galleryProfilesSync.TemplateChanged += new TemplatesSync.TemplateEventHandler(galleryProfilesSync_TemplateChanged);
+			templatesSync.TemplateChanged += new TemplatesSync.TemplateEventHandler(templatesSync_TemplateChanged);
+			templatesSync.SetTemplate(templatesManager.ContainName(TemplatesManager.LastUsedTemplate.Name)
+				? TemplatesManager.LastUsedTemplate.Name : TemplatesManager.DefaultTemplate.DefaultFileName);
 		}
 
 		/// <summary>
@@ -60,7 +110,15 @@ namespace Ralrilor.Digest
 		/// </summary>
 		protected virtual TextProcessParams GetTextProcessParams()
 		{
-			return new TextProcessParams();
+			TextProcessParams settings = new TextProcessParams();
+			settingsSyncManager.GetTextSettingsFromView(settings);
+			return settings;
+		}
+
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			templatesManager.SaveSettingsAsTemplate(TemplatesManager.LastUsedTemplate.Name, GetTextProcessParams());
+			base.OnFormClosing(e);
 		}
 
 		private void InitializeComponent()
@@ -72,9 +130,45 @@ namespace Ralrilor.Digest
 			resultButton = NewButton("Result", Resources.dd_toolbar_icons_open_digest_32, resultButton_Click);
 			makeDigestButton = NewButton("Make digest", Resources.dd_toolbar_icons_make_digest, makeDigestButton_Click);
 			makeDigestButton.Enabled = false;
-			ribbonBar = new RibbonBar();
-			ribbonBar.Items.AddRange(new ToolStripItem[] { addFilesButton, pasteButton, removeButton, new ToolStripSeparator(),
-				sourcesButton, resultButton, new ToolStripSeparator(), makeDigestButton });
+			digestButton = NewToggle("Digest", Resources.dd_toolbar_icons_make_digest1);
+			keywordsButton = NewToggle("Keywords", Resources.dd_toolbar_icons_keywords_32);
+			entitiesButton = NewToggle("Entities", Resources.dd_toolbar_icons_elemets_of_interest_32);
+			sourceButton = NewToggle("Source", Resources.dd_toolbar_icons_source_321);
+			digestCheckBox = NewCheckBox("Digest", false);
+			keywordsCheckBox = NewCheckBox("Keywords", false);
+			entitiesCheckBox = NewCheckBox("Named entities", false);
+			sourceCheckBox = NewCheckBox("Source", false);
+			relativeSizeCheckBox = NewCheckBox("Percent", true);
+			relativeSizeInput = NewInput(1, 100);
+			absoluteSizeCheckBox = NewCheckBox("Sentences", true);
+			absoluteSizeInput = NewInput(1, 1000000);
+			autoKeywordsCheckBox = NewCheckBox("Automatic count", false);
+			keywordsNumberInput = NewInput(1, 1000);
+			setExpressionsCheckBox = NewCheckBox("Set expressions", false);
+			preferVectorCheckBox = NewCheckBox("Prefer vector", true);
+			vectorOnlyCheckBox = NewCheckBox("Vector only", true);
+			preferOcrCheckBox = NewCheckBox("Prefer OCR", true);
+			ocrOnlyCheckBox = NewCheckBox("OCR only", true);
+			dosFormattingCheckBox = NewCheckBox("Remove DOS formatting", false);
+			unicodeNormalizeCheckBox = NewCheckBox("Unicode normalization", false);
+			myKeywordsButton = NewButton("My keywords", Resources.dd_toolbar_icons_my_keywords_32, null);
+			myStopWordsButton = NewButton("My stop words", Resources.dd_toolbar_icons_stop_words_32, null);
+			profilesGallery = new GalleryContainer();
+			profilesGallery.Text = "Profiles";
+			profileManagerButton = NewButton("Profile manager", Resources.dd_toolbar_icons_profile_save, profileManagerButton_Click);
+
+			ribbonPanel = new FlowLayoutPanel();
+			ribbonPanel.Dock = DockStyle.Top;
+			ribbonPanel.AutoSize = true;
+			AddBar(addFilesButton, pasteButton, removeButton, new ToolStripSeparator(), sourcesButton, resultButton,
+				new ToolStripSeparator(), makeDigestButton);
+			AddBar(profilesGallery, profileManagerButton, myKeywordsButton, myStopWordsButton);
+			AddBar(digestButton, keywordsButton, entitiesButton, sourceButton, new ToolStripSeparator(),
+				digestCheckBox, keywordsCheckBox, entitiesCheckBox, sourceCheckBox);
+			AddBar(relativeSizeCheckBox, new ControlContainerItem(relativeSizeInput), absoluteSizeCheckBox, new ControlContainerItem(absoluteSizeInput));
+			AddBar(autoKeywordsCheckBox, new ControlContainerItem(keywordsNumberInput), setExpressionsCheckBox);
+			AddBar(preferVectorCheckBox, vectorOnlyCheckBox, preferOcrCheckBox, ocrOnlyCheckBox);
+			AddBar(dosFormattingCheckBox, unicodeNormalizeCheckBox);
 
 			titleLabel = new ReflectionLabel();
 			titleLabel.Dock = DockStyle.Top;
@@ -93,7 +187,8 @@ namespace Ralrilor.Digest
 			resultBrowser.Dock = DockStyle.Fill;
 			resultPanel = new SplitContainer();
 			resultPanel.Dock = DockStyle.Fill;
-			resultPanel.SplitterDistance = 300;
+			resultPanel.Width = 740;
+			resultPanel.SplitterDistance = 260;
 			resultPanel.Panel1.Controls.Add(digestTreeView);
 			resultPanel.Panel2.Controls.Add(resultBrowser);
 
@@ -101,7 +196,7 @@ namespace Ralrilor.Digest
 			Controls.Add(resultPanel);
 			Controls.Add(fileList);
 			Controls.Add(titleLabel);
-			Controls.Add(ribbonBar);
+			Controls.Add(ribbonPanel);
 			ClientSize = new System.Drawing.Size(1000, 680);
 			Name = "MainForm";
 			Text = "Digest Desktop";
@@ -112,8 +207,66 @@ namespace Ralrilor.Digest
 			ButtonItem button = new ButtonItem();
 			button.Text = text;
 			button.Image = image;
-			button.Click += click;
+			if (click != null)
+				button.Click += click;
 			return button;
+		}
+
+		private static ButtonItem NewToggle(string text, System.Drawing.Image image)
+		{
+			ButtonItem button = NewButton(text, image, null);
+			button.AutoCheckOnClick = true;
+			return button;
+		}
+
+		private static CheckBoxItem NewCheckBox(string text, bool radio)
+		{
+			CheckBoxItem checkBox = new CheckBoxItem();
+			checkBox.Text = text;
+			if (radio)
+				checkBox.CheckBoxStyle = eCheckBoxStyle.RadioButton;
+			return checkBox;
+		}
+
+		private static IntegerInput NewInput(int minimum, int maximum)
+		{
+			IntegerInput input = new IntegerInput();
+			input.Minimum = minimum;
+			input.Maximum = maximum;
+			input.Width = 70;
+			return input;
+		}
+
+		/// <summary>
+		/// A group of the ribbon: one bar, so that its radio-style items exclude each other only.
+		/// </summary>
+		private void AddBar(params ToolStripItem[] items)
+		{
+			RibbonBar bar = new RibbonBar();
+			bar.Dock = DockStyle.None;
+			bar.Items.AddRange(items);
+			ribbonPanel.Controls.Add(bar);
+		}
+
+		private void galleryProfilesSync_TemplateChanged(object sender, TemplatesSync.TemplateEventArgs args)
+		{
+			templatesSync.SetTemplate(args.Name);
+		}
+
+		private void templatesSync_TemplateChanged(object sender, TemplatesSync.TemplateEventArgs args)
+		{
+			galleryProfilesSync.SetActiveProfile(args.Name);
+		}
+
+		private void profileManagerButton_Click(object sender, EventArgs e)
+		{
+			ProfileManagerForm form = new ProfileManagerForm(templatesManager);
+			form.ShowDialog(this, GetTextProcessParams(), templatesSync.CurrentProfileTemplate);
+			galleryProfilesSync.Update();
+			if (form.NeedReloadSettings)
+				templatesSync.SetTemplate(form.ActiveProfileName);
+			else
+				galleryProfilesSync.SetActiveProfile(templatesSync.CurrentProfileTemplate);
 		}
 
 		private void addFilesButton_Click(object sender, EventArgs e)

@@ -56,8 +56,10 @@ namespace Ralrilor.Digest
         #region custom words
         protected void FillSettingsWords(List<WeightedWordItem> settingsWords, CultureInfo lang, Dictionary<CultureInfo, string> words)
         {
-            WeightedWordItem ww = new WeightedWordItem(words[lang], 1f, lang);
-            settingsWords.Add(ww);
+            foreach (string word in View.WordUtilities.CutWords(words[lang]))
+            {
+                settingsWords.Add(new WeightedWordItem(word, 1f, lang));
+            }
         }
         #endregion
 
@@ -90,9 +92,9 @@ namespace Ralrilor.Digest
             string wordsRelative = "";
             foreach (WeightedWordItem ww in settingsWords)
             {
-                if (ww.Language == lang)
+                if (ww.Language.Equals(lang))
                 {
-                    wordsRelative = wordsRelative + ww.Word + "   ";
+                    wordsRelative = (wordsRelative + " " + ww.Word).TrimStart();
                 }
             }
             return wordsRelative;
@@ -130,7 +132,7 @@ namespace Ralrilor.Digest
         {
             foreach (CultureInfo lan in languages)
             {
-                if (lan == lang)
+                if (lan.Equals(lang))
                 {
                     return;
                 }

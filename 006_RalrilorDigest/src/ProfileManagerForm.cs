@@ -127,9 +127,9 @@ namespace Ralrilor.Digest
                 if (!String.IsNullOrEmpty(newName))
                 {
                     Refresh(newName);
+                    _activeProfileName = (templatesListBox.SelectedItem as TemplatesManager.Template).FileNameWithoutExtention;
+                    _needReloadSettings = true;
                 }
-                _activeProfileName = (templatesListBox.SelectedItem as TemplatesManager.Template).FileNameWithoutExtention;
-                _needReloadSettings = true;
             }
             catch
             { }

@@ -42,7 +42,7 @@ namespace Ralrilor.Digest
         public DialogResult ShowDialog(IWin32Window owner, string name)
         {
             textBoxX1.Text = name;
-            return base.ShowDialog();
+            return base.ShowDialog(owner);
         }
 
         /// <summary>

@@ -232,7 +232,7 @@ namespace Ralrilor.Digest
         {
             foreach (UserLanguage lang in languages)
             {
-                if (lang.Language == language)
+                if (lang.Language.Equals(language))
                 {
                     return lang;
                 }
