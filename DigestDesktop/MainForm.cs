@@ -49,6 +49,7 @@ namespace Ralrilor.Digest
 		private ButtonItem myStopWordsButton;
 		private GalleryContainer profilesGallery;
 		private ButtonItem profileManagerButton;
+		private ButtonItem settingsButton;
 		private ReflectionLabel titleLabel;
 		private FileListControl fileList;
 		private WebbrowserIS sourceBrowser;
@@ -62,6 +63,7 @@ namespace Ralrilor.Digest
 		private ResultViewer resultViewer;
 		private ProxyProcessorAsync proxyProcessorAsync;
 		private LanroRaForm lanroRaForm;
+		private ClientTCPConnectionSettings connectionSettings;
 		private SettingsSyncManager settingsSyncManager = new SettingsSyncManager();
 		private TemplatesManager templatesManager;
 		private TemplatesSync templatesSync;
@@ -78,10 +80,9 @@ namespace Ralrilor.Digest
 			sourcesState.Activate();
 			resultViewer = new ResultViewer(digestTreeView, resultBrowser);
 
-			ClientTCPConnectionSettings connection = ClientTCPConnectionSettings.LoadFromFile(
-				ClientTCPConnectionSettings.OptionsFilePath, typeof(ClientTCPConnectionSettings)) ?? new ClientTCPConnectionSettings();
 			proxyProcessorAsync = new ProxyProcessorAsync();
-			proxyProcessorAsync.Transport = new TCPDigestTransport(connection.ServerAddress, connection.PortNumber);
+			SetConnection(ClientTCPConnectionSettings.LoadFromFile(
+				ClientTCPConnectionSettings.OptionsFilePath, typeof(ClientTCPConnectionSettings)) ?? new ClientTCPConnectionSettings());
 			lanroRaForm = new LanroRaForm(proxyProcessorAsync, Assembly.GetExecutingAssembly());
 
 			settingsSyncManager.AddItem(new RequisitionsCheckBoxSync(digestCheckBox, keywordsCheckBox, entitiesCheckBox, sourceCheckBox,
@@ -113,6 +114,15 @@ namespace Ralrilor.Digest
 			TextProcessParams settings = new TextProcessParams();
 			settingsSyncManager.GetTextSettingsFromView(settings);
 			return settings;
+		}
+
+		/// <summary>
+		/// The digest server that the next digest goes to.
+		/// </summary>
+		private void SetConnection(ClientTCPConnectionSettings connection)
+		{
+			connectionSettings = connection;
+			proxyProcessorAsync.Transport = new TCPDigestTransport(connection.ServerAddress, connection.PortNumber);
 		}
 
 		protected override void OnFormClosing(FormClosingEventArgs e)
@@ -156,13 +166,14 @@ namespace Ralrilor.Digest
 			profilesGallery = new GalleryContainer();
 			profilesGallery.Text = "Profiles";
 			profileManagerButton = NewButton("Profile manager", Resources.dd_toolbar_icons_profile_save, profileManagerButton_Click);
+			settingsButton = NewButton("Settings", Resources.dd_toolbar_icons_main_settings_32, settingsButton_Click);
 
 			ribbonPanel = new FlowLayoutPanel();
 			ribbonPanel.Dock = DockStyle.Top;
 			ribbonPanel.AutoSize = true;
 			AddBar(addFilesButton, pasteButton, removeButton, new ToolStripSeparator(), sourcesButton, resultButton,
 				new ToolStripSeparator(), makeDigestButton);
-			AddBar(profilesGallery, profileManagerButton, myKeywordsButton, myStopWordsButton);
+			AddBar(profilesGallery, profileManagerButton, myKeywordsButton, myStopWordsButton, settingsButton);
 			AddBar(digestButton, keywordsButton, entitiesButton, sourceButton, new ToolStripSeparator(),
 				digestCheckBox, keywordsCheckBox, entitiesCheckBox, sourceCheckBox);
 			AddBar(relativeSizeCheckBox, new ControlContainerItem(relativeSizeInput), absoluteSizeCheckBox, new ControlContainerItem(absoluteSizeInput));
@@ -299,6 +310,20 @@ namespace Ralrilor.Digest
 		private void resultButton_Click(object sender, EventArgs e)
 		{
 			processedInfoState.Activate();
+		}
+
+		private void settingsButton_Click(object sender, EventArgs e)
+		{
+			using (TextProccessParamsForm form = new TextProccessParamsForm())
+			{
+				form.TextProcessParams = GetTextProcessParams();
+				form.TCPConnectionSettings = connectionSettings;
+				if (form.ShowDialog(this) != DialogResult.OK)
+					return;
+				settingsSyncManager.SetTextSettingsToView(form.TextProcessParams);
+				form.TCPConnectionSettings.SaveToFile(ClientTCPConnectionSettings.OptionsFilePath);
+				SetConnection(form.TCPConnectionSettings);
+			}
 		}
 
 		private void makeDigestButton_Click(object sender, EventArgs e)

@@ -29,6 +29,11 @@ namespace DigestTests
 		/// </summary>
 		internal static void CloseWhenShown<T>(System.Action<T> check) where T : Form
 		{
+			CloseWhenShown<T>(check, DialogResult.Cancel);
+		}
+
+		internal static void CloseWhenShown<T>(System.Action<T> check, DialogResult result) where T : Form
+		{
 			Timer timer = new Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
@@ -38,7 +43,7 @@ namespace DigestTests
 					{
 						timer.Stop();
 						check((T)form);
-						form.DialogResult = DialogResult.Cancel;
+						form.DialogResult = result;
 						return;
 					}
 			};

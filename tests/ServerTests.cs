@@ -18,7 +18,7 @@ namespace DigestTests
 		private const string Garden = "Mary Jones wrote to us about the garden.\n" +
 			"The garden has roses. Roses need water! Does the garden need more roses?\nMary Jones lives in Paris.";
 
-		private static DigestServer StartServer(int maxActiveTaskCount, int maxAnticipantTaskCount)
+		internal static DigestServer StartServer(int maxActiveTaskCount, int maxAnticipantTaskCount)
 		{
 			ServerSettings settings = new ServerSettings();
 			settings.Port = 0;

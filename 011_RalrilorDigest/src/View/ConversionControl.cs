@@ -265,7 +265,7 @@ namespace Ralrilor.Digest.View
             foreach (RadioButton button in scenarios)
             {
                 if ((TextProcessParams.OcrConverterSelectionParams)button.Tag == scenario)
-                { button.Select(); break; }
+                { button.Checked = true; break; }
             }
         }
  

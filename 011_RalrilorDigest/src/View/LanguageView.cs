@@ -38,7 +38,7 @@ namespace Ralrilor.Digest.View
 		{
 			foreach (LanguageView view in Languages)
 			{
-				if ((object)view.Language == (object)language)
+				if (view.Language.Equals(language))
 				{
 					return view;
 				}

@@ -121,7 +121,7 @@ namespace Ralrilor.Digest.View
             {
                 // Returns the accepted name, or null when the user cancels, in which case the list
                 // is left alone.
-                string name = UserTemplateInteractor.SaveTemplate(new TemplateNameForm(), _templateManager, new TextProcessParams());
+                string name = UserTemplateInteractor.SaveTemplate(new TemplateNameForm(), _templateManager, _currentSettignsTemplate.Settings);
                 if (!string.IsNullOrEmpty(name))
                     Refresh(name);
             }
