@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Web;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
 using DevComponents.Editors;
+using Evmenex.Controls;
 using Iveonik.Controls;
 using Ralrilor.Digest.Properties;
 using Ralrilor.Digest.View;
@@ -50,6 +53,12 @@ namespace Ralrilor.Digest
 		private GalleryContainer profilesGallery;
 		private ButtonItem profileManagerButton;
 		private ButtonItem settingsButton;
+		private GalleryContainer recentFilesMenu;
+		private GalleryContainer languageMenu;
+		private ButtonItem checkUpdatesButton;
+		private ButtonItem helpButton;
+		private ButtonItem aboutButton;
+		private TranslationAgent translationAgent;
 		private ReflectionLabel titleLabel;
 		private FileListControl fileList;
 		private WebbrowserIS sourceBrowser;
@@ -68,10 +77,23 @@ namespace Ralrilor.Digest
 		private TemplatesManager templatesManager;
 		private TemplatesSync templatesSync;
 		private GalleryProfilesSync galleryProfilesSync;
+		private Stack<string> recentFiles = new Stack<string>();
+		private DesktopSettings desktopSettings = new DesktopSettings();
+		private NetRemotingServer remotingServer;
+
+		private static readonly string RecentFilesPath = Path.Combine(IOSync.DesktopDataDirPath, RecentFilesSaver.FileName);
+		private static readonly string DesktopSettingsPath = Path.Combine(IOSync.DesktopDataDirPath, DesktopSettings.FileName);
+		private const int RecentFilesCount = 10;
 
 		public MainForm()
+			: this(new string[0])
+		{
+		}
+
+		public MainForm(string[] args)
 		{
 			InitializeComponent();
+			new SettingsFormManager(Path.Combine(IOSync.DesktopDataDirPath, SettingsFormManager.DesktopFileName)).AddForm(this);
 
 			sourcesState = new SourcesState(sourceBrowser, fileList, titleLabel, "Sources ");
 			processedInfoState = new ProcessedInfoState(resultButton, resultPanel, titleLabel, "Digest", "DigestTitle");
@@ -104,6 +126,53 @@ namespace Ralrilor.Digest
 			templatesSync.TemplateChanged += new TemplatesSync.TemplateEventHandler(templatesSync_TemplateChanged);
 			templatesSync.SetTemplate(templatesManager.ContainName(TemplatesManager.LastUsedTemplate.Name)
 				? TemplatesManager.LastUsedTemplate.Name : TemplatesManager.DefaultTemplate.DefaultFileName);
+
+			if (File.Exists(DesktopSettingsPath))
+				desktopSettings = (DesktopSettings)BaseSerializator.LoadFromFile(DesktopSettingsPath, typeof(DesktopSettings));
+			resultBrowser.FontSize = desktopSettings.Zoom;
+			if (File.Exists(RecentFilesPath))
+				recentFiles = new RecentFilesSaver().LoadListFiles(RecentFilesPath);
+			UpdateRecentFilesMenu();
+			foreach (string language in TranslationManager.GetLanguages())
+				languageMenu.SubItems.Add(NewButton(language, null, languageButton_Click));
+
+			if (CommandLineFileExtractor.IsNetRemoting(args))
+			{
+				remotingServer = new NetRemotingServer(CommandLineFileExtractor.GetRemoteChannelName(args));
+				remotingServer.GetDataFromClient += new NetRemotingServer.DataFromClientEventHandler(remotingServer_GetDataFromClient);
+				remotingServer.Start();
+			}
+			IEnumerable<string> files = CommandLineFileExtractor.GetFileFromDigestCommandLine(args);
+			if (files != null)
+				AddFiles(files);
+		}
+
+		/// <summary>
+		/// Puts into the source list the files whose format the converters support, and remembers them.
+		/// </summary>
+		private void AddFiles(IEnumerable<string> files)
+		{
+			FormatSupportChecker checker = new FormatSupportChecker(FormatSupportChecker.FilePath);
+			List<string> supported = new List<string>();
+			foreach (string file in files)
+				if (checker.IsSupportedFormat(new string[] { file }))
+					supported.Add(Path.GetFullPath(file));
+			fileList.AddFiles(supported);
+			foreach (string file in supported)
+				recentFiles.Push(file);
+			UpdateRecentFilesMenu();
+		}
+
+		private void UpdateRecentFilesMenu()
+		{
+			recentFilesMenu.SubItems.Clear();
+			List<string> shown = new List<string>();
+			foreach (string file in recentFiles)
+				if (!shown.Contains(file) && shown.Count < RecentFilesCount)
+				{
+					shown.Add(file);
+					recentFilesMenu.SubItems.Add(NewButton(file, null, recentFileButton_Click));
+				}
 		}
 
 		/// <summary>
@@ -128,7 +197,16 @@ namespace Ralrilor.Digest
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			templatesManager.SaveSettingsAsTemplate(TemplatesManager.LastUsedTemplate.Name, GetTextProcessParams());
+			new RecentFilesSaver().SaveFiles(RecentFilesPath, recentFiles, RecentFilesCount);
+			desktopSettings.Zoom = resultBrowser.FontSize;
+			desktopSettings.SaveToFile(DesktopSettingsPath);
 			base.OnFormClosing(e);
+		}
+
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+			UpdateReminder.AutoCheckForUpdates();
 		}
 
 		private void InitializeComponent()
@@ -167,11 +245,20 @@ namespace Ralrilor.Digest
 			profilesGallery.Text = "Profiles";
 			profileManagerButton = NewButton("Profile manager", Resources.dd_toolbar_icons_profile_save, profileManagerButton_Click);
 			settingsButton = NewButton("Settings", Resources.dd_toolbar_icons_main_settings_32, settingsButton_Click);
+			recentFilesMenu = new GalleryContainer();
+			recentFilesMenu.Name = "recentFilesMenu";
+			recentFilesMenu.Text = "Recent files";
+			languageMenu = new GalleryContainer();
+			languageMenu.Name = "languageMenu";
+			languageMenu.Text = "Language";
+			checkUpdatesButton = NewButton("Check for updates", Resources.dd_toolbaricons_refresh_16, checkUpdatesButton_Click);
+			helpButton = NewButton("Help", Resources.dd_toolbar_icons_help_16, helpButton_Click);
+			aboutButton = NewButton("About", Resources.dd_toolbar_icons_about_16, aboutButton_Click);
 
 			ribbonPanel = new FlowLayoutPanel();
 			ribbonPanel.Dock = DockStyle.Top;
 			ribbonPanel.AutoSize = true;
-			AddBar(addFilesButton, pasteButton, removeButton, new ToolStripSeparator(), sourcesButton, resultButton,
+			AddBar(addFilesButton, recentFilesMenu, pasteButton, removeButton, new ToolStripSeparator(), sourcesButton, resultButton,
 				new ToolStripSeparator(), makeDigestButton);
 			AddBar(profilesGallery, profileManagerButton, myKeywordsButton, myStopWordsButton, settingsButton);
 			AddBar(digestButton, keywordsButton, entitiesButton, sourceButton, new ToolStripSeparator(),
@@ -180,6 +267,7 @@ namespace Ralrilor.Digest
 			AddBar(autoKeywordsCheckBox, new ControlContainerItem(keywordsNumberInput), setExpressionsCheckBox);
 			AddBar(preferVectorCheckBox, vectorOnlyCheckBox, preferOcrCheckBox, ocrOnlyCheckBox);
 			AddBar(dosFormattingCheckBox, unicodeNormalizeCheckBox);
+			AddBar(languageMenu, checkUpdatesButton, helpButton, aboutButton);
 
 			titleLabel = new ReflectionLabel();
 			titleLabel.Dock = DockStyle.Top;
@@ -211,6 +299,8 @@ namespace Ralrilor.Digest
 			ClientSize = new System.Drawing.Size(1000, 680);
 			Name = "MainForm";
 			Text = "Digest Desktop";
+			translationAgent = new TranslationAgent();
+			translationAgent.ControlsHolder = this;
 		}
 
 		private static ButtonItem NewButton(string text, System.Drawing.Image image, EventHandler click)
@@ -286,7 +376,7 @@ namespace Ralrilor.Digest
 			{
 				dialog.Multiselect = true;
 				if (dialog.ShowDialog(this) == DialogResult.OK)
-					fileList.AddFiles(dialog.FileNames);
+					AddFiles(dialog.FileNames);
 			}
 		}
 
@@ -310,6 +400,41 @@ namespace Ralrilor.Digest
 		private void resultButton_Click(object sender, EventArgs e)
 		{
 			processedInfoState.Activate();
+		}
+
+		private void recentFileButton_Click(object sender, EventArgs e)
+		{
+			AddFiles(new string[] { (sender as ButtonItem).Text });
+		}
+
+		private void remotingServer_GetDataFromClient(object sender, ClentData args)
+		{
+			BeginInvoke(new MethodInvoker(delegate { fileList.AddText(args.Text); }));
+		}
+
+		private void languageButton_Click(object sender, EventArgs e)
+		{
+			TranslationManager.CurrentLanguage = (sender as ButtonItem).Text;
+		}
+
+		private void checkUpdatesButton_Click(object sender, EventArgs e)
+		{
+			UpdateReminder.ManualCheckForUpdates();
+		}
+
+		private void helpButton_Click(object sender, EventArgs e)
+		{
+			string helpFile = Path.ChangeExtension(Application.ExecutablePath, ".chm");
+			if (File.Exists(helpFile))
+				Help.ShowHelp(this, helpFile);
+			else
+				MessageBox.Show(this, UserMessages.HelpFileNotFound, UserMessages.Warning);
+		}
+
+		private void aboutButton_Click(object sender, EventArgs e)
+		{
+			using (AboutForm form = new AboutForm(Assembly.GetExecutingAssembly()))
+				form.ShowDialog(this);
 		}
 
 		private void settingsButton_Click(object sender, EventArgs e)

@@ -152,7 +152,14 @@ namespace Ralrilor.Digest
 
         public void AddClipboard ()
         {
-            string text = Clipboard.GetText();
+            AddText(Clipboard.GetText());
+        }
+
+        /// <summary>
+        /// Adds a text as a clipboard-like source, as the text another program sends.
+        /// </summary>
+        public void AddText(string text)
+        {
             // A null or empty clipboard adds nothing and raises no event.
             if (String.IsNullOrEmpty(text))
                 return;

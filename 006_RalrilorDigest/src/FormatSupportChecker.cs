@@ -41,7 +41,7 @@ namespace Ralrilor.Digest
                 MatchCollection matches = Regex.Matches(masks, @"\.[^\|]+", RegexOptions.IgnoreCase);
                 foreach (Match match in matches)
                 {
-                    _supportedFormats.Add(_supportedFormats.Count, match.Value);
+                    _supportedFormats.Add(_supportedFormats.Count, match.Value.ToLowerInvariant());
                 }
             }
             catch
@@ -54,7 +54,7 @@ namespace Ralrilor.Digest
         {
             foreach (string file in filesList)
             {
-                string ext = Path.GetExtension(file);
+                string ext = Path.GetExtension(file).ToLowerInvariant();
                 if (!_supportedFormats.ContainsValue(ext))
                 {
                     return false;

@@ -60,7 +60,6 @@ namespace Ralrilor.Digest
         public void Notify(string text)
         {
             OnGetDataFromClient(new ClentData(text));
-            ChannelServices.UnregisterChannel(chan);
         }
         public delegate void DataFromClientEventHandler(object sender, ClentData args);
     }
