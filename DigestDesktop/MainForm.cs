@@ -456,7 +456,10 @@ namespace Ralrilor.Digest
 			TextProcessingResult lastResult = lanroRaForm.TextProcessingResult;
 			lanroRaForm.ShowDialog(this, fileList.Files, GetTextProcessParams());
 			TextProcessingResult result = lanroRaForm.TextProcessingResult;
-			if (result != null && result != lastResult)
+			if (result != null && result != lastResult && result.Documents.Count == 0 && result.HaveErrors())
+				MessageBox.Show(this, string.Join(Environment.NewLine, result.Errors.ConvertAll(m => m.Text).ToArray()),
+					UserMessages.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			else if (result != null && result != lastResult)
 			{
 				processedInfoState.Activate();
 				resultViewer.ShowResult(result);

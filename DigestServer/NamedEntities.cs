@@ -15,12 +15,13 @@ namespace Ralrilor.Digest
 		{
 			new Regex(@"\b(?:(?:https?|ftp)://|www\.)[^\s<>""]*[^\s<>"".,;:!?')\]]|[\w.+-]+@[\w-]+(?:\.[\w-]+)+", RegexOptions.IgnoreCase),
 			new Regex(@"(?<![\w+(])[+(]?\d[\d ().-]{5,}\d(?!\w)"),
-			new Regex(@"\b\d{1,5}(?: \p{Lu}\p{Ll}+){1,3} (?:Street|St|Avenue|Ave|Road|Rd|Boulevard|Lane|Drive|Square|Way|Place)\b"),
+			new Regex(@"\b(?:\d{1,5} )?(?:\p{Lu}\p{Ll}+ ){1,3}(?:Street|St|Avenue|Ave|Road|Rd|Boulevard|Lane|Drive|Square|Way|Place)\b"),
 			new Regex(@"(?<![\w.,])\d+(?:[.,]\d+)*(?!\w)")
 		};
 		private static readonly EntityType[] PatternTypes = { EntityType.Link, EntityType.PhoneNumber, EntityType.Address, EntityType.Number };
 		private static readonly Regex CapitalisedRun = new Regex(@"(?<![\w.@/-])\p{Lu}[\w'-]*(?: \p{Lu}[\w'-]*)*");
 		private static readonly Regex PersonName = new Regex(@"^\p{Lu}\p{Ll}+(?: \p{Lu}\p{Ll}+){1,2}$");
+		private static readonly Regex PlaceWord = new Regex(@"\b(?:in|at|from|near)\s+$", RegexOptions.IgnoreCase);
 		private static readonly HashSet<string> Places = new HashSet<string>(("London Paris Berlin Moscow Rome Madrid Vienna Prague " +
 			"Warsaw Kyiv Tokyo Beijing Delhi Cairo Sydney Toronto Chicago Boston Washington York Europe Asia Africa America " +
 			"Australia England Britain France Germany Russia China Japan India Canada Italy Spain Ukraine Poland").Split(' '));
@@ -35,17 +36,18 @@ namespace Ralrilor.Digest
 						Add(found, document, PatternTypes[p], match.Index, match.Value, taken);
 			HashSet<int> sentenceStarts = new HashSet<int>(sentences.Select(s => s.Start));
 			foreach (Match match in CapitalisedRun.Matches(text))
-				AddName(found, document, match, sentenceStarts, taken);
+				AddName(found, document, text, match, sentenceStarts, taken);
 			foreach (Entity entity in found.Values)
 				document.Entities.Add(entity.Key, entity);
 		}
 
 		/// <summary>
 		/// A run of capitalised words without its leading stop words ("The", "In"): a place when its last word
-		/// is a known place, a person when it is two or three plain names, else another name. A single word
+		/// is a known place or it follows "in", "at", "from" or "near", a person when it is two or three plain
+		/// names, else another name. A single word
 		/// that starts a sentence is no name.
 		/// </summary>
-		private static void AddName(Dictionary<string, Entity> found, Document document, Match run, HashSet<int> sentenceStarts, bool[] taken)
+		private static void AddName(Dictionary<string, Entity> found, Document document, string text, Match run, HashSet<int> sentenceStarts, bool[] taken)
 		{
 			string[] words = run.Value.Split(' ');
 			int first = 0;
@@ -55,19 +57,21 @@ namespace Ralrilor.Digest
 			if (first == words.Length)
 				return;
 			string name = run.Value.Substring(start - run.Index);
-			EntityType type = Places.Contains(words[words.Length - 1]) ? EntityType.GeoPlace
+			bool afterPlaceWord = PlaceWord.IsMatch(text.Substring(Math.Max(0, run.Index - 8), Math.Min(8, run.Index)));
+			EntityType type = Places.Contains(words[words.Length - 1]) || afterPlaceWord && first == 0 ? EntityType.GeoPlace
 				: PersonName.IsMatch(name) ? EntityType.Person : EntityType.Common;
 			if (first < words.Length - 1 || !sentenceStarts.Contains(start) || type == EntityType.GeoPlace)
 				Add(found, document, type, start, name, taken);
 		}
 
 		/// <summary>
-		/// 7 to 15 digits that start with + or stand in three groups at least.
+		/// 7 to 15 digits that start with + or stand in three groups at least, or in two joined by a dash.
 		/// </summary>
 		private static bool IsPhoneNumber(string value)
 		{
 			int digits = value.Count(Char.IsDigit);
-			return digits >= 7 && digits <= 15 && (value[0] == '+' || Regex.Matches(value, @"\d+").Count >= 3);
+			int groups = Regex.Matches(value, @"\d+").Count;
+			return digits >= 7 && digits <= 15 && (value[0] == '+' || groups >= 3 || (groups == 2 && value.Contains("-")));
 		}
 
 		/// <summary>

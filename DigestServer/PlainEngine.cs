@@ -14,7 +14,7 @@ namespace Ralrilor.Digest
 	public class PlainEngine
 	{
 		public static readonly HashSet<string> StopWords = new HashSet<string>((
-			"a about above after again against all also am an and any are as at be because been before being below " +
+			"a about above after again against all also am an and any are as at be because been before being below every " +
 			"between both but by can could did do does doing down during each few for from further had has have having " +
 			"he her here hers herself him himself his how i if in into is it its itself just may me might more most must " +
 			"my myself no nor not now of off on once only or other our ours out over own same she should so some such " +

@@ -33,5 +33,20 @@ namespace DevComponents.DotNetBar
         {
             get { return _shortcuts; }
         }
+
+        /// <summary>
+        /// Runs the Click handlers before the button's DialogResult closes its form (Mono's Button
+        /// closes the form first).
+        /// </summary>
+        protected override void OnClick(System.EventArgs e)
+        {
+            DialogResult result = DialogResult;
+            DialogResult = DialogResult.None;
+            base.OnClick(e);
+            DialogResult = result;
+            Form form = FindForm();
+            if (form != null && result != DialogResult.None)
+                form.DialogResult = result;
+        }
     }
 }
