@@ -35,6 +35,23 @@ namespace Ralrilor.Digest
 		}
 
 		/// <summary>
+		/// A query or a response of the protocol: a root element with its type and an element for its parameters.
+		/// </summary>
+		public static void CreateMessage(XmlDocument document, string rootName, string type, string paramsName)
+		{
+			XmlElement root = document.CreateElement(rootName);
+			root.SetAttribute("Type", type);
+			document.AppendChild(root);
+			AddElement(root, paramsName);
+		}
+
+		public static void LoadMessage(XmlDocument document, string xml)
+		{
+			document.PreserveWhitespace = true;
+			document.LoadXml(xml);
+		}
+
+		/// <summary>
 		/// Writes a node so that line breaks in texts and attributes come back unchanged when it is read.
 		/// </summary>
 		public static string ToXmlString(XmlNode node)

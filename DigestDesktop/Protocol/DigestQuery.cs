@@ -24,16 +24,12 @@ namespace Ralrilor.Digest
 
 		public DigestQuery(DigestQueryType queryType)
 		{
-			XmlElement root = _document.CreateElement("DigestQuery");
-			root.SetAttribute("Type", queryType.ToString());
-			_document.AppendChild(root);
-			XmlUtility.AddElement(root, "QueryParams");
+			XmlUtility.CreateMessage(_document, "DigestQuery", queryType.ToString(), "QueryParams");
 		}
 
 		public DigestQuery(byte[] query)
 		{
-			_document.PreserveWhitespace = true;
-			_document.LoadXml(Encoding.UTF8.GetString(query));
+			XmlUtility.LoadMessage(_document, Encoding.UTF8.GetString(query));
 		}
 
 		public DigestQueryType QueryType

@@ -25,10 +25,7 @@ namespace Ralrilor.Digest
 
 		public DigestResponse(DigestResponseType responseType)
 		{
-			XmlElement root = _document.CreateElement("DigestResponse");
-			root.SetAttribute("Type", responseType.ToString());
-			_document.AppendChild(root);
-			XmlUtility.AddElement(root, "ResponseParams");
+			XmlUtility.CreateMessage(_document, "DigestResponse", responseType.ToString(), "ResponseParams");
 		}
 
 		public DigestResponse(byte[] response)
@@ -38,8 +35,7 @@ namespace Ralrilor.Digest
 
 		public DigestResponse(string xml)
 		{
-			_document.PreserveWhitespace = true;
-			_document.LoadXml(xml);
+			XmlUtility.LoadMessage(_document, xml);
 			ReadMessages(_document.DocumentElement);
 		}
 
