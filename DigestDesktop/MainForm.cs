@@ -297,6 +297,7 @@ namespace Ralrilor.Digest
 			Controls.Add(titleLabel);
 			Controls.Add(ribbonPanel);
 			ClientSize = new System.Drawing.Size(1000, 680);
+			StartPosition = FormStartPosition.Manual;
 			Name = "MainForm";
 			Text = "Digest Desktop";
 			translationAgent = new TranslationAgent();

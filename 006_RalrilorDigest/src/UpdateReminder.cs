@@ -100,6 +100,7 @@ namespace Ralrilor.Digest
                     len += read;
                 }
                 file = encode.GetString(data);
+                response.Close();
             }
             catch (WebException e)
             {

@@ -130,14 +130,15 @@ namespace Ralrilor.Digest
             {
                 TcpClient client = transport.client;
                 client.SendTimeout = transport.sendTimeout;
-                int lengthTransferSequence = data.Length / client.SendBufferSize;
-                if (data.Length == lengthTransferSequence * client.SendBufferSize) lengthTransferSequence--;
+                int sendBufferSize = client.SendBufferSize;
+                int lengthTransferSequence = data.Length / sendBufferSize;
+                if (data.Length == lengthTransferSequence * sendBufferSize) lengthTransferSequence--;
                 int r = 0;
                 for (int i = 0; i < lengthTransferSequence; i++)
                 {
-                    transport._stream.Write(data, r, client.SendBufferSize);
+                    transport._stream.Write(data, r, sendBufferSize);
                     transport.OnTransferedData();
-                    r += client.SendBufferSize;
+                    r += sendBufferSize;
                     transport._stream.Flush();
                 }
                 if (data.Length > r)
