@@ -444,7 +444,11 @@ namespace Ralrilor.Digest
 			{
 				form.TextProcessParams = GetTextProcessParams();
 				form.TCPConnectionSettings = connectionSettings;
-				if (form.ShowDialog(this) != DialogResult.OK)
+				DialogResult result = form.ShowDialog(this);
+				templatesManager.Refresh();
+				galleryProfilesSync.Update();
+				galleryProfilesSync.SetActiveProfile(templatesSync.CurrentProfileTemplate);
+				if (result != DialogResult.OK)
 					return;
 				settingsSyncManager.SetTextSettingsToView(form.TextProcessParams);
 				form.TCPConnectionSettings.SaveToFile(ClientTCPConnectionSettings.OptionsFilePath);

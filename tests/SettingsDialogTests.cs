@@ -73,6 +73,26 @@ namespace DigestTests
 		}
 
 		[Fact]
+		public void OkWithAChangedPageKeepsMyWords()
+		{
+			using (MainWindowTests.Window window = new MainWindowTests.Window())
+			{
+				TextProcessParams settings = new TextProcessParams();
+				settings.AdditionalKeywords.Add(new WeightedWordItem("coral", 1f, new AdvancedCultureInfo("en")));
+				settings.LocalStopWords.Add(new WeightedWordItem("paris", 1f, new AdvancedCultureInfo("en")));
+				window.Settings = settings;
+				MainWindowTests.CloseWhenShown<TextProccessParamsForm>(form =>
+					((CheckBox)form.Controls.Find("dosformatingCheckBox", true)[0]).Checked = true, DialogResult.OK);
+
+				typeof(MainForm).GetMethod("settingsButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
+
+				Assert.True(window.Settings.PreprocessDosFormatting);
+				Assert.Equal("coral", Assert.Single(window.Settings.AdditionalKeywords).Word);
+				Assert.Equal("paris", Assert.Single(window.Settings.LocalStopWords).Word);
+			}
+		}
+
+		[Fact]
 		public void TestConnectionShowsTheServersVersionAndLanguagesOrTheError()
 		{
 			DigestServer server = ServerTests.StartServer(5, 5);

@@ -7,6 +7,7 @@
  * so its saves and installs act on these same pages.
  */
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Evmenex.Controls;
 
@@ -25,8 +26,8 @@ namespace Ralrilor.Digest.View.ProccessParamsDialog
 
         public TextProcessParams TextProcessParams
         {
-            // Returns a new object each time, filled from the pages' current values, so changing
-            // it does not change the pages.
+            // Returns a new object each time, filled from the pages' current values and the kept
+            // word lists, so changing it does not change the pages.
             get
             {
                 TextProcessParams param = new TextProcessParams();
@@ -78,6 +79,7 @@ namespace Ralrilor.Digest.View.ProccessParamsDialog
             // registered with _settingsManager and the profiles page receives both.
             _templateManager = new TemplatesManager(IOSync.CurrentDataDirectory);
             _settingsManager = new SettingsSyncManager();
+            _settingsManager.AddItem(new WordListsSync());
 
             // The add order sets the list order; SetFirstItem then opens "Requisitions".
             navigationListBox.Items.Add(FormElement(requisitionsCaption, new RequisitionsControl()));
@@ -131,6 +133,22 @@ namespace Ralrilor.Digest.View.ProccessParamsDialog
                 navigationListBox.SelectedItem is SettignsElement)
             {
                 (navigationListBox.SelectedItem as SettignsElement).State.Activate();
+            }
+        }
+        /// <summary>
+        /// Keeps the user's word lists, which no page shows, from the settings last set to the pages.
+        /// </summary>
+        private class WordListsSync : BaseItemSync
+        {
+            private TextProcessParams _settings = new TextProcessParams();
+            public override void SetTextSettingsToView(TextProcessParams settings)
+            {
+                _settings = settings;
+            }
+            public override void GetTextSettingsFromView(TextProcessParams settings)
+            {
+                settings.AdditionalKeywords = new List<WeightedWordItem>(_settings.AdditionalKeywords);
+                settings.LocalStopWords = new List<WeightedWordItem>(_settings.LocalStopWords);
             }
         }
         private class SettignsElement
