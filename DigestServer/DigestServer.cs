@@ -68,6 +68,10 @@ namespace Ralrilor.Digest
 			Converters.InitPDFSettings((TextConverterSettings)BaseSerializator.LoadFromFile(TextConverterSettings.OptionsFilePath, typeof(TextConverterSettings)));
 			// The converter looks for XPDF beside the entry assembly, which a test host does not have.
 			XPDFConverter.SetExeDir(exeDirectory);
+			// Work files older than AutoDeletingTime leave the PDF and (when it is on) OCR hot folders.
+			foreach (PDFConverter converter in new PDFConverter[] { new XPDFConverter(Converters.WaitingForStartTime, Converters.AutoDeletingTime), OCRPDFConverter.CreateOcrPdfConverter() })
+				if (converter != null)
+					new Thread(converter.MonitorOldFiles) { IsBackground = true }.Start();
 		}
 
 		/// <summary>

@@ -143,7 +143,7 @@ namespace DigestTests
 		}
 
 		[Fact]
-		public void TheShippedLanguageTranslatesTheWindowAndTheMessages()
+		public void TheShippedLanguagesTranslateTheWindowAndTheMessages()
 		{
 			TranslationManager.SetLngPathAndMask(TestDirectory, "DigestDesktop");
 			try
@@ -155,6 +155,8 @@ namespace DigestTests
 					object button = typeof(MainForm).GetField("addFilesButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
 					Assert.Equal("Добавить файлы", ((ButtonItem)button).Text);
 					Assert.Equal("Предупреждение", TranslationManager.GetString(UserMessages.Section, "Warning", "Warning"));
+					TranslationManager.CurrentLanguage = "EN";
+					Assert.Equal("Add files", ((ButtonItem)button).Text);
 				}
 			}
 			finally

@@ -125,6 +125,22 @@ namespace DigestTests
 			Assert.Equal(3, Assert.Single(firstResult.Documents).Digest.Sentences.Count);
 		}
 
+		[Fact]
+		public void OldWorkFilesLeaveThePdfHotFolder()
+		{
+			string old = Path.Combine(XPDFConverter.DefaultInputPath, "DSS_TMP_" + Path.GetRandomFileName());
+			Directory.CreateDirectory(XPDFConverter.DefaultInputPath);
+			File.WriteAllText(old, "");
+			File.SetLastWriteTime(old, DateTime.Now.AddDays(-1));
+
+			DigestServer server = StartServer(5, 5);
+			for (int i = 0; i < 50 && File.Exists(old); i++)
+				Thread.Sleep(100);
+			server.Stop();
+
+			Assert.False(File.Exists(old));
+		}
+
 		private static Document Process(string text, TextProcessParams queryParams)
 		{
 			Document document = new Document("text");

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Iveonik.Controls;
 using Ralrilor.Digest;
@@ -107,6 +110,21 @@ namespace DigestTests
 				System.Text.RegularExpressions.Regex.Matches(html, "</UL>").Count);
 			Assert.Contains("notes &amp; &lt;draft&gt;.txt", html);
 			Assert.Contains("empty.bin (file does not contain text data)", html);
+		}
+
+		[Fact]
+		public void TheRootPageWarnsOfADocumentThatFailed()
+		{
+			DigestServer server = ServerTests.StartServer(5, 5);
+			ProxyProcessorAsync client = new ProxyProcessorAsync();
+			client.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			client.BeginProcessText("", new List<TextSegment> { TextSegment.CreatePlainTextSegment("Clipboard 1", "A good text."),
+				new TextSegment(SegmentType.BinaryTextSegment, "damaged.pdf", Encoding.ASCII.GetBytes("%PDF-1.4\ngarbage")) }, new TextProcessParams());
+			while (client.Busy())
+				Thread.Sleep(100);
+			server.Stop();
+
+			Assert.Contains("<p>Some documents have errors.</p>", new SourceListView(client.LastProcessingResult).ContentAsHtmlString);
 		}
 	}
 }

@@ -87,7 +87,7 @@ namespace Ralrilor.Digest
 
 		protected abstract ResultInfo MonitorResult();
 
-		private void MonitorOldFiles()
+		internal void MonitorOldFiles()
 		{
 			while (true)
 			{

@@ -148,7 +148,7 @@ namespace Ralrilor.Digest
 			try
 			{
 				BeginningTextProcessingParams processingParams = (BeginningTextProcessingParams)param;				
-				textProcessingResult = proxyProcessor.ProcessText(processingParams.ID, processingParams.TextSources, processingParams.TextProcessParams);
+				textProcessingResult = PostProcessing.FormPostProcessResult(proxyProcessor.ProcessText(processingParams.ID, processingParams.TextSources, processingParams.TextProcessParams));
 				
 				if (terminationRequired== false)
 					GenerateEventWithControlInvoke(new ShowProgress(OnProcessingEndAsync), new DigestProgressArgs(String.Empty, 1, "Text processing is finished"));
