@@ -19,6 +19,7 @@ namespace Ralrilor.Digest
 		public ProcessingFinishedResponse Result;
 		private readonly TextProcessParams _params;
 		private readonly List<TextSegment> _sources;
+		private RecursiveConverter _converter;
 
 		public DigestSession(TextProcessParams queryParams, List<TextSegment> sources)
 		{
@@ -32,6 +33,16 @@ namespace Ralrilor.Digest
 			Thread thread = new Thread(Run);
 			thread.IsBackground = true;
 			thread.Start();
+		}
+
+		/// <summary>
+		/// Also stops the conversion that runs for the session.
+		/// </summary>
+		public override void Stop()
+		{
+			base.Stop();
+			if (_converter != null)
+				_converter.Stop();
 		}
 
 		private void Run()
@@ -63,7 +74,7 @@ namespace Ralrilor.Digest
 		/// The documents of one source: a plain text as it is, a file through the converters
 		/// (one document per text they give, e.g. each member of a container).
 		/// </summary>
-		public static List<Document> ReadSource(TextSegment source, TextProcessParams queryParams)
+		public List<Document> ReadSource(TextSegment source, TextProcessParams queryParams)
 		{
 			List<Document> documents = new List<Document>();
 			if (source.IsPlainText)
@@ -73,7 +84,7 @@ namespace Ralrilor.Digest
 				documents.Add(MakeDocument(source.Name, text, queryParams));
 				return documents;
 			}
-			foreach (TextEntity entity in new RecursiveConverter(queryParams.Ocr, queryParams.PreprocessDosFormatting).GetTextEntities(source.Name, source.Data))
+			foreach (TextEntity entity in (_converter = new RecursiveConverter(queryParams.Ocr, queryParams.PreprocessDosFormatting)).GetTextEntities(source.Name, source.Data))
 			{
 				Document document = MakeDocument(entity.Name, entity.Text, queryParams);
 				document.Errors.AddRange(entity.Errors);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using Ralrilor.Digest;
 using Ralrilor.Digest.Client;
@@ -123,6 +124,36 @@ namespace DigestTests
 			Assert.Empty(second.Documents);
 			Assert.Empty(firstResult.Errors);
 			Assert.Equal(3, Assert.Single(firstResult.Documents).Digest.Sentences.Count);
+		}
+
+		[Fact]
+		public void CancelAfterTheFirstProgressEndsTheSessionAndTheClient()
+		{
+			DigestServer server = StartServer(5, 5);
+			Dictionary<string, DigestSession> sessions = (Dictionary<string, DigestSession>)typeof(DigestServer).GetField("_sessions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+			DigestSession session = null;
+			ActiveProxyProcessor client = Client(server);
+			client.ProcessingProgress += (sender, args) =>
+			{
+				if (!args.Stage.StartsWith("The source"))
+				{
+					session = sessions.Values.Single();
+					client.AbortCurrentProcessing();
+				}
+			};
+			List<TextSegment> sources = Enumerable.Range(1, 500).Select(i => TextSegment.CreatePlainTextSegment("Clipboard " + i, Report)).ToList();
+			TextProcessingResult result = null;
+			Thread thread = new Thread(() => result = client.ProcessText("", sources, Params(3)));
+			thread.IsBackground = true;
+			thread.Start();
+
+			Assert.True(thread.Join(10000), "The client goes on sending TerminateQuery.");
+			Assert.True(SpinWait.SpinUntil(session.IsFinished, 10000));
+			server.Stop();
+
+			Assert.Equal(ProcessorState.Terminated, session.State);
+			Assert.Empty(sessions);
+			Assert.Equal("Session is canceled by user.", Assert.Single(result.Errors).Text);
 		}
 
 		private static Document Process(string text, TextProcessParams queryParams)

@@ -127,7 +127,7 @@ namespace Ralrilor.Digest
 		{
 			if (System.Windows.Forms.Application.OpenForms.Count > 0)
 			{
-				System.Windows.Forms.Application.OpenForms[0].Invoke(method, new object[1] { args });
+				System.Windows.Forms.Application.OpenForms[0].BeginInvoke(method, new object[1] { args });
 			}
 		}
 

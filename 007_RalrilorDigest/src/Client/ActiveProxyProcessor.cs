@@ -187,7 +187,7 @@ namespace Ralrilor.Digest.Client
 			}
 			public void ChangeState(BaseActiveClientState nextState)
 			{
-				if (Processor._terminationRequired)
+				if (Processor._terminationRequired && nextState != null)
 					Processor._state = CreateTerminationState();
 				else
 					Processor._state = nextState;
