@@ -7,10 +7,13 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using DocumentFormat.OpenXml.Packaging;
 using Evmenex.ASCnvLib.ASCnvLibDll;
+using NPOI.HSSF.UserModel;
 using OpenMcdf;
 using Ralrilor.Digest;
 using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 using Ocr = Ralrilor.Digest.TextProcessParams.OcrConverterSelectionParams;
 
 namespace DigestTests
@@ -131,6 +134,50 @@ namespace DigestTests
 			BitConverter.GetBytes(rtf.Length).CopyTo(compressed, 4);
 
 			Assert.Equal("Body from RTF\r\n", Convert("mail.msg", Msg(compressed))[0].Text);
+		}
+
+		[Fact]
+		public void OfficePackagesComeBackUnderTheirFileNames()
+		{
+			MemoryStream docx = new MemoryStream();
+			using (WordprocessingDocument package = WordprocessingDocument.Create(docx, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
+				package.AddMainDocumentPart().Document = new W.Document(new W.Body(new W.Paragraph(new W.Run(new W.Text("Words of the document.")))));
+			MemoryStream odt = new MemoryStream();
+			using (ZipArchive archive = new ZipArchive(odt, ZipArchiveMode.Create))
+			{
+				using (StreamWriter writer = new StreamWriter(archive.CreateEntry("mimetype").Open()))
+					writer.Write("application/vnd.oasis.opendocument.text");
+				using (StreamWriter writer = new StreamWriter(archive.CreateEntry("content.xml").Open()))
+					writer.Write("<office:document-content xmlns:office='urn:oasis:names:tc:opendocument:xmlns:office:1.0' xmlns:text='urn:oasis:names:tc:opendocument:xmlns:text:1.0'>"
+						+ "<office:body><office:text><text:h>Title</text:h><text:p>Words of <text:span>the text</text:span>.</text:p></office:text></office:body></office:document-content>");
+			}
+
+			TextEntity word = ConvertOne("report.docx", docx.ToArray());
+			TextEntity open = ConvertOne("report.odt", odt.ToArray());
+
+			Assert.Equal(new[] { "report.docx", "Words of the document.\r\n" }, new[] { word.Name, word.Text });
+			Assert.Equal(new[] { "report.odt", "Title\r\nWords of the text.\r\n" }, new[] { open.Name, open.Text });
+		}
+
+		[Fact]
+		public void RtfComesBackAsItsWords()
+		{
+			byte[] rtf = Encoding.ASCII.GetBytes("{\\rtf1\\ansi{\\fonttbl{\\f0 Arial;}}\\f0 Some \\b bold\\b0  w\\'f6rds\\par Second line}");
+
+			Assert.Equal("Some bold wörds\r\nSecond line\r\n", ConvertOne("note.rtf", rtf).Text);
+		}
+
+		[Fact]
+		public void ExcelWorkbookComesBackAsItsCells()
+		{
+			HSSFWorkbook workbook = new HSSFWorkbook();
+			NPOI.SS.UserModel.IRow row = workbook.CreateSheet("Sheet").CreateRow(0);
+			row.CreateCell(0).SetCellValue("Cell text");
+			row.CreateCell(1).SetCellValue(2.5);
+			MemoryStream xls = new MemoryStream();
+			workbook.Write(xls);
+
+			Assert.Equal("Sheet\r\nCell text\t2.5\r\n", ConvertOne("table.xls", xls.ToArray()).Text);
 		}
 
 		[Fact]

@@ -89,6 +89,7 @@ namespace Ralrilor.Digest
 				else
 				{
 					List<TextEntity> entities = textConverter.GetTextEntities(dataEntity.Name, dataEntity.Data);
+					CheckCorrectNames(entities);
 					textEntities.AddRange(entities);
 				}
 			}

@@ -2,16 +2,28 @@
 // (Formats, FormatConverter, StorageExtractor, MsgExtractor): format detection by content (PDF, TIFF, OLE compound
 // file/MSG, ZIP, text), text files in UTF-8, UTF-16 (with a BOM, or without one as MsgExtractor hands on a message
 // body) and the ANSI code page, HTML with its tags stripped, and ZIP containers walked through the callbacks.
+// Office documents hand on to NuGet packages: Word .docx and PowerPoint .pptx to DocumentFormat.OpenXml, Excel .xlsx
+// and .xls to NPOI, RTF to RtfPipe (its HTML then stripped); OpenDocument text comes from its content.xml.
 // Anything else ends in an ErrorInfo: Code 1 unknown format, 2 damaged data, 3 not converted by this library.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Presentation;
 using Evmenex.ASCnvLib.ASCnvLibDll;
+using NPOI.HSSF.Extractor;
+using NPOI.HSSF.UserModel;
+using NPOI.XSSF.Extractor;
+using NPOI.XSSF.UserModel;
 using OpenMcdf;
+using RtfPipe;
 
 namespace Evmenex.ASCnvLib
 {
@@ -35,6 +47,9 @@ namespace Evmenex.ASCnvLib
             internal DataKinds Kind;
             internal string Text;
             internal ErrorInfo Error;
+            // A document's text is read only when it is converted; Part names its text part in a package.
+            internal Func<string> Read;
+            internal string Part;
         }
 
         public class ErrorInfo
@@ -79,7 +94,8 @@ namespace Evmenex.ASCnvLib
         /// error, then as Extracted answers: skipped, walked into (ACTION_EXTRACT on a container) or converted, the text
         /// or the error going to Converted. A document is converted and handed to Converted with itemName null; when it
         /// can't be, errorInfo is set and no callback is called. OpenXML/ODF packages count as documents (the callers'
-        /// option "ProcessOpenXmlAsDocuments = 1"), which are not converted here.
+        /// option "ProcessOpenXmlAsDocuments = 1"): a Word, PowerPoint or OpenDocument text comes named as its part
+        /// (\WordML.xml, \PresentationML.xml, \OpenDocument.xml) after the package's name.
         /// </summary>
         public static bool ConvertFilesInMemoryContainer(string fileName, byte[] data, string options,
             BeforeExtractCb onBeforeExtract, ExtractedCb onExtracted, ConvertedCb onConverted,
@@ -103,7 +119,8 @@ namespace Evmenex.ASCnvLib
             errorInfo = ToText(sourceInfo, out text);
             if (errorInfo == null)
             {
-                onConverted(null, new ItemInfo(data.Length), new FileData(text.ToCharArray(), null), sourceInfo, null, context);
+                onConverted(sourceInfo.Part == null ? null : fileName + sourceInfo.Part, new ItemInfo(data.Length),
+                    new FileData(text.ToCharArray(), null), sourceInfo, null, context);
             }
             return errorInfo == null;
         }
@@ -142,7 +159,7 @@ namespace Evmenex.ASCnvLib
                     }
                     string text;
                     ErrorInfo error = ToText(info, out text);
-                    onConverted(name, itemInfo, error == null ? new FileData(text.ToCharArray(), null) : null, info, error, context);
+                    onConverted(name + info.Part, itemInfo, error == null ? new FileData(text.ToCharArray(), null) : null, info, error, context);
                 }
             }
         }
@@ -167,7 +184,7 @@ namespace Evmenex.ASCnvLib
             }
             if (StartsWith(data, "{\\rtf"))
             {
-                return Format("RTF", DataKinds.DATA_DOCUMENT);
+                return Document("RTF", () => StripTags(Rtf.ToHtml(new MemoryStream(data))));
             }
             return Text(name, data);
         }
@@ -179,7 +196,8 @@ namespace Evmenex.ASCnvLib
                 using (RootStorage root = RootStorage.Open(new MemoryStream(data), StorageModeFlags.None))
                 {
                     bool mail = root.ContainsEntry("__substg1.0_001A001E") || root.ContainsEntry("__substg1.0_001A001F");
-                    SourceInfo info = Format(mail ? "MSG" : "OLE", DataKinds.DATA_DOCUMENT);
+                    SourceInfo info = Document(mail ? "MSG" : "OLE", root.ContainsEntry("Workbook")
+                        ? () => new ExcelExtractor(new HSSFWorkbook(new MemoryStream(data))).Text : (Func<string>)null);
                     info.IsTextDocument = !mail;
                     info.IsMailMessage = mail;
                     return info;
@@ -198,12 +216,64 @@ namespace Evmenex.ASCnvLib
                 using (ZipArchive zip = new ZipArchive(new MemoryStream(data)))
                 {
                     bool package = zip.GetEntry("[Content_Types].xml") != null || zip.GetEntry("mimetype") != null;
-                    return package ? Format("OFFICE", DataKinds.DATA_DOCUMENT) : Format("ZIP", DataKinds.DATA_CONTAINER);
+                    Func<string, bool> has = path => zip.Entries.Any(e => e.FullName.StartsWith(path));
+                    if (!package)
+                    {
+                        return Format("ZIP", DataKinds.DATA_CONTAINER);
+                    }
+                    if (has("content.xml"))
+                    {
+                        return Document("OFFICE", () => OpenDocumentText(data), @"\OpenDocument.xml");
+                    }
+                    if (has("word/"))
+                    {
+                        return Document("OFFICE", () => WordText(data), @"\WordML.xml");
+                    }
+                    if (has("ppt/"))
+                    {
+                        return Document("OFFICE", () => SlidesText(data), @"\PresentationML.xml");
+                    }
+                    return Document("OFFICE", has("xl/")
+                        ? () => new XSSFExcelExtractor(new XSSFWorkbook(new MemoryStream(data))).Text : (Func<string>)null);
                 }
             }
             catch (InvalidDataException e)
             {
                 return Failed("ZIP", Damaged, "Damaged ZIP archive: " + e.Message);
+            }
+        }
+
+        private static string WordText(byte[] data)
+        {
+            using (WordprocessingDocument word = WordprocessingDocument.Open(new MemoryStream(data), false))
+            {
+                return Lines(word.MainDocumentPart.Document.Body.Descendants<DocumentFormat.OpenXml.Wordprocessing.Paragraph>());
+            }
+        }
+
+        private static string SlidesText(byte[] data)
+        {
+            using (PresentationDocument slides = PresentationDocument.Open(new MemoryStream(data), false))
+            {
+                PresentationPart part = slides.PresentationPart;
+                return Lines(part.Presentation.SlideIdList.Elements<SlideId>().SelectMany(id =>
+                    ((SlidePart)part.GetPartById(id.RelationshipId)).Slide.Descendants<DocumentFormat.OpenXml.Drawing.Paragraph>()));
+            }
+        }
+
+        private static string Lines(IEnumerable<OpenXmlElement> paragraphs)
+        {
+            return string.Join("\n", paragraphs.Select(p => p.InnerText));
+        }
+
+        private static string OpenDocumentText(byte[] data)
+        {
+            XNamespace text = "urn:oasis:names:tc:opendocument:xmlns:text:1.0";
+            using (ZipArchive zip = new ZipArchive(new MemoryStream(data)))
+            using (Stream content = zip.GetEntry("content.xml").Open())
+            {
+                return string.Join("\n", XDocument.Load(content).Descendants()
+                    .Where(e => e.Name == text + "p" || e.Name == text + "h").Select(e => e.Value));
             }
         }
 
@@ -252,7 +322,16 @@ namespace Evmenex.ASCnvLib
 
         private static ErrorInfo ToText(SourceInfo info, out string text)
         {
-            text = info.Text == null ? null : Regex.Replace(info.Text, @"\r\n|\r|\n", "\r\n");
+            text = null;
+            try
+            {
+                text = info.Text ?? info.Read?.Invoke();
+            }
+            catch (Exception e)
+            {
+                return new ErrorInfo(Damaged, "Damaged " + info.FormatId + " document: " + e.Message);
+            }
+            text = text == null ? null : Regex.Replace(text, @"\r\n|\r|\n", "\r\n");
             if (text != null && !text.EndsWith("\r\n"))
             {
                 text += "\r\n";
@@ -263,6 +342,14 @@ namespace Evmenex.ASCnvLib
         private static SourceInfo Format(string formatId, DataKinds kind)
         {
             return new SourceInfo { FormatId = formatId, Kind = kind, IsTextDocument = kind == DataKinds.DATA_DOCUMENT };
+        }
+
+        private static SourceInfo Document(string formatId, Func<string> read, string part = null)
+        {
+            SourceInfo info = Format(formatId, DataKinds.DATA_DOCUMENT);
+            info.Read = read;
+            info.Part = part;
+            return info;
         }
 
         private static SourceInfo Failed(string formatId, int code, string message)
