@@ -84,7 +84,8 @@ namespace Ralrilor.Digest
 				documents.Add(MakeDocument(source.Name, text, queryParams));
 				return documents;
 			}
-			foreach (TextEntity entity in (_converter = new RecursiveConverter(queryParams.Ocr, queryParams.PreprocessDosFormatting)).GetTextEntities(source.Name, source.Data))
+			_converter = new RecursiveConverter(queryParams.Ocr, queryParams.PreprocessDosFormatting);
+			foreach (TextEntity entity in _converter.GetTextEntities(source.Name, source.Data))
 			{
 				Document document = MakeDocument(entity.Name, entity.Text, queryParams);
 				document.Errors.AddRange(entity.Errors);

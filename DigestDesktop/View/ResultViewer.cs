@@ -45,12 +45,13 @@ namespace Ralrilor.Digest.View
 
         public void Navigate(string digestUri)
         {
-            IView view = CreateView(Uri.UnescapeDataString(digestUri));
+            string address = Uri.UnescapeDataString(digestUri);
+            IView view = CreateView(address);
             if (view == null)
                 return;
             _html = view.ContentAsHtmlString;
             _browser.DocumentText = _html;
-            _tree.NavigateElement(Uri.UnescapeDataString(digestUri));
+            _tree.NavigateElement(address);
         }
 
         /// <summary>
@@ -116,11 +117,11 @@ namespace Ralrilor.Digest.View
 
         private void browser_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
-            string address = Uri.UnescapeDataString(e.Url.OriginalString);
-            if (UriRegex.IsMatch(address))
+            Match match = UriRegex.Match(Uri.UnescapeDataString(e.Url.OriginalString));
+            if (match.Success)
             {
                 e.Cancel = true;
-                Navigate(UriRegex.Match(address).Value);
+                Navigate(match.Value);
             }
         }
     }
