@@ -186,6 +186,8 @@ namespace DigestTests
 			string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			string[] folders = { Path.Combine(folder, "Input"), Path.Combine(folder, "Output"), Path.Combine(folder, "Error") };
 			string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/OcrServer/ocr-server.sh"));
+			// The converter writes into the input folder at once; the server script makes it only when it has started.
+			Array.ForEach(folders, f => Directory.CreateDirectory(f));
 			Process server = Process.Start(new ProcessStartInfo(script, string.Join(" ", folders)) { UseShellExecute = false });
 			MemoryStream tiff = new MemoryStream();
 			using (Bitmap bitmap = new Bitmap(1400, 200))
