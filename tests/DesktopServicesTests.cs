@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Channels;
+using System.Text;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using Evmenex.Controls;
@@ -158,9 +159,14 @@ namespace DigestTests
 					TranslationManager.CurrentLanguage = "EN";
 					Assert.Equal("Add files", ((ButtonItem)button).Text);
 				}
+				string folder = TempFolder();
+				File.WriteAllText(Path.Combine(folder, "DigestDesktop.en.lng"), File.ReadAllText(Path.Combine(TestDirectory, "DigestDesktop.en.lng")), new UTF8Encoding(true));
+				TranslationManager.SetLngPathAndMask(folder, "DigestDesktop");
+				Assert.Equal("Add files", TranslationManager.GetString("EN", "Ralrilor.Digest.MainForm", "addFilesButton.Text", ""));
 			}
 			finally
 			{
+				TranslationManager.SetLngPathAndMask(TestDirectory, "DigestDesktop");
 				TranslationManager.CurrentLanguage = "";
 			}
 		}

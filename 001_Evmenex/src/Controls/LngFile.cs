@@ -356,7 +356,7 @@ namespace Evmenex.Controls
                             if ( !(next.StartsWith("'")  ||  next.StartsWith("#")) )
                             throw new LngSyntaxException("\"+\" found, but prolongation not found: " + currentString);
 
-                        currentString = currentString.Substring(0, currentString.Length - 1) + "#10#13" + next;
+                        currentString = currentString.Substring(0, currentString.Length - 1) + "#13#10" + next;
                         }
                     else
                         break;
@@ -560,10 +560,11 @@ namespace Evmenex.Controls
                 UnicodeEncoding ue = new UnicodeEncoding(true, true);
                 return ue.GetString(contents, 2, len - 2);
                 }
-            else //if no BOM, UTF8 is assumed.
+            else //if no UTF-16 BOM, UTF8 is assumed; its own BOM is skipped.
                 {
                 UTF8Encoding ue = new UTF8Encoding(false, true);
-                return ue.GetString(contents);
+                int start = (len > 2 && contents[0] == 0xEF && contents[1] == 0xBB && contents[2] == 0xBF) ? 3 : 0;
+                return ue.GetString(contents, start, len - start);
                 }
             }
 

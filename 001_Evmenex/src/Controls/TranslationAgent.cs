@@ -75,6 +75,8 @@ namespace Evmenex.Controls
                 TranslationManager.LanguageChanged -= LangChanged;
                 LangChanged = null;
                 }
+            if (mainParent != null)
+                mainParent.HandleCreated -= ControlNeedToTranslate;
             ControlNeedToTranslate = null;
             if (disposing && (components != null))
             {

@@ -72,6 +72,8 @@ namespace Evmenex.Controls
         private static string GetIDFromFilename(string mask, string filename)
             {
             filename = Path.GetFileName(filename);
+            if (filename.Length < mask.Length + 1 + LngExtension.Length) //no ID between the mask and the extension
+                return null;
             string res = filename.Substring(mask.Length + 1);
             res = res.Substring(0, res.Length - LngExtension.Length);
             return res.ToUpperInvariant();

@@ -117,7 +117,7 @@ namespace Evmenex.Text
                     }
                 else if (lst.Count == 1)
                     {
-                    strings[ind] = value;
+                    strings[ind] = lst[0];
                     return;
                     }
                 strings.RemoveAt(ind);
