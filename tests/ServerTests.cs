@@ -116,14 +116,29 @@ namespace DigestTests
 			thread.Start();
 
 			Assert.True(started.WaitOne(10000));
+			TaskDispatcher dispatcher = (TaskDispatcher)typeof(DigestServer).GetField("_dispatcher", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+			Assert.True(SpinWait.SpinUntil(() => dispatcher.CountActiveTasks == 1, 10000));
+			List<TaskProcessor> running = dispatcher.ActiveTask;
 			TextProcessingResult second = Client(server).ProcessText("", new List<TextSegment> { TextSegment.CreatePlainTextSegment("Clipboard 2", Garden) }, Params(3));
 			thread.Join();
+			Assert.True(SpinWait.SpinUntil(() => dispatcher.CountActiveTasks == 0, 10000));
 			server.Stop();
+
+			// The list taken while the task ran stays as it was when the dispatcher removes the finished task.
+			Assert.Single(running);
 
 			Assert.Equal(DigestServer.BusyMessage, Assert.Single(second.Errors).Text);
 			Assert.Empty(second.Documents);
 			Assert.Empty(firstResult.Errors);
 			Assert.Equal(3, Assert.Single(firstResult.Documents).Digest.Sentences.Count);
+		}
+
+		[Fact]
+		public void TheServerStartsWhileItsConverterSettingsAreOpenForReading()
+		{
+			StartServer(5, 5).Stop();
+			using (new FileStream(TextConverterSettings.OptionsFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+				StartServer(5, 5).Stop();
 		}
 
 		[Fact]

@@ -42,7 +42,7 @@ namespace Ralrilor.Digest
 
         public static object LoadFromFile(string fileName, Type type)
         {
-            return LoadFromStream(new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite), type);
+            return LoadFromStream(new FileStream(fileName, FileMode.Open, FileAccess.Read), type);
         }
 
         public static object LoadFromStream(Stream stream, Type type)

@@ -38,12 +38,13 @@ namespace Ralrilor.Digest
         private static String recievedDir;
         private static String sendDir;
         private static bool createdLog = false;
+        private static readonly object syncRoot = new object();
 
         private static void CreateNeedFolders()
         {
+            lock (syncRoot)
             if (!createdLog)
             {
-                createdLog = true;
                 String path = Path.Combine(ExePath, DirectoryLog);
                 if (!Directory.Exists(path))
                 {
@@ -68,12 +69,13 @@ namespace Ralrilor.Digest
                 {
                     Enable = false;
                 }
+                createdLog = true;
             }
         }
 
         public static void SetEventLog(EventLog eLog)
         {
-            lock (eventLog)
+            lock (syncRoot)
             {
                 eventLog = eLog;
                 if (eventLog != null)
@@ -117,7 +119,7 @@ namespace Ralrilor.Digest
         {
             if (eventLog != null)
             {
-                lock (eventLog)
+                lock (syncRoot)
                 {
                     try
                     {

@@ -59,7 +59,7 @@ namespace Ralrilor.Digest
                 List<TaskProcessor> res;
                 lock (activeTasks)
                 {
-                    res = activeTasks;
+                    res = new List<TaskProcessor>(activeTasks);
                 }
                 return res; 
             }
