@@ -4,8 +4,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Remoting.Channels;
+using System.Text;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using Evmenex.Controls;
@@ -90,9 +93,9 @@ namespace DigestTests
 		/// The update check compares with the entry assembly's version, so it runs in a domain whose
 		/// entry is a small program of version 1.0: 1 = newer version offered, 0 = latest, 2 = error.
 		/// </summary>
-		static int CheckForUpdates(string versionFile)
+		static int CheckForUpdates(string url, string folder)
 		{
-			string exe = Path.Combine(Path.GetDirectoryName(versionFile), "check.exe");
+			string exe = Path.Combine(folder, "check.exe");
 			CompilerParameters options = new CompilerParameters(new[] { typeof(UpdateReminder).Assembly.Location, "System.dll" }, exe);
 			options.GenerateExecutable = true;
 			new CSharpCodeProvider().CompileAssemblyFromSource(options, "[assembly: System.Reflection.AssemblyVersion(\"1.0\")]" +
@@ -104,7 +107,7 @@ namespace DigestTests
 			AppDomain domain = AppDomain.CreateDomain("check", null, new AppDomainSetup { ApplicationBase = TestDirectory });
 			try
 			{
-				return domain.ExecuteAssembly(exe, new[] { new Uri(versionFile).AbsoluteUri, Path.GetDirectoryName(versionFile) });
+				return domain.ExecuteAssembly(exe, new[] { url, folder });
 			}
 			finally
 			{
@@ -115,14 +118,34 @@ namespace DigestTests
 		[Fact]
 		public void TheUpdateCheckComparesTheServedVersion()
 		{
-			string file = Path.Combine(TempFolder(), "version.txt");
+			string folder = TempFolder(), file = Path.Combine(folder, "version.txt");
 
 			File.WriteAllText(file, "9999.0\r\nhttp://updates.example/new");
-			Assert.Equal(1, CheckForUpdates(file));
+			Assert.Equal(1, CheckForUpdates(new Uri(file).AbsoluteUri, folder));
 			File.WriteAllText(file, "0.1\r\nhttp://updates.example/old");
-			Assert.Equal(0, CheckForUpdates(file));
+			Assert.Equal(0, CheckForUpdates(new Uri(file).AbsoluteUri, folder));
 			File.Delete(file);
-			Assert.Equal(2, CheckForUpdates(file));
+			Assert.Equal(2, CheckForUpdates(new Uri(file).AbsoluteUri, folder));
+
+			// A web server's reply in chunks gives no length.
+			TcpListener port = new TcpListener(IPAddress.Loopback, 0);
+			port.Start();
+			string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+			port.Stop();
+			using (HttpListener server = new HttpListener())
+			{
+				server.Prefixes.Add(url);
+				server.Start();
+				server.BeginGetContext(result =>
+				{
+					HttpListenerResponse response = server.EndGetContext(result).Response;
+					response.SendChunked = true;
+					byte[] reply = Encoding.UTF8.GetBytes("9999.0\r\nhttp://updates.example/new");
+					response.OutputStream.Write(reply, 0, reply.Length);
+					response.Close();
+				}, null);
+				Assert.Equal(1, CheckForUpdates(url, folder));
+			}
 		}
 
 		[Fact]
@@ -140,6 +163,8 @@ namespace DigestTests
 
 			Assert.False(File.Exists(Path.Combine(folder, "old.tmp")));
 			Assert.True(File.Exists(Path.Combine(folder, "new.tmp")));
+			new TimeoutFileEraser { Folder = folder, Timeout = 60 }.SaveToXml(settings);
+			Assert.Equal(60, TimeoutFileEraser.LoadFromXml(settings).Timeout);
 		}
 
 		[Fact]

@@ -92,6 +92,26 @@ namespace DigestTests
 		}
 
 		[Fact]
+		public void AppliedWordsAreTheSettingsWhenTheChangeIsTold()
+		{
+			using (Window window = new Window())
+			{
+				string[] told = null;
+				window.Item<SettingsSyncManager>("settingsSyncManager").SettingsChanged +=
+					delegate { told = window.Settings.AdditionalKeywords.ConvertAll(w => w.Word).ToArray(); };
+				CloseWhenShown<WordsForm>(form =>
+				{
+					form.Controls.Find("textBoxX1", true)[0].Text = "alpha beta";
+					((Button)form.Controls.Find("applyButton", true)[0]).PerformClick();
+				});
+
+				window.Item<ButtonItem>("myKeywordsButton").PerformClick();
+
+				Assert.Equal(new[] { "alpha", "beta" }, told);
+			}
+		}
+
+		[Fact]
 		public void ProfilesSwitchTheRibbonBetweenSavedAndDefaultValues()
 		{
 			using (Window window = new Window())

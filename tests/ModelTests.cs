@@ -58,8 +58,12 @@ namespace DigestTests
 			AssertSameSettings(settings, new ProfileManager(folder).LoadProfile("short"));
 
 			settings.KeywordsNumber = 3;
-			new ProfileManager(folder).SaveSettingsAsProfile("other", settings);
-			Assert.Equal(3, new TemplatesManager(folder).LoadTemplate("other").KeywordsNumber);
+			ProfileManager profiles = new ProfileManager(folder);
+			profiles.SaveSettingsAsProfile("Other", settings);
+			Assert.Equal(3, new TemplatesManager(folder).LoadTemplate("Other").KeywordsNumber);
+			Assert.Equal(3, profiles.LoadProfile("Other").KeywordsNumber);
+			Assert.True(profiles.RenameProfile("Other", "Renamed"));
+			Assert.Equal(3, profiles.LoadProfile("Renamed").KeywordsNumber);
 			Directory.Delete(folder, true);
 		}
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Ralrilor.Digest;
 using Ralrilor.Digest.Client;
 using Xunit;
@@ -69,6 +70,25 @@ namespace DigestTests
 			Assert.Contains(version.Languages, language => language.Name == "en");
 			Assert.Null(size.Version);
 			Assert.Equal(new ServerSettings().MaxQuerySize, size.MaxQuerySize);
+		}
+
+		[Fact]
+		public void AQueryOverTheServersSizeLimitIsNotProcessed()
+		{
+			ServerSettings settings = new ServerSettings();
+			settings.Port = 0;
+			settings.MaxQuerySize = 100;
+			DigestServer server = new DigestServer(settings);
+			server.Start();
+			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
+			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			MainWindowTests.CloseWhenShown<Form>(message => { });
+
+			DialogResult result = new LanroRaForm(proxy, typeof(LanroRaForm).Assembly)
+				.ShowDialog(null, new List<TextSegment> { TextSegment.CreatePlainTextSegment("Clipboard", Report) }, Params(3));
+			server.Stop();
+
+			Assert.Equal(DialogResult.Cancel, result);
 		}
 
 		[Fact]

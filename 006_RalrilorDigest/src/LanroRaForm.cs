@@ -111,9 +111,10 @@ namespace Ralrilor.Digest
                 DigestProcessorAsync.BeginProcessText("", segments, textProcessingParams);
 
                 ShowDialog(owner);
+                return DialogResult.OK;
             }
 
-            return DialogResult.OK;
+            return DialogResult.Cancel;
         }
 
         protected virtual bool CheckCorrectSize(TextProcessParams textProcessingParams, List<TextSegment> segments)

@@ -120,10 +120,10 @@ namespace Ralrilor.Digest
             {
                 string profilePath = Path.Combine(Folder, name + Extention);
                 Profile prof;
-                if (!_profiles.ContainsKey(name))
+                if (!_profiles.ContainsKey(name.ToLower()))
                 {
                     prof = new Profile(name, name, profilePath, false);
-                    _profiles.Add(name, prof);
+                    _profiles.Add(name.ToLower(), prof);
                 }
                 StreamWriter sw = new StreamWriter(profilePath);
                 sw.Write(settings.ToXmlString());
@@ -176,7 +176,7 @@ namespace Ralrilor.Digest
                             string newPath = Path.Combine(folder, newName + Extention);
                             File.Move(oldProfile.Path, newPath);
                             Profile newProfile = new Profile(newName, newName, newPath, false);
-                            newDictionary.Add(newName, newProfile);
+                            newDictionary.Add(newName.ToLower(), newProfile);
                         }
                         catch
                         {
@@ -196,7 +196,7 @@ namespace Ralrilor.Digest
 
         public bool ContainName(string name)
         {
-            return _profiles.ContainsKey(name);
+            return _profiles.ContainsKey(name.ToLower());
         }
 
         public void Refresh()
@@ -214,7 +214,7 @@ namespace Ralrilor.Digest
         {
             if (ContainName(name))
             {
-                return _profiles[name];
+                return _profiles[name.ToLower()];
             }
             return null;
         }

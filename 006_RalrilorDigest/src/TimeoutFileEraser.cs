@@ -61,7 +61,8 @@ namespace Ralrilor.Digest
             CreateNewXmlElement(doc, root, _elementTimeoutName, _Timeout.ToString());
 
             XmlElement extRoot = CreateNewXmlElement(doc, root, _elementExtRootName, "");
-            foreach (string exp in Extensions)
+            // No list, like an empty one, means files of every extension.
+            foreach (string exp in Extensions ?? new List<string>())
             {
                 CreateNewXmlElement(doc, extRoot, _elementExtName, exp);
             }

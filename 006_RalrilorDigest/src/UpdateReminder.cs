@@ -88,8 +88,12 @@ namespace Ralrilor.Digest
                 System.Text.Encoding encode = new System.Text.UTF8Encoding();
                 WebResponse response = request.GetResponse();
                 if (response.ContentLength > 8 * 1024)
+                {
+                    response.Close();
                     throw new WebException(UserMessages.ErrorTooLong);
-                byte[] data = new byte[response.ContentLength];
+                }
+                // A chunked reply gives no length (-1): up to 8 KB of it is read.
+                byte[] data = new byte[response.ContentLength < 0 ? 8 * 1024 : response.ContentLength];
                 Stream resultStream = response.GetResponseStream();
                 int len = 0;
                 while (len < data.Length)
@@ -99,7 +103,7 @@ namespace Ralrilor.Digest
                         break;
                     len += read;
                 }
-                file = encode.GetString(data);
+                file = encode.GetString(data, 0, len);
                 response.Close();
             }
             catch (WebException e)
@@ -153,7 +157,10 @@ namespace Ralrilor.Digest
 
             GetFile(out file, out errorMessage);
             if (errorMessage != null)
+            {
+                SetCurrentUnseccessfullCheckDate();
                 return false;
+            }
 
             Evmenex.Text.Strings strings = new Evmenex.Text.Strings();
             strings.Text = file;

@@ -139,11 +139,11 @@ namespace Ralrilor.Digest
         {
 
             _workWords[_currentLanguage] = textBoxX1.Text;
+            _words = MakeClone(_workWords);
             if (_changed)
             {
                 OnWordsChanged(new EventArgs());
             }
-            _words = MakeClone(_workWords);
             _changed = false;
             applyButton.Enabled = false;
         }
