@@ -46,7 +46,8 @@ namespace Ralrilor.Digest
         /// </returns>
         public static bool IsNetRemoting(string[] args)
         {
-            if (PropExistInCommandLine(args, remoteParam) != -1)
+            int start = PropExistInCommandLine(args, remoteParam);
+            if (start != -1 && start + 1 < args.Length)
             {
                 return true;
             }

@@ -25,9 +25,10 @@ namespace Ralrilor.Digest
         public FormatSupportChecker(string fileName)
         {
             string masks = "";
+            XmlTextReader reader = null;
             try
             {
-                XmlTextReader reader = new XmlTextReader(fileName);
+                reader = new XmlTextReader(fileName);
                 reader.XmlResolver = null;
                 while (reader.Read())
                 {
@@ -47,6 +48,11 @@ namespace Ralrilor.Digest
             catch
             {
                 throw new IOException("Can't read file :" + FileName + " or file didn't exist");
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
             }
         }
 

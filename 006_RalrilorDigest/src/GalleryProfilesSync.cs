@@ -38,6 +38,9 @@ namespace Ralrilor.Digest
             Brush brush = new SolidBrush(Color.White);
             RectangleF rect = new RectangleF(3, size.Height/2-10, size.Width-3, size.Height/2+10);
             gr.DrawString(name, fnt, brush, rect);
+            gr.Dispose();
+            fnt.Dispose();
+            brush.Dispose();
             return bmp;
         }
 
@@ -46,6 +49,8 @@ namespace Ralrilor.Digest
             Graphics gr = Graphics.FromImage(bmp);
             Brush brush = new SolidBrush(color);
             gr.FillRectangle(brush, 0, 0, bmp.Width, bmp.Height);
+            gr.Dispose();
+            brush.Dispose();
         }
         #endregion
 

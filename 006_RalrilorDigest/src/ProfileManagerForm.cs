@@ -175,8 +175,10 @@ namespace Ralrilor.Digest
             _activeProfileName = (templatesListBox.SelectedItem as TemplatesManager.Template).FileNameWithoutExtention;
             _needReloadSettings = true;
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, UserMessages.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
     }
