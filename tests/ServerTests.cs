@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using Ralrilor.Digest;
@@ -69,6 +70,45 @@ namespace DigestTests
 			Assert.Contains(version.Languages, language => language.Name == "en");
 			Assert.Null(size.Version);
 			Assert.Equal(new ServerSettings().MaxQuerySize, size.MaxQuerySize);
+		}
+
+		[Fact]
+		public void RequestsCloseTheirConnections()
+		{
+			DigestServer server = StartServer(5, 5);
+			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
+			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			int handles = Directory.GetFileSystemEntries("/proc/self/fd").Length;
+
+			for (int i = 0; i < 50; i++)
+				proxy.GetGlobalParam(GlobalParam.Params.Version);
+			int handlesAfter = Directory.GetFileSystemEntries("/proc/self/fd").Length;
+			server.Stop();
+
+			Assert.InRange(handlesAfter - handles, -50, 5);
+		}
+
+		[Fact]
+		public void TheSslTransportSendsEachRequestOverTls()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			SSLDigestTransport transport = new SSLDigestTransport();
+			transport.ServerAddress = IPAddress.Loopback.ToString();
+			transport.PortNumber = ((IPEndPoint)listener.LocalEndpoint).Port;
+			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
+			proxy.Transport = transport;
+			Thread thread = new Thread(() => { try { proxy.GetGlobalParam(GlobalParam.Params.Version); } catch (Exception) { } });
+			thread.IsBackground = true;
+			thread.Start();
+
+			using (TcpClient client = listener.AcceptTcpClient())
+			{
+				NetworkStream stream = client.GetStream();
+				Assert.Equal(new int[] { 0x16, 3 }, new int[] { stream.ReadByte(), stream.ReadByte() });
+			}
+			listener.Stop();
+			Assert.True(thread.Join(10000));
 		}
 
 		[Fact]
@@ -151,7 +191,7 @@ namespace DigestTests
 			ActiveProxyProcessor client = Client(server);
 			client.ProcessingProgress += (sender, args) =>
 			{
-				if (!args.Stage.StartsWith("The source"))
+				if (session == null && !args.Stage.StartsWith("The source"))
 				{
 					session = sessions.Values.Single();
 					client.AbortCurrentProcessing();
@@ -165,11 +205,43 @@ namespace DigestTests
 
 			Assert.True(thread.Join(10000), "The client goes on sending TerminateQuery.");
 			Assert.True(SpinWait.SpinUntil(session.IsFinished, 10000));
+			TextProcessingResult next = client.ProcessText("", new List<TextSegment> { TextSegment.CreatePlainTextSegment("Clipboard 1", Garden) }, Params(3));
 			server.Stop();
 
 			Assert.Equal(ProcessorState.Terminated, session.State);
 			Assert.Empty(sessions);
 			Assert.Equal("Session is canceled by user.", Assert.Single(result.Errors).Text);
+			Assert.Empty(next.Errors);
+			Assert.Equal(3, Assert.Single(next.Documents).Digest.Sentences.Count);
+		}
+
+		[Fact]
+		public void CancelFromTheWindowDoesNotWaitForTheWorker()
+		{
+			DigestServer server = StartServer(5, 5);
+			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
+			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			System.Diagnostics.Stopwatch cancel = null;
+			proxy.ProcessingProgressAsync += (sender, args) =>
+			{
+				if (cancel == null && !args.Stage.StartsWith("The source"))
+				{
+					cancel = System.Diagnostics.Stopwatch.StartNew();
+					proxy.AbortCurrentProcessing();
+					cancel.Stop();
+				}
+			};
+			using (System.Windows.Forms.Form window = new System.Windows.Forms.Form())
+			{
+				window.Show();
+				proxy.BeginProcessText("", Enumerable.Range(1, 500).Select(i => TextSegment.CreatePlainTextSegment("Clipboard " + i, Report)).ToList(), Params(3));
+				while (proxy.Busy())
+					System.Windows.Forms.Application.DoEvents();
+			}
+			server.Stop();
+
+			Assert.InRange(cancel.ElapsedMilliseconds, 0, 5000);
+			Assert.Equal("Session is canceled by user.", Assert.Single(proxy.LastProcessingResult.Errors).Text);
 		}
 
 		private static Document Process(string text, TextProcessParams queryParams)

@@ -55,6 +55,8 @@ namespace Ralrilor.Digest
             public void Close(TCPDataTransport transport)
             {
                 transport.client.Client.Shutdown(SocketShutdown.Both);
+                transport._stream.Close();
+                transport.client.Close();
                 ChangeState(transport, TCPCreation.Instance());
             }
 
@@ -292,7 +294,7 @@ namespace Ralrilor.Digest
 
         public object Clone()
         {
-            return new TCPDataTransport(Settings, DataPassedSize);
+            return Activator.CreateInstance(GetType(), Settings, DataPassedSize);
         }
 
         public event EventHandler TransferedData;

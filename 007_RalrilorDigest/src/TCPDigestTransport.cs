@@ -135,7 +135,7 @@ namespace Ralrilor.Digest
 
 		public virtual object Clone()
 		{
-			TCPDigestTransport clone = new TCPDigestTransport();
+			TCPDigestTransport clone = (TCPDigestTransport)Activator.CreateInstance(GetType());
 			clone.tcpDataTransport = (TCPDataTransport)clone.tcpDataTransport.Clone();
 			clone.ServerAddress = ServerAddress;
 			clone.PortNumber = PortNumber;

@@ -102,6 +102,7 @@ namespace Ralrilor.Digest.Client
 		public TextProcessingResult ProcessText(string requestID,	List<TextSegment> textSources,	TextProcessParams textProcessParams)
 		{
 			_resultingDigest = new TextProcessingResult();
+			_terminationRequired = false;
 			_textProcessParams = textProcessParams;
 			_textSegments = textSources;
 			
