@@ -54,7 +54,7 @@ namespace Ralrilor.Digest
 			if (HaveDocsErrors(result))
 			{
 				LogMessage msgDocError = new LogMessage(LogMessage.MessageType.Fatal, "Some documents have errors.");
-				result.Warnings.Add(msgDocError);
+				result.Errors.Add(msgDocError);
 			}
 			if (HaveDocsWarnings(result))
 			{

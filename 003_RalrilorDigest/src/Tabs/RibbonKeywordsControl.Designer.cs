@@ -106,7 +106,7 @@ namespace Ralrilor.Digest.Tabs
 
         private void RibbonKeywordsControl_MouseLeave(object sender, System.EventArgs e)
         {
-            this.BackColor = System.Drawing.Color.Gray;
+            this.BackColor = System.Drawing.Color.Transparent;
         }
 
         #endregion
