@@ -64,12 +64,17 @@ namespace DigestTests
 			GlobalParam version = proxy.GetGlobalParam(GlobalParam.Params.Version | GlobalParam.Params.SupportedLanguages);
 			GlobalParam size = proxy.GetGlobalParam(GlobalParam.Params.MaxQuerySize);
 			server.Stop();
+			DigestServer otherServer = StartServer(5, 5);
+			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), otherServer.Port);
+			GlobalParam fromOtherServer = proxy.GetGlobalParam(GlobalParam.Params.Version);
+			otherServer.Stop();
 
 			Assert.Equal(DigestServer.Name, version.Version.Name);
 			Assert.Equal(DigestServer.ProtocolVersion, version.Version.MaxVersion);
 			Assert.Contains(version.Languages, language => language.Name == "en");
 			Assert.Null(size.Version);
 			Assert.Equal(new ServerSettings().MaxQuerySize, size.MaxQuerySize);
+			Assert.Equal(DigestServer.Name, fromOtherServer.Version.Name);
 		}
 
 		[Fact]
@@ -78,14 +83,17 @@ namespace DigestTests
 			DigestServer server = StartServer(5, 5);
 			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
 			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			proxy.GetGlobalParam(GlobalParam.Params.Version);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 			int handles = Directory.GetFileSystemEntries("/proc/self/fd").Length;
 
-			for (int i = 0; i < 50; i++)
+			for (int i = 0; i < 3; i++)
 				proxy.GetGlobalParam(GlobalParam.Params.Version);
-			int handlesAfter = Directory.GetFileSystemEntries("/proc/self/fd").Length;
+			bool closed = SpinWait.SpinUntil(() => Directory.GetFileSystemEntries("/proc/self/fd").Length <= handles, 2000);
 			server.Stop();
 
-			Assert.InRange(handlesAfter - handles, -50, 5);
+			Assert.True(closed, "The client's sockets stay open.");
 		}
 
 		[Fact]

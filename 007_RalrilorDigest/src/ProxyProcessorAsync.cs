@@ -168,7 +168,7 @@ namespace Ralrilor.Digest
 
 		public GlobalParam GetGlobalParam(GlobalParam.Params requiredParams)
 		{
-			if (proxyProcessor == null)
+			if (proxyProcessor == null || !Busy())
 				proxyProcessor = new ActiveProxyProcessor(this.Transport, this.delayProgressQuery, this._autentification);
 			
 			GlobalParam rez = proxyProcessor.GetGlobalParam(requiredParams);
