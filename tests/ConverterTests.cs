@@ -7,6 +7,8 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using DocumentFormat.OpenXml.Packaging;
 using Evmenex.ASCnvLib.ASCnvLibDll;
 using NPOI.HSSF.UserModel;
@@ -123,7 +125,7 @@ namespace DigestTests
 		}
 
 		[Fact]
-		public void RtfBodyWithoutAnsiCodePageComesBack()
+		public void RtfBodyWithoutAnsiCodePageComesBackCompressedOrStored()
 		{
 			byte[] rtf = Encoding.ASCII.GetBytes("{\\rtf1\\ansi\\fromhtml1 {\\*\\htmltag64 <html><body>}Body from RTF{\\*\\htmltag72 </body></html>}}");
 			// LZFu with literals only: a flag byte of 0 before each run of eight bytes, after a 16-byte header.
@@ -132,8 +134,13 @@ namespace DigestTests
 				lzfu.AddRange(new byte[] { 0 }.Concat(rtf.Skip(i).Take(8)));
 			byte[] compressed = lzfu.ToArray();
 			BitConverter.GetBytes(rtf.Length).CopyTo(compressed, 4);
+			// Type "MELA": the RTF follows the header as it is.
+			byte[] stored = new byte[16].Concat(rtf).ToArray();
+			BitConverter.GetBytes(rtf.Length).CopyTo(stored, 4);
+			Encoding.ASCII.GetBytes("MELA").CopyTo(stored, 8);
 
 			Assert.Equal("Body from RTF\r\n", Convert("mail.msg", Msg(compressed))[0].Text);
+			Assert.Equal("Body from RTF\r\n", Convert("mail.msg", Msg(stored))[0].Text);
 		}
 
 		[Fact]
@@ -181,7 +188,7 @@ namespace DigestTests
 		}
 
 		[Fact]
-		public void TiffComesBackThroughOcrWhenOcrOnlyIsChosen()
+		public void TiffComesBackThroughOcrWhenOcrOnlyIsChosenAndASilentServerGivesAnError()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 			string[] folders = { Path.Combine(folder, "Input"), Path.Combine(folder, "Output"), Path.Combine(folder, "Error") };
@@ -206,6 +213,19 @@ namespace DigestTests
 				Assert.Contains("Printed words here", text.Text);
 				Assert.True(text.SourceInfo.OCR);
 				Assert.Equal(1, text.SourceInfo.Pages);
+
+				// A server that takes the input and then answers nothing: the conversion ends after AutoDeletingTime.
+				string silent = Path.Combine(folder, "Silent");
+				Directory.CreateDirectory(silent);
+				Converters.InitPDFSettings(new TextConverterSettings(true, silent, folders[1], folders[2]) { AutoDeletingTime = 2 });
+				Task<TextEntity> conversion = Task.Run(() => ConvertOne("scan.tif", tiff.ToArray(), Ocr.OcrOnly));
+				while (!conversion.IsCompleted && Directory.GetFiles(silent).Length == 0)
+					Thread.Sleep(50);
+				Array.ForEach(Directory.GetFiles(silent), File.Delete);
+
+				Assert.True(conversion.Wait(30000));
+				Assert.Equal("", conversion.Result.Text);
+				Assert.Contains("External converter does not work or overloaded.", conversion.Result.Errors[0].Text);
 			}
 			finally
 			{

@@ -22,7 +22,9 @@ namespace Ralrilor.Digest
 			byte[] bytes = new byte[data.Length];
 			
 			data.Position = 0;
-			data.Read(bytes, 0, (int)data.Length);
+			int read = 0, count;
+			while (read < bytes.Length && (count = data.Read(bytes, read, bytes.Length - read)) > 0)
+				read += count;
 
 			return GetTextEntities(filename, bytes);
 		}

@@ -85,13 +85,14 @@ namespace Ralrilor.Digest
             using (FileStream f = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.Write))
             {
                 FileSecurity fileSecurity = f.GetAccessControl();
-                SecurityIdentifier everyoneSid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
-                NTAccount everyone = (NTAccount)everyoneSid.Translate(typeof(NTAccount));
+                // Full control goes to the account that writes the file, not to every user of the machine.
+                SecurityIdentifier userSid = WindowsIdentity.GetCurrent().User;
+                NTAccount user = (NTAccount)userSid.Translate(typeof(NTAccount));
 
-                FileSystemAccessRule everyoneFileSystemAccessRule = new FileSystemAccessRule(everyone
+                FileSystemAccessRule userFileSystemAccessRule = new FileSystemAccessRule(user
                     , FileSystemRights.FullControl
                     , AccessControlType.Allow);
-                fileSecurity.AddAccessRule(everyoneFileSystemAccessRule);
+                fileSecurity.AddAccessRule(userFileSystemAccessRule);
                 File.SetAccessControl(file, fileSecurity);
             }
 

@@ -62,6 +62,13 @@ namespace Ralrilor.Digest
             Array.Copy(UTF8Encoding.ASCII.GetBytes(dictionary), 0, outputbuf, 0, 207);
             outpos = 207;
 
+            // Type "MELA": the RTF follows the header uncompressed.
+            if (comptype == 0x414C454D)
+            {
+                Array.Copy(inputbuf, 0, outputbuf, 207, Math.Min(rawsize, inputbuf.Length));
+                outpos += rawsize;
+            }
+
 
             while (outpos < rawsize + 207)
             {
@@ -211,7 +218,7 @@ namespace Ralrilor.Digest
                 }
 
 
-                if ((Text.StartsWith(@"\f")) & (Text.Length == 3))
+                if (System.Text.RegularExpressions.Regex.IsMatch(Text, @"^\\f\d+$"))
                 {
                     var decoder = System.Text.Encoding.GetEncoding(curCP);
                     byte[] wordbuf = new byte[word.Position];

@@ -111,10 +111,15 @@ namespace Ralrilor.Digest
                 encodeStr = "001F";
             }
 
-            extractAttaches(msg, dataEntities, "");
-
-            msg.Close();
-            File.Delete(tempFile);
+            try
+            {
+                extractAttaches(msg, dataEntities, "");
+            }
+            finally
+            {
+                msg.Close();
+                File.Delete(tempFile);
+            }
 
             return dataEntities;
         }

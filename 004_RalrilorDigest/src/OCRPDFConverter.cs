@@ -31,7 +31,8 @@ namespace Ralrilor.Digest
 			while (!FileUtilities.CanRead(resultXMLFilePath) && !FileUtilities.CanRead(errorResultXMLFilePath))
 			{
 				Thread.Sleep(100);
-				if (System.IO.File.Exists(inputPath) && DateTime.Now - startTime > WaitingForStartTime)
+				// A server that has taken the input but gives no result within the work files' lifetime has failed too.
+				if ((System.IO.File.Exists(inputPath) && DateTime.Now - startTime > WaitingForStartTime) || DateTime.Now - startTime > AutoDeletingTime)
 				{
 					try { System.IO.File.Delete(inputPath); }
 					catch {}

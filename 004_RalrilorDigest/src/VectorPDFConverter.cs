@@ -36,11 +36,15 @@ namespace Ralrilor.Digest
         // Waiting for the result or the error file of the external converter.
         protected override ResultInfo MonitorResult()
         {
+            DateTime startTime = DateTime.Now;
             string errorPath = Path.Combine(outputFolder, ID + ErrorExtention);
 
             while (!File.Exists(outputPath) && !File.Exists(errorPath))
             {
                 Thread.Sleep(100);
+                // No result within the work files' lifetime: the external converter has failed.
+                if (DateTime.Now - startTime > AutoDeletingTime)
+                    return new ResultInfo(true, TooBigWaitingStartTimeError);
             }
 
             if (File.Exists(outputPath))

@@ -74,6 +74,7 @@ namespace Ralrilor.Digest
             info.WindowStyle = ProcessWindowStyle.Hidden;
             info.FileName = _xpdfExeFile;
             info.Arguments = commandLine;
+            _activeProcess?.Dispose();
             _activeProcess = Process.Start(info);
             _activeProcess.WaitForExit();
 
