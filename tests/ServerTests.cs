@@ -72,7 +72,7 @@ namespace DigestTests
 		}
 
 		[Fact]
-		public void TwoSourcesGiveTwoDocumentsWithDigestKeywordsAndEntities()
+		public void EachSourceGivesADocumentWithDigestKeywordsAndEntities()
 		{
 			DigestServer server = StartServer(5, 5);
 			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
@@ -80,13 +80,14 @@ namespace DigestTests
 			List<TextSegment> sources = new List<TextSegment>();
 			sources.Add(TextSegment.CreateBinaryTextSegment(file));
 			sources.Add(TextSegment.CreatePlainTextSegment("Clipboard 1", Garden));
+			sources.Add(TextSegment.CreatePlainTextSegment("Clipboard 2", "Thanks for the roses \U0001F339. The garden is lovely."));
 
 			TextProcessingResult result = Client(server).ProcessText("", sources, Params(2));
 			server.Stop();
 			File.Delete(file);
 
 			Assert.Empty(result.Errors);
-			Assert.Equal(new string[] { Path.GetFileName(file), "Clipboard 1" }, result.Files);
+			Assert.Equal(new string[] { Path.GetFileName(file), "Clipboard 1", "Clipboard 2" }, result.Files);
 			Assert.Equal(Params(2).ToXmlString(), result.QueryParams.ToXmlString());
 			Assert.Equal(result.Files, result.Documents.Select(d => d.Name));
 			foreach (Document document in result.Documents)
@@ -101,6 +102,7 @@ namespace DigestTests
 			Assert.Equal(new string[] { "Mary Jones" }, Texts(result.Documents[1], EntityType.Person));
 			Assert.Equal(new string[] { "Paris" }, Texts(result.Documents[1], EntityType.GeoPlace));
 			Assert.Equal(2, result.Documents[1].GetEntities(EntityType.Person)[0].Entries.Count);
+			Assert.Equal("Thanks for the roses \U0001F339.", result.Documents[2].Digest.Sentences[0].Text);
 		}
 
 		[Fact]

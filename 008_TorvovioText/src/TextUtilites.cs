@@ -169,7 +169,9 @@ namespace Torvovio.Text
 
             StringBuilder sb = new StringBuilder(text);
             for (int i = 0; i < text.Length; i++)
-                if (TextUtilites.IsNotXML10ValidChar(text[i]))
+                if (char.IsSurrogatePair(text, i))
+                    i++; // a surrogate pair: [#x10000-#x10FFFF], valid
+                else if (TextUtilites.IsNotXML10ValidChar(text[i]))
                     sb[i] = replaceChar;
             return sb.ToString();
         }
@@ -521,11 +523,13 @@ namespace Torvovio.Text
         {
             if (unicodeString.Length > 0)
             {
-                byte[] resBuffer = new byte[unicodeString.Length];
+                // The ANSI code page may take more than one byte a character (double-byte code pages, UTF-8).
+                byte[] resBuffer = new byte[Encoding.Default.GetMaxByteCount(unicodeString.Length)];
+                int written;
 
                 fixed (byte* resBuf = resBuffer)
                 fixed (char* uniBuf = unicodeString)
-                    TextUtilites.WideCharToMultiByte(
+                    written = TextUtilites.WideCharToMultiByte(
                           TextUtilites.CP_ACP,
                           0,
                           uniBuf,
@@ -534,6 +538,7 @@ namespace Torvovio.Text
                           resBuffer.Length,
                           null,
                           null);                
+                Array.Resize(ref resBuffer, written);
                 return resBuffer;
             }
             else
