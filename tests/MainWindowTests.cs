@@ -121,6 +121,21 @@ namespace DigestTests
 		}
 
 		[Fact]
+		public void TheActivatedPageIsActiveWhenItsEventIsRaised()
+		{
+			using (Window window = new Window())
+			{
+				NavigationManager navigation = window.Item<NavigationManager>("navigationManager");
+				BaseItemState seen = null;
+				navigation.ChildActivated += delegate { seen = navigation.ActiveItem; };
+
+				typeof(MainForm).GetMethod("resultButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
+
+				Assert.Same(window.Item<BaseItemState>("processedInfoState"), seen);
+			}
+		}
+
+		[Fact]
 		public void CancelledProfileNameReloadsNothing()
 		{
 			IOSync.CurrentDataDirectory = IOSync.DesktopDataDirPath;

@@ -113,6 +113,21 @@ namespace DigestTests
 		}
 
 		[Fact]
+		public void EachArchiveOfTheSourcesTreeHoldsItsOwnFiles()
+		{
+			TextProcessingResult result = new TextProcessingResult();
+			result.QueryParams = new TextProcessParams();
+			result.Files.AddRange(new[] { "notes.zip", "notes.zipx" });
+			result.Documents.Add(new Document("notes.zip\\a.txt"));
+			result.Documents.Add(new Document("notes.zipx\\b.txt"));
+
+			string html = new SourceListView(result).ContentAsHtmlString;
+
+			Assert.Contains(">notes.zipx</a>", html);
+			Assert.Contains(">b.txt</a>", html);
+		}
+
+		[Fact]
 		public void TheRootPageWarnsOfADocumentThatFailed()
 		{
 			DigestServer server = ServerTests.StartServer(5, 5);

@@ -70,8 +70,8 @@ namespace Ralrilor.Digest
         /// <param name="e"></param>
         private void item_BecameActive(object sender, EventArgs e)
         {
-            OnChildActivated();
             _activeItem = sender as BaseItemState;
+            OnChildActivated();
             foreach (BaseItemState item in _items)
             {
                 if (item != sender)

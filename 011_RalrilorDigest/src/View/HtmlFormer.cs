@@ -92,7 +92,7 @@ namespace Ralrilor.Digest.View
 		{
 			foreach (Document doc in docs)
 			{
-				if (doc.Name.IndexOf(file, StringComparison.OrdinalIgnoreCase) == 0)
+				if (doc.Name.Equals(file, StringComparison.OrdinalIgnoreCase) || doc.Name.IndexOf(file + "\\", StringComparison.OrdinalIgnoreCase) == 0)
 				{
 					return true;
 				}
@@ -290,7 +290,7 @@ namespace Ralrilor.Digest.View
 				foreach (var file in files)
 				{
 					cnt++;
-					if (file.IndexOf(archive) == 0)
+					if (file.IndexOf(archive + "\\") == 0)
 					{
 						var str = file.Substring(archive.Length + 1);
 						sl.Add(str);

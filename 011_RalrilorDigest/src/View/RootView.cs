@@ -128,7 +128,7 @@ namespace Ralrilor.Digest.View
         {
             foreach(Document document in textProcessingResult.Documents)
             {
-                if (document.Name.IndexOf(file) == 0)
+                if (document.Name == file || document.Name.IndexOf(file + "\\") == 0)
                     return true;
             }
             return false;
