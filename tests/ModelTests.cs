@@ -64,6 +64,25 @@ namespace DigestTests
 		}
 
 		[Fact]
+		public void SettingsSavedUnderAPlainFileNameLandInTheWorkingFolder()
+		{
+			string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+			string working = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory(folder);
+			try
+			{
+				new Ralrilor.BaseSerializator().SaveToFile("plain.settings");
+
+				Assert.IsType<Ralrilor.BaseSerializator>(Ralrilor.BaseSerializator.LoadFromFile(Path.Combine(folder, "plain.settings"), typeof(Ralrilor.BaseSerializator)));
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(working);
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
 		public void SpellingsOfOneValueAreEqual()
 		{
 			Assert.Equal(Requisitions.Keywords, Requisitions.KeyWords);

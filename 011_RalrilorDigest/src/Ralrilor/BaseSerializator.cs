@@ -15,7 +15,7 @@ namespace Ralrilor
 		public void SaveToFile(String fileName)
 		{
 			String path = Path.GetDirectoryName(fileName);
-			if (!Directory.Exists(path))
+			if (path != "" && !Directory.Exists(path))
 			{
 				Directory.CreateDirectory(path);
 			}
