@@ -18,19 +18,19 @@ namespace Iveonik.Controls
 		
 		
 		public static string FindMenuCaption = "Find";
-		private static bool _FindEnableAction = false;
+		private bool _FindEnableAction = false;
 		
 		public static string CopyMenuCaption = "Copy";
-		private static bool _CopyEnableAction = false;
+		private bool _CopyEnableAction = false;
 		
 		public static string PrintPreviewMenuCaption = "Print Preview";
-		private static bool _PrintPreviewEnableAction = false;
+		private bool _PrintPreviewEnableAction = false;
 		
 		public static string PrintMenuCaption = "Print";
-		private static bool _PrintEnableAction = false;
+		private bool _PrintEnableAction = false;
 
 		public static string SelectAllMenuCaption = "Select All";
-		private static bool _SelectAllEnableAction = false;
+		private bool _SelectAllEnableAction = false;
 
         public static string UnsupportedIEVersion = "This action is unsupported for your current IE version.";
 
@@ -38,7 +38,7 @@ namespace Iveonik.Controls
 		private TranslationAgent translationAgent1;
 		private bool _DocLoaded;
 
-		private bool _firstTime = true;
+		private HtmlDocument _hookedDocument;
 		private string _characterMacro = "character";
 		private string _section = "WebContextMenu";
 		private List<string> _filename = new List<string>();
@@ -108,12 +108,13 @@ namespace Iveonik.Controls
 
 			_DocLoaded = true;
 
-			if (_firstTime)
+			// Each new page brings a new document object, so the handlers go onto each new one.
+			if (this.Document != _hookedDocument)
 			{
 				this.Document.Click += new System.Windows.Forms.HtmlElementEventHandler(Document_Click);				
 				this.Document.MouseUp += new System.Windows.Forms.HtmlElementEventHandler(Document_MouseUp);
 
-				_firstTime = false;
+				_hookedDocument = this.Document;
 			}
 		}
         /// <summary>
@@ -448,7 +449,7 @@ namespace Iveonik.Controls
 		{
 			public override bool EnableAction
 			{
-				get { return WebbrowserIS._CopyEnableAction; }
+				get { return Owner._CopyEnableAction; }
 			}
 
 			public override string Caption
@@ -477,7 +478,7 @@ namespace Iveonik.Controls
 		{
 			public override bool EnableAction
 			{
-				get { return WebbrowserIS._PrintPreviewEnableAction; }
+				get { return Owner._PrintPreviewEnableAction; }
 			}
 
 			public override string Caption
@@ -503,7 +504,7 @@ namespace Iveonik.Controls
 		{
 			public override bool EnableAction
 			{
-				get { return WebbrowserIS._SelectAllEnableAction; }
+				get { return Owner._SelectAllEnableAction; }
 			}
 
 			public override string Caption
@@ -533,7 +534,7 @@ namespace Iveonik.Controls
 		{
 			public override bool EnableAction
 			{
-				get { return WebbrowserIS._PrintEnableAction; }
+				get { return Owner._PrintEnableAction; }
 			}
 
 			public override string Caption
@@ -563,7 +564,7 @@ namespace Iveonik.Controls
 
             public override bool EnableAction
             {
-                get { return WebbrowserIS._FindEnableAction; }
+                get { return Owner._FindEnableAction; }
             }
 
 			public override string Caption
