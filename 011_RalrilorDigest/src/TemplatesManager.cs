@@ -194,9 +194,9 @@ namespace Ralrilor.Digest
         public bool RenameProfile(string oldName, string newName)
         {
             // Settings are loaded before any file is deleted, so they survive removal of the old
-            // file, and a file already named newName is overwritten. Exceptions from load, delete
-            // or save are not caught and reach the caller. The list entry keeps its place and only
-            // its name changes, which also moves its Path.
+            // file, and a file already named newName is overwritten and its entry dropped.
+            // Exceptions from load, delete or save are not caught and reach the caller. The list
+            // entry keeps its place and only its name changes, which also moves its Path.
             Template profileTemplate = GetTemplate(oldName);
             if (profileTemplate == null)
                 return false;
@@ -211,6 +211,9 @@ namespace Ralrilor.Digest
 
             newProfile.Save(profileSettings);
 
+            Template overwritten = GetTemplate(newName);
+            if (overwritten != profileTemplate)
+                Templates.Remove(overwritten);
             profileTemplate.FileNameWithoutExtention = newName;
 
             return true;

@@ -20,8 +20,8 @@ namespace Ralrilor.Digest.View
             {
                 rbRelativeSize.Checked = true;
                 // Example: -2500 shows 25 %, and integer division drops remainders, so -2550 also
-                // shows 25; saving 25 % writes -2500 back.
-                nudRelativeSize.Value = (-param.DigestSize / 100);
+                // shows 25; saving 25 % writes -2500 back. Below one percent shows the box's 1.
+                nudRelativeSize.Value = System.Math.Max(1, -param.DigestSize / 100);
             }
             else
             {

@@ -31,9 +31,11 @@ namespace Ralrilor.Digest.View
 			String fileName = Path.Combine(IconPath, Guid.NewGuid() + ".png");
 			try
 			{
-				Icon ico = IconReader.GetFileIcon(fileNameToSave, IconReader.IconSize.Small, false);
-				Bitmap bitmap = ico.ToBitmap();
-				bitmap.Save(fileName, ImageFormat.Png);
+				using (Icon ico = IconReader.GetFileIcon(fileNameToSave, IconReader.IconSize.Small, false))
+				using (Bitmap bitmap = ico.ToBitmap())
+				{
+					bitmap.Save(fileName, ImageFormat.Png);
+				}
 			}
 			catch
 			{

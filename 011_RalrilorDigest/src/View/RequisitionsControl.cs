@@ -29,6 +29,9 @@ namespace Ralrilor.Digest.View
             {
                 item.Checked = ((param.Requisitions & item.Requisition) != 0);
             }
+            // A box already in its state raises no change, so the sub-controls follow here too.
+            Keywords_CheckedChanged(this, EventArgs.Empty);
+            Digest_CheckedChanged(this, EventArgs.Empty);
         }
 
         public void GetTextSettingsFromView(TextProcessParams param)

@@ -51,6 +51,7 @@ namespace Ralrilor.Digest.View
                 {
                     components.Dispose();
                 }
+                dialogForm.Dispose();
             }
             base.Dispose( disposing );
         }

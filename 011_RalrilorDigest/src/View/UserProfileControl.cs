@@ -157,8 +157,8 @@ namespace Ralrilor.Digest.View
                 if (!string.IsNullOrEmpty(name))
                     Refresh(name);
             }
-            catch
-            { }
+            catch (Exception ex)
+            { MessageBox.Show(ex.Message, UserMessages.Error, MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
         private void deleteButton_Click(object sender, EventArgs e)
         {
@@ -181,8 +181,8 @@ namespace Ralrilor.Digest.View
                 _currentSettignsTemplate.Settings= (templatesListBox.SelectedItem as TemplatesManager.Template).Load();
                 _settingsManager.SetTextSettingsToView(_currentSettignsTemplate.Settings);
             }
-            catch
-            { }
+            catch (Exception ex)
+            { MessageBox.Show(ex.Message, UserMessages.Error, MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
         /// <summary>
         /// Selects an index only when it lies within the list's range; for any other number,

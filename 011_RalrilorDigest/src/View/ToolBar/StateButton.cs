@@ -111,10 +111,14 @@ namespace Ralrilor.Digest.View.ToolBar
             // exception is swallowed and the shown image stays unchanged.
             try
             {
+                // The gray copy is made for each disable, so the one shown is let go when replaced.
+                Image shown = BackgroundImage;
                 if(Enabled)
                     BackgroundImage = unFocusedImage;
                 else
                     BackgroundImage = MakeGrayImage(unFocusedImage);
+                if (shown != null && shown != unFocusedImage && shown != mouseEnterImage && shown != mousePressImage)
+                    shown.Dispose();
             }
             catch(Exception)
             {}
