@@ -31,9 +31,11 @@ namespace Ralrilor.Digest.View
 			String fileName = Path.Combine(IconPath, Guid.NewGuid() + ".png");
 			try
 			{
-				Icon ico = IconReader.GetFileIcon(fileNameToSave, IconReader.IconSize.Small, false);
-				Bitmap bitmap = ico.ToBitmap();
-				bitmap.Save(fileName, ImageFormat.Png);
+				using (Icon ico = IconReader.GetFileIcon(fileNameToSave, IconReader.IconSize.Small, false))
+				using (Bitmap bitmap = ico.ToBitmap())
+				{
+					bitmap.Save(fileName, ImageFormat.Png);
+				}
 			}
 			catch
 			{
@@ -92,7 +94,7 @@ namespace Ralrilor.Digest.View
 		{
 			foreach (Document doc in docs)
 			{
-				if (doc.Name.IndexOf(file, StringComparison.OrdinalIgnoreCase) == 0)
+				if (doc.Name.Equals(file, StringComparison.OrdinalIgnoreCase) || doc.Name.IndexOf(file + "\\", StringComparison.OrdinalIgnoreCase) == 0)
 				{
 					return true;
 				}
@@ -290,7 +292,7 @@ namespace Ralrilor.Digest.View
 				foreach (var file in files)
 				{
 					cnt++;
-					if (file.IndexOf(archive) == 0)
+					if (file.IndexOf(archive + "\\") == 0)
 					{
 						var str = file.Substring(archive.Length + 1);
 						sl.Add(str);
