@@ -9,7 +9,7 @@ namespace Ralrilor.Digest
 {
     public static class UpdateReminder
     {
-        public static string UrlToCheck = "http://updates.product.example/dd2008.txt";
+        public static string UrlToCheck = "https://updates.product.example/dd2008.txt";
         public static int DaysBeforeCheck = 14;
         public static string PathToDataFile = IOSync.DesktopDataDirPath;
 
