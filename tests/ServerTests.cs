@@ -32,6 +32,13 @@ namespace DigestTests
 			return server;
 		}
 
+		private static ProxyProcessorAsync AsyncClient(DigestServer server)
+		{
+			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
+			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			return proxy;
+		}
+
 		private static ActiveProxyProcessor Client(DigestServer server)
 		{
 			return new ActiveProxyProcessor(new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port), TimeSpan.FromMilliseconds(50), null);
@@ -59,8 +66,7 @@ namespace DigestTests
 		public void ClientGetsVersionLanguagesAndMaxQuerySize()
 		{
 			DigestServer server = StartServer(5, 5);
-			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
-			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			ProxyProcessorAsync proxy = AsyncClient(server);
 
 			GlobalParam version = proxy.GetGlobalParam(GlobalParam.Params.Version | GlobalParam.Params.SupportedLanguages);
 			GlobalParam size = proxy.GetGlobalParam(GlobalParam.Params.MaxQuerySize);
@@ -82,8 +88,7 @@ namespace DigestTests
 		public void RequestsCloseTheirConnections()
 		{
 			DigestServer server = StartServer(5, 5);
-			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
-			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			ProxyProcessorAsync proxy = AsyncClient(server);
 			proxy.GetGlobalParam(GlobalParam.Params.Version);
 			GC.Collect();
 			GC.WaitForPendingFinalizers();
@@ -128,8 +133,7 @@ namespace DigestTests
 			settings.MaxQuerySize = 100;
 			DigestServer server = new DigestServer(settings);
 			server.Start();
-			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
-			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			ProxyProcessorAsync proxy = AsyncClient(server);
 			MainWindowTests.CloseWhenShown<Form>(message => { });
 
 			DialogResult result = new LanroRaForm(proxy, typeof(LanroRaForm).Assembly)
@@ -264,8 +268,7 @@ namespace DigestTests
 		public void CancelFromTheWindowDoesNotWaitForTheWorker()
 		{
 			DigestServer server = StartServer(5, 5);
-			ProxyProcessorAsync proxy = new ProxyProcessorAsync();
-			proxy.Transport = new TCPDigestTransport(IPAddress.Loopback.ToString(), server.Port);
+			ProxyProcessorAsync proxy = AsyncClient(server);
 			System.Diagnostics.Stopwatch cancel = null;
 			proxy.ProcessingProgressAsync += (sender, args) =>
 			{
