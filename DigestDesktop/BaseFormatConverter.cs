@@ -11,9 +11,9 @@ namespace Ralrilor.Digest
 
 		public abstract List<TextEntity> GetTextEntities(string filename, byte[] data);
 
-		public BaseFormatConverter(bool dosFormattingEnabled)
+		public BaseFormatConverter(bool removeDosFormatting)
 		{
-			_DosFormattingRemoved = dosFormattingEnabled;
+			_DosFormattingRemoved = removeDosFormatting;
 		}
 
 		public virtual List<TextEntity> GetTextEntities(string filename, Stream data)

@@ -29,8 +29,8 @@ namespace Ralrilor.Digest
 
         List<TextEntity> textEntities;
 
-        public FormatConverter(bool dosFormattingEnabled)
-            : base(dosFormattingEnabled)
+        public FormatConverter(bool removeDosFormatting)
+            : base(removeDosFormatting)
         {
         }
 

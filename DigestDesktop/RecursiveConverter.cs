@@ -17,11 +17,11 @@ namespace Ralrilor.Digest
 
 		private TextProcessParams.OcrConverterSelectionParams converterSelection;
 
-		public RecursiveConverter(TextProcessParams.OcrConverterSelectionParams converterSelection, bool dosFormattingEnabled)
-			: base(dosFormattingEnabled)
+		public RecursiveConverter(TextProcessParams.OcrConverterSelectionParams converterSelection, bool removeDosFormatting)
+			: base(removeDosFormatting)
 		{
 			this.converterSelection = converterSelection;
-			textConverter = new FormatConverter(dosFormattingEnabled);
+			textConverter = new FormatConverter(removeDosFormatting);
 		}
 
 		public override List<TextEntity> GetTextEntities(string filename, byte[] data)
