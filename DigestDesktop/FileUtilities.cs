@@ -37,10 +37,10 @@ namespace Ralrilor.Digest
         {
             using (FileStream stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
             {
-                BinaryWriter b = new BinaryWriter(stream);
-                b.Write(data);
-                b.Flush();
-                b.Close();
+                BinaryWriter writer = new BinaryWriter(stream);
+                writer.Write(data);
+                writer.Flush();
+                writer.Close();
                 stream.Close();
             }
         }
@@ -61,9 +61,9 @@ namespace Ralrilor.Digest
         {
             using (FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.None))
             {
-                BinaryReader b = new BinaryReader(stream);
-                byte[] data = b.ReadBytes((int)stream.Length);
-                b.Close();
+                BinaryReader reader = new BinaryReader(stream);
+                byte[] data = reader.ReadBytes((int)stream.Length);
+                reader.Close();
                 return data;
             }
         }
@@ -73,18 +73,18 @@ namespace Ralrilor.Digest
             SetAllPermitionsToFile(filePath);
             using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.Write))
             {
-                using (StreamWriter reader = new StreamWriter(stream))
+                using (StreamWriter writer = new StreamWriter(stream))
                 {
-                    reader.Write(data);
+                    writer.Write(data);
                 }
             }
         }
 
         public static void SetAllPermitionsToFile(string file)
         {
-            using (FileStream f = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.Write))
+            using (FileStream stream = new FileStream(file, FileMode.Create, FileAccess.Write, FileShare.Write))
             {
-                FileSecurity fileSecurity = f.GetAccessControl();
+                FileSecurity fileSecurity = stream.GetAccessControl();
                 // Full control goes to the account that writes the file, not to every user of the machine.
                 SecurityIdentifier userSid = WindowsIdentity.GetCurrent().User;
                 NTAccount user = (NTAccount)userSid.Translate(typeof(NTAccount));

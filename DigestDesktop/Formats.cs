@@ -13,14 +13,14 @@ namespace Ralrilor.Digest
 
 		public static bool IsContainer(string filename, byte[] data)
 		{
-			ASCnvLib::Converter.SourceInfo srcd;
-			ASCnvLib::Converter.ErrorInfo er;
-			bool as_stg = false;
-			ASCnvLib::Converter.ConvertIsMemorySupported(filename, data, ref as_stg, out srcd, out er);
+			ASCnvLib::Converter.SourceInfo sourceInfo;
+			ASCnvLib::Converter.ErrorInfo errorInfo;
+			bool isStorage = false;
+			ASCnvLib::Converter.ConvertIsMemorySupported(filename, data, ref isStorage, out sourceInfo, out errorInfo);
 
 			if (MsgExtractor.IsMsgOutlook2007(filename, data)) return true;
 
-			return (as_stg);
+			return (isStorage);
 		}
 
 		private static string GetExtentionInLowerCase(string filename)
@@ -30,10 +30,10 @@ namespace Ralrilor.Digest
 
 		public static bool IsPDF(string filename, byte[] data)
 		{
-			ASCnvLib.Converter.SourceInfo srcd;
-			ASCnvLib.Converter.ErrorInfo er;			
-			ASCnvLib.Converter.ConvertIsMemorySupported(data, out srcd, out er);
-			return string.Compare(pdfID, srcd.FormatId, true) == 0;
+			ASCnvLib.Converter.SourceInfo sourceInfo;
+			ASCnvLib.Converter.ErrorInfo errorInfo;			
+			ASCnvLib.Converter.ConvertIsMemorySupported(data, out sourceInfo, out errorInfo);
+			return string.Compare(pdfID, sourceInfo.FormatId, true) == 0;
 		}
 
 		public static bool IsTiff(string filename, byte[] data)

@@ -9,9 +9,9 @@ namespace Ralrilor.Digest
     {
         private UInt32 Byte4Int(byte[] buf, long offset)
         {
-            byte[] tmp = new byte[4];
-            Array.Copy(buf, offset, tmp, 0, 4);
-            return BitConverter.ToUInt32(tmp, 0);
+            byte[] bytes = new byte[4];
+            Array.Copy(buf, offset, bytes, 0, 4);
+            return BitConverter.ToUInt32(bytes, 0);
         }
 
         private static void EnsureAvailable(byte[] buf, long offset, int count)
@@ -313,9 +313,9 @@ namespace Ralrilor.Digest
                     {
                         case "\\par":
                             var decoder = System.Text.Encoding.GetEncoding(curCP);
-                            string tmpStr = '\n' + '\r'.ToString();
-                            byte[] tmpbuf = System.Text.Encoding.Convert(System.Text.Encoding.ASCII, decoder, System.Text.Encoding.ASCII.GetBytes(tmpStr));                            
-                            word.Write(tmpbuf, 0, tmpbuf.Length);
+                            string lineBreak = '\n' + '\r'.ToString();
+                            byte[] lineBreakBytes = System.Text.Encoding.Convert(System.Text.Encoding.ASCII, decoder, System.Text.Encoding.ASCII.GetBytes(lineBreak));                            
+                            word.Write(lineBreakBytes, 0, lineBreakBytes.Length);
                             spaceCopy = false;
                             break;
                         case "\\tab":
@@ -347,11 +347,11 @@ namespace Ralrilor.Digest
                 string decodedStr = Encoding.Unicode.GetString(returnData);
                 if ((!decodedStr.Contains(@"</html>")) & (returnData.Length > 0))
                 {
-                    StringBuilder tmpStrEx = new StringBuilder();
-                    tmpStrEx.Append(@"<html><body>");
-                    tmpStrEx.Append(decodedStr);
-                    tmpStrEx.Append(@"</body></html>");
-                    returnData = Encoding.Unicode.GetBytes(tmpStrEx.ToString());
+                    StringBuilder html = new StringBuilder();
+                    html.Append(@"<html><body>");
+                    html.Append(decodedStr);
+                    html.Append(@"</body></html>");
+                    returnData = Encoding.Unicode.GetBytes(html.ToString());
                 }
                 return returnData;
             }

@@ -19,7 +19,7 @@ namespace Ralrilor.Digest
 
         private bool unicode;
         private string encodeStr;
-        private int cpg = 1252;
+        private int codePage = 1252;
 
         List<DataEntity> dataEntities;
 
@@ -137,7 +137,7 @@ namespace Ralrilor.Digest
                     stream.Read(compressed, 0, (int)stream.Length);
 
                     LZFuDecompessor decompressor = new LZFuDecompessor();
-                    rtf = decompressor.Decompress(compressed, out cpg);
+                    rtf = decompressor.Decompress(compressed, out codePage);
                 }
                 if (rtf.Length > 0)
                 {

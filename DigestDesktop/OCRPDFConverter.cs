@@ -58,7 +58,7 @@ namespace Ralrilor.Digest
 				return resultInfo;                
 			}
 
-			ResultInfo resultInfo1 = new ResultInfo(true, HttpUtility.HtmlEncode(FileUtilities.ReadStringData(errorResultXMLFilePath)));
+			ResultInfo errorResultInfo = new ResultInfo(true, HttpUtility.HtmlEncode(FileUtilities.ReadStringData(errorResultXMLFilePath)));
 			string errorResultPath = System.IO.Path.Combine(errorFolder, ID);
 			while (!FileUtilities.CanRead(errorResultPath))
 			{
@@ -67,7 +67,7 @@ namespace Ralrilor.Digest
 			System.IO.File.Delete(errorResultPath);
 			System.IO.File.Delete(errorResultXMLFilePath);
 
-			return resultInfo1;
+			return errorResultInfo;
 		}
 
 		private int GetCountPages(string description)
