@@ -254,14 +254,12 @@ namespace Ralrilor.Digest
             {
                 getCP(RtfData);
 
-                string stringOfData = ASCIIEncoding.ASCII.GetString(RtfData);
+                string source = ASCIIEncoding.ASCII.GetString(RtfData);
 
-                if (!(stringOfData.Contains(@"{\*\htmltag")))
+                if (!(source.Contains(@"{\*\htmltag")))
                 {
                     return new byte[0];
                 }
-
-                string source = ASCIIEncoding.ASCII.GetString(RtfData);
 
                 for (int i = 0; i < source.Length; i++)
                 {
