@@ -71,7 +71,7 @@ namespace Ralrilor.Digest
                 FileSelected(this, args);
         }
 
-        protected virtual void OnFileShowd(FileEventArgs args)
+        protected virtual void OnFileShowed(FileEventArgs args)
         {
             if (FileShowed != null)
                 FileShowed(this, args);
@@ -222,7 +222,7 @@ namespace Ralrilor.Digest
             if (fileList.SelectedIndices.Count > 0)
             {
                 int i = fileList.SelectedIndices[fileList.SelectedIndices.Count - 1];
-                OnFileShowd(new FileEventArgs(fileList.Items[i].Tag as BaseSourceItem));
+                OnFileShowed(new FileEventArgs(fileList.Items[i].Tag as BaseSourceItem));
             }
         }
 
