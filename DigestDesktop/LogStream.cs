@@ -26,7 +26,7 @@ namespace Ralrilor.Digest
     {
         private static EventLog eventLog = new EventLog();
 
-        public static readonly String ExePath = BaseSerializator.LanroRaServicesAppDir;
+        public static readonly String ServicesAppDir = BaseSerializator.LanroRaServicesAppDir;
         public static readonly String DirectoryLog = @"Log";
         public static readonly String FileNameLog = @"log.txt";
         public static readonly String RecievedDataDirectory = @"RecievedData";
@@ -45,7 +45,7 @@ namespace Ralrilor.Digest
             lock (syncRoot)
             if (!createdLog)
             {
-                String path = Path.Combine(ExePath, DirectoryLog);
+                String path = Path.Combine(ServicesAppDir, DirectoryLog);
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
