@@ -8,7 +8,7 @@ namespace Ralrilor.Digest
     {
         public readonly String Identifier = "TaskDispatcher";
 
-        private Thread mainThread;
+        private Thread managerThread;
         private List<TaskProcessor> activeTasks = new List<TaskProcessor>();
         private Queue<TaskProcessor> anticipantTasks = new Queue<TaskProcessor>();
 
@@ -67,14 +67,14 @@ namespace Ralrilor.Digest
 
         public TaskDispatcher()
         {
-            mainThread = new Thread(Manage);
-            mainThread.IsBackground = true;
+            managerThread = new Thread(Manage);
+            managerThread.IsBackground = true;
         }
 
         public TaskDispatcher(int maxActiveTaskCount, int maxAnticipantTaskCount)
         {
-            mainThread = new Thread(Manage);
-            mainThread.IsBackground = true;
+            managerThread = new Thread(Manage);
+            managerThread.IsBackground = true;
             this.maxActiveTaskCount = maxActiveTaskCount;
             this.maxAnticipantTaskCount = maxAnticipantTaskCount;
         }
@@ -99,20 +99,20 @@ namespace Ralrilor.Digest
         public override void Start()
         {
             base.Start();
-            mainThread.Start();
+            managerThread.Start();
         }
 
         public override void Stop()
         {
             base.Stop();
-            mainThread.Abort();
+            managerThread.Abort();
         }
 
         public virtual void Restart()
         {
             Stop();
-            mainThread = new Thread(Manage);
-            mainThread.IsBackground = true;
+            managerThread = new Thread(Manage);
+            managerThread.IsBackground = true;
             Start();
         }
 
