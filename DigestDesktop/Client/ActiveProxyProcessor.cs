@@ -220,19 +220,19 @@ namespace Ralrilor.Digest.Client
 
 				Processor._lastActiveProgressTime = DateTime.Now;
 
-				DigestQuery querySegment = new DigestQuery(DigestQueryType.GetProgressQuery);
+				DigestQuery query = new DigestQuery(DigestQueryType.GetProgressQuery);
 				ProgressQuery queryParams = new ProgressQuery(Processor._sessionID);
-				queryParams.FillXmlElement(querySegment.QueryParams);
-				QuerySegment qs = new QuerySegment(SegmentType.XmlSegment, querySegment.ToArray());
+				queryParams.FillXmlElement(query.QueryParams);
+				QuerySegment querySegment = new QuerySegment(SegmentType.XmlSegment, query.ToArray());
 				QuerySegment autentificationSegment = QuerySegment.CreateAutentificationSegment(Processor._autentification);
 
-				DigestTransportProtocol request = new DigestTransportProtocol(autentificationSegment, qs);
+				DigestTransportProtocol request = new DigestTransportProtocol(autentificationSegment, querySegment);
 				ClientServerInteractor _interactor = new ClientServerInteractor(Processor._transport, Processor.CountTryingTransfer);
 				byte[] responseByte = _interactor.GetResponse(request.AsByteArray());
 
 				request = new DigestTransportProtocol(responseByte);
-				qs = request.GetQuerySegment();
-				DigestResponse response = new DigestResponse(qs.QueryAsBinary);
+				querySegment = request.GetQuerySegment();
+				DigestResponse response = new DigestResponse(querySegment.QueryAsBinary);
 				Processor.AddRangeErrorsAndWarnings(response.Errors, response.Warnings);
 
 				if (response.ResponseType == DigestResponseType.ProgressInfo)
@@ -267,18 +267,18 @@ namespace Ralrilor.Digest.Client
 			override protected void TryActivateState()
 			{
 				Processor.OnProcessingProgress(new DigestProgressArgs(0, messageStartedSendText));
-				DigestQuery querySegment = new DigestQuery(DigestQueryType.AnnotateStartQuery);
-				Processor._textProcessParams.FillXmlElement(querySegment.QueryParams);
-				QuerySegment qs = new QuerySegment(SegmentType.XmlSegment, querySegment.ToArray());
+				DigestQuery query = new DigestQuery(DigestQueryType.AnnotateStartQuery);
+				Processor._textProcessParams.FillXmlElement(query.QueryParams);
+				QuerySegment querySegment = new QuerySegment(SegmentType.XmlSegment, query.ToArray());
 				QuerySegment autentificationSegment = QuerySegment.CreateAutentificationSegment(Processor._autentification);
 
-				DigestTransportProtocol request = new DigestTransportProtocol(autentificationSegment, qs, Processor._textSegments);
+				DigestTransportProtocol request = new DigestTransportProtocol(autentificationSegment, querySegment, Processor._textSegments);
 				ClientServerInteractor _interactor = new ClientServerInteractor(Processor._transport, Processor.CountTryingTransfer);
 				byte[] responseByte = _interactor.GetResponse(request.AsByteArray());
 	
 				request = new DigestTransportProtocol(responseByte);				
-				qs = request.GetQuerySegment();
-				DigestResponse response = new DigestResponse(qs.QueryAsBinary);
+				querySegment = request.GetQuerySegment();
+				DigestResponse response = new DigestResponse(querySegment.QueryAsBinary);
 				ProcessingStartedResponse started = new ProcessingStartedResponse(response.ResponseParams);
 				Processor.AddRangeErrorsAndWarnings(response.Errors, response.Warnings);
 				
@@ -301,19 +301,19 @@ namespace Ralrilor.Digest.Client
 		
 			override protected void TryActivateState()
 			{				
-				DigestQuery querySegment = new DigestQuery(DigestQueryType.TerminateQuery);
+				DigestQuery query = new DigestQuery(DigestQueryType.TerminateQuery);
 				TerminateQuery queryParams = new TerminateQuery(Processor._sessionID);
-				queryParams.FillXmlElement(querySegment.QueryParams);
-				QuerySegment qs = new QuerySegment(SegmentType.XmlSegment, querySegment.ToArray());
+				queryParams.FillXmlElement(query.QueryParams);
+				QuerySegment querySegment = new QuerySegment(SegmentType.XmlSegment, query.ToArray());
 				QuerySegment autentificationSegment = QuerySegment.CreateAutentificationSegment(Processor._autentification);
 
-				DigestTransportProtocol request = new DigestTransportProtocol(autentificationSegment, qs);
+				DigestTransportProtocol request = new DigestTransportProtocol(autentificationSegment, querySegment);
 				ClientServerInteractor _interactor = new ClientServerInteractor(Processor._transport, Processor.CountTryingTransfer);
 				byte[] responseByte = _interactor.GetResponse(request.AsByteArray());
 
 				request = new DigestTransportProtocol(responseByte);
-				qs = request.GetQuerySegment();
-				DigestResponse response = new DigestResponse(qs.QueryAsBinary);
+				querySegment = request.GetQuerySegment();
+				DigestResponse response = new DigestResponse(querySegment.QueryAsBinary);
 				Processor.AddRangeErrorsAndWarnings(response.Errors, response.Warnings);
 
 				ChangeState(null);
