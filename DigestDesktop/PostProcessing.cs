@@ -9,16 +9,16 @@ namespace Ralrilor.Digest
 			if (errors.Count == 0)
 				return;
 
-			List<LogMessage> tempErrors = new List<LogMessage>();
-			tempErrors.Add(errors[0]);
+			List<LogMessage> uniqueErrors = new List<LogMessage>();
+			uniqueErrors.Add(errors[0]);
 			for (int i = 1; i < errors.Count; i++)
 			{
-				if (!FindMessage(errors[i], tempErrors))
-					tempErrors.Add(errors[i]);
+				if (!FindMessage(errors[i], uniqueErrors))
+					uniqueErrors.Add(errors[i]);
 			}
 
 			errors.Clear();
-			errors.AddRange(tempErrors);
+			errors.AddRange(uniqueErrors);
 		}
 
 		private static bool FindMessage(LogMessage message, List<LogMessage> messages)
@@ -58,8 +58,8 @@ namespace Ralrilor.Digest
 			}
 			if (HaveDocsWarnings(result))
 			{
-				LogMessage msgDocError = new LogMessage(LogMessage.MessageType.Warning, "Some documents have warnings.");
-				result.Warnings.Add(msgDocError);
+				LogMessage msgDocWarning = new LogMessage(LogMessage.MessageType.Warning, "Some documents have warnings.");
+				result.Warnings.Add(msgDocWarning);
 			}
 			return result;
 		}
