@@ -171,9 +171,7 @@ namespace Ralrilor.Digest
 			if (proxyProcessor == null || !Busy())
 				proxyProcessor = new ActiveProxyProcessor(this.Transport, this.delayProgressQuery, this._autentification);
 			
-			GlobalParam rez = proxyProcessor.GetGlobalParam(requiredParams);
-			
-			return rez;
+			return proxyProcessor.GetGlobalParam(requiredParams);
 		}
 		#endregion
 

@@ -39,9 +39,7 @@ namespace Ralrilor.Digest.Client
 			querySegment = request.GetQuerySegment();
 			DigestResponse response = new DigestResponse(querySegment.QueryAsBinary);
 
-			GlobalParam gp = new GlobalParam(response.ResponseParams);
-
-			return gp;
+			return new GlobalParam(response.ResponseParams);
 		}
 		public List<LogMessage> Errors { get { return _resultingDigest.Errors; } }
 		public List<LogMessage> Warnings { get { return _resultingDigest.Warnings; } }
