@@ -213,7 +213,7 @@ namespace Ralrilor.Digest
                         System.Threading.Thread.Sleep(20);
                 }
                 UInt64 l = transport.DataPassedSize(Data);
-                if (l > (UInt64) int.MaxValue)
+                if (l > int.MaxValue)
                     throw new Exception("The response size is out of range");
                 int length = (int) l;
                 if (r > length)
