@@ -77,11 +77,11 @@ namespace Ralrilor.Digest
             {
                     transport.client = new TcpClient();
 
-                    string ip = transport.Settings.ServerAddress;
+                    string serverAddress = transport.Settings.ServerAddress;
                     IPAddress ipaddr; 
-                    if (!IPAddress.TryParse( ip, out ipaddr))
+                    if (!IPAddress.TryParse( serverAddress, out ipaddr))
                     {
-                        IPHostEntry hosts = Dns.GetHostEntry(ip);
+                        IPHostEntry hosts = Dns.GetHostEntry(serverAddress);
                         ipaddr = hosts.AddressList[hosts.AddressList.Length-1];
                     }
                     transport.client.Connect(ipaddr, transport.Settings.PortNumber);
