@@ -77,11 +77,11 @@ namespace Ralrilor.Digest
             {
                     transport.client = new TcpClient();
 
-                    string ip = transport.Settings.ServerAddress;
+                    string serverAddress = transport.Settings.ServerAddress;
                     IPAddress ipaddr; 
-                    if (!IPAddress.TryParse( ip, out ipaddr))
+                    if (!IPAddress.TryParse( serverAddress, out ipaddr))
                     {
-                        IPHostEntry hosts = Dns.GetHostEntry(ip);
+                        IPHostEntry hosts = Dns.GetHostEntry(serverAddress);
                         ipaddr = hosts.AddressList[hosts.AddressList.Length-1];
                     }
                     transport.client.Connect(ipaddr, transport.Settings.PortNumber);
@@ -213,7 +213,7 @@ namespace Ralrilor.Digest
                         System.Threading.Thread.Sleep(20);
                 }
                 UInt64 l = transport.DataPassedSize(Data);
-                if (l > (UInt64) int.MaxValue)
+                if (l > int.MaxValue)
                     throw new Exception("The response size is out of range");
                 int length = (int) l;
                 if (r > length)
