@@ -40,7 +40,7 @@ namespace Ralrilor.Digest
 
         private void singleDigestProcessorAsync_ProcessingProgressAsync(object sender, DigestProgressArgs args)
         {
-            inprogerssLabel.Text = args.Stage;
+            inProgressLabel.Text = args.Stage;
             progressBarX.Value = (int)(args.Done * 100);
         }
 
@@ -181,7 +181,7 @@ namespace Ralrilor.Digest
         private System.ComponentModel.IContainer components;
 
         private DevComponents.DotNetBar.Controls.ProgressBarX progressBarX;
-        private System.Windows.Forms.Label inprogerssLabel;
+        private System.Windows.Forms.Label inProgressLabel;
         private System.Windows.Forms.Label cancelLabel;
         private System.Windows.Forms.Label lBuild;
         private Evmenex.Controls.TranslationAgent translationAgent1;
@@ -199,7 +199,7 @@ namespace Ralrilor.Digest
         {
             this.components = new System.ComponentModel.Container();
             this.progressBarX = new DevComponents.DotNetBar.Controls.ProgressBarX();
-            this.inprogerssLabel = new System.Windows.Forms.Label();
+            this.inProgressLabel = new System.Windows.Forms.Label();
             this.cancelLabel = new System.Windows.Forms.Label();
             this.lBuild = new System.Windows.Forms.Label();
             this.translationAgent1 = new Evmenex.Controls.TranslationAgent(this.components);
@@ -213,17 +213,17 @@ namespace Ralrilor.Digest
             this.progressBarX.TabIndex = 0;
             this.progressBarX.Text = "progressBarX1";
             //
-            //inprogerssLabel
+            //inProgressLabel
             //
-            this.inprogerssLabel.AutoSize = true;
-            this.inprogerssLabel.Font = new System.Drawing.Font("Arial", 6.75F);
-            this.inprogerssLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(224)))), ((int)(((byte)(224)))));
-            this.inprogerssLabel.ImeMode = System.Windows.Forms.ImeMode.NoControl;
-            this.inprogerssLabel.Location = new System.Drawing.Point(10, 289);
-            this.inprogerssLabel.Name = "inprogerssLabel";
-            this.inprogerssLabel.Size = new System.Drawing.Size(70, 12);
-            this.inprogerssLabel.TabIndex = 8;
-            this.inprogerssLabel.Text = "Please, wait.... ";
+            this.inProgressLabel.AutoSize = true;
+            this.inProgressLabel.Font = new System.Drawing.Font("Arial", 6.75F);
+            this.inProgressLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(224)))), ((int)(((byte)(224)))));
+            this.inProgressLabel.ImeMode = System.Windows.Forms.ImeMode.NoControl;
+            this.inProgressLabel.Location = new System.Drawing.Point(10, 289);
+            this.inProgressLabel.Name = "inProgressLabel";
+            this.inProgressLabel.Size = new System.Drawing.Size(70, 12);
+            this.inProgressLabel.TabIndex = 8;
+            this.inProgressLabel.Text = "Please, wait.... ";
             //
             //cancelLabel
             //
@@ -262,7 +262,7 @@ namespace Ralrilor.Digest
             this.ControlBox = false;
             this.Controls.Add(this.lBuild);
             this.Controls.Add(this.cancelLabel);
-            this.Controls.Add(this.inprogerssLabel);
+            this.Controls.Add(this.inProgressLabel);
             this.Controls.Add(this.progressBarX);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "GetDigetsForm";

@@ -7,7 +7,7 @@ namespace Ralrilor.Digest
 {
     partial class ProfileManagerForm : Office2007Form
     {
-        static TemplatesManager.CurrentSettingsTemplate _currentSettignsTemplate;
+        static TemplatesManager.CurrentSettingsTemplate _currentSettingsTemplate;
         TemplatesManager _templateManager;
         string _activeProfileName;
         public string ActiveProfileName { get { return _activeProfileName; } }
@@ -33,7 +33,7 @@ namespace Ralrilor.Digest
         /// </summary>
         public void ShowDialog(IWin32Window owner, TextProcessParams settings, string profileName)
         {
-            _currentSettignsTemplate = new TemplatesManager.CurrentSettingsTemplate(settings);
+            _currentSettingsTemplate = new TemplatesManager.CurrentSettingsTemplate(settings);
             _activeProfileName = profileName;
             FormList();
             ShowDialog(owner);
@@ -44,7 +44,7 @@ namespace Ralrilor.Digest
         {
             templatesListBox.Items.Clear();
 
-            templatesListBox.Items.Add(_currentSettignsTemplate);
+            templatesListBox.Items.Add(_currentSettingsTemplate);
             foreach (TemplatesManager.Template template in _templateManager.Templates)
             {
                 templatesListBox.Items.Add(template);
@@ -123,7 +123,7 @@ namespace Ralrilor.Digest
         {
             try
             {
-                string newName = UserTemplateInteractor.SaveTemplate(new TemplateNameForm(), _templateManager, _currentSettignsTemplate.Settings);
+                string newName = UserTemplateInteractor.SaveTemplate(new TemplateNameForm(), _templateManager, _currentSettingsTemplate.Settings);
                 if (!String.IsNullOrEmpty(newName))
                 {
                     Refresh(newName);
@@ -171,7 +171,7 @@ namespace Ralrilor.Digest
         {
             try
             {
-            _currentSettignsTemplate.Settings = (templatesListBox.SelectedItem as TemplatesManager.Template).Load();
+            _currentSettingsTemplate.Settings = (templatesListBox.SelectedItem as TemplatesManager.Template).Load();
             _activeProfileName = (templatesListBox.SelectedItem as TemplatesManager.Template).FileNameWithoutExtention;
             _needReloadSettings = true;
             }

@@ -15,13 +15,13 @@ namespace Ralrilor.Digest
         private List<ButtonItem> _items = new List<ButtonItem>();
 
         public RequisitionsButtonsSync(ButtonItem digestButton,        ButtonItem keywordsButton,
-                                       ButtonItem entititesButton,     ButtonItem sourceButton,
+                                       ButtonItem entitiesButton,      ButtonItem sourceButton,
                                        CheckBoxItem digest,            CheckBoxItem keywords,
                                        CheckBoxItem entities,          CheckBoxItem source)
         {
             _digestButton = digestButton;
             _keywordsButton = keywordsButton;
-            _entitiesButton = entititesButton;
+            _entitiesButton = entitiesButton;
             _sourceButton = sourceButton;
             _digestButton.Tag = digest;
             _keywordsButton.Tag = keywords;

@@ -21,7 +21,7 @@ namespace Ralrilor.Digest
 
         private List<CheckBoxItem> _items = new List<CheckBoxItem>(); 
         public RequisitionsCheckBoxSync(CheckBoxItem digest, CheckBoxItem keywords, CheckBoxItem entities, CheckBoxItem source, 
-                                        ButtonItem digestButton, ButtonItem keywordsButton, ButtonItem entititesButton, ButtonItem sourceButton)
+                                        ButtonItem digestButton, ButtonItem keywordsButton, ButtonItem entitiesButton, ButtonItem sourceButton)
         {
             _digest = digest;
             _keywords = keywords;
@@ -32,7 +32,7 @@ namespace Ralrilor.Digest
             // comparison.
             _digest.Tag = digestButton;
             _keywords.Tag = keywordsButton;
-            _entities.Tag = entititesButton;
+            _entities.Tag = entitiesButton;
             _source.Tag = sourceButton;
 
             _items.Add(_digest);

@@ -69,7 +69,7 @@ namespace Ralrilor.Digest
             inf.SaveToFile(updateInfoFilename);
         }
 
-        private static void SetCurrentUnseccessfullCheckDate()
+        private static void SetCurrentUnsuccessfullCheckDate()
         {
             string updateInfoFilename = GetUpdateInfoFilename();
             UpdateInfo inf = new UpdateInfo(updateInfoFilename);
@@ -158,7 +158,7 @@ namespace Ralrilor.Digest
             GetFile(out file, out errorMessage);
             if (errorMessage != null)
             {
-                SetCurrentUnseccessfullCheckDate();
+                SetCurrentUnsuccessfullCheckDate();
                 return false;
             }
 
@@ -178,7 +178,7 @@ namespace Ralrilor.Digest
                 }
                 else
                 {
-                    SetCurrentUnseccessfullCheckDate();
+                    SetCurrentUnsuccessfullCheckDate();
                     return false;
                 }
             }

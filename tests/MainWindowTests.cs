@@ -160,7 +160,7 @@ namespace DigestTests
 		{
 			IOSync.CurrentDataDirectory = IOSync.DesktopDataDirPath;
 			ProfileManagerForm manager = new ProfileManagerForm(new TemplatesManager(IOSync.CurrentDataDirectory));
-			typeof(ProfileManagerForm).GetField("_currentSettignsTemplate", BindingFlags.NonPublic | BindingFlags.Static)
+			typeof(ProfileManagerForm).GetField("_currentSettingsTemplate", BindingFlags.NonPublic | BindingFlags.Static)
 				.SetValue(null, new TemplatesManager.CurrentSettingsTemplate(new TextProcessParams()));
 			typeof(ProfileManagerForm).GetMethod("FormList", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, null);
 			((ListBox)typeof(ProfileManagerForm).GetField("templatesListBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager)).SelectedIndex = 0;
