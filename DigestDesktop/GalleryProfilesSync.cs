@@ -58,9 +58,9 @@ namespace Ralrilor.Digest
         public void Update()
         {
             _gallery.SubItems.Clear();
-            foreach (TemplatesManager.Template te in _templateManager.Templates)
+            foreach (TemplatesManager.Template template in _templateManager.Templates)
             {
-                _gallery.SubItems.Add(CreateButton(te));
+                _gallery.SubItems.Add(CreateButton(template));
             }
         }
 
@@ -93,9 +93,9 @@ namespace Ralrilor.Digest
 
         public void SetActiveProfile(string name)
         {
-            foreach (ButtonItem ss in _gallery.SubItems)
+            foreach (ButtonItem button in _gallery.SubItems)
             {
-                ss.Checked = false;
+                button.Checked = false;
             }
 
             if (name == null)
@@ -103,11 +103,11 @@ namespace Ralrilor.Digest
                 return;
             }
 
-            foreach (ButtonItem ss in _gallery.SubItems)
+            foreach (ButtonItem button in _gallery.SubItems)
             {
-                if (string.Compare(ss.Tag as string, name, true) == 0)
+                if (string.Compare(button.Tag as string, name, true) == 0)
                 {
-                    ss.Checked = true;
+                    button.Checked = true;
                     break;
                 }
             }
@@ -115,11 +115,11 @@ namespace Ralrilor.Digest
 
         public string GetActiveProfile()
         {
-            foreach (ButtonItem ss in _gallery.SubItems)
+            foreach (ButtonItem button in _gallery.SubItems)
             {
-                if (ss.Checked)
+                if (button.Checked)
                 {
-                    return ss.Tag as string;
+                    return button.Tag as string;
                 }
             }
             return null;

@@ -90,11 +90,11 @@ namespace Ralrilor.Digest
         protected string GetWordsRelativeString(List<WeightedWordItem> settingsWords, CultureInfo lang)
         {
             string wordsRelative = "";
-            foreach (WeightedWordItem ww in settingsWords)
+            foreach (WeightedWordItem word in settingsWords)
             {
-                if (ww.Language.Equals(lang))
+                if (word.Language.Equals(lang))
                 {
-                    wordsRelative = (wordsRelative + " " + ww.Word).TrimStart();
+                    wordsRelative = (wordsRelative + " " + word.Word).TrimStart();
                 }
             }
             return wordsRelative;

@@ -10,30 +10,30 @@ namespace Ralrilor.Digest
     {
         private ObjectRemoting remotableObject;
         private IpcChannel chan;
-        private DataFromClientEventHandler h;
+        private DataFromClientEventHandler dataFromClient;
         public event DataFromClientEventHandler GetDataFromClient
         {
             add
             {
                 lock (this)
                 {
-                    h += value;
+                    dataFromClient += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    h -= value;
+                    dataFromClient -= value;
                 }
             }
         }
         
         protected virtual void OnGetDataFromClient(ClentData args)
         {
-            if (h != null)
+            if (dataFromClient != null)
             {
-                h(this, args);
+                dataFromClient(this, args);
             }
         }
 

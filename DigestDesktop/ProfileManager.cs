@@ -48,15 +48,15 @@ namespace Ralrilor.Digest
             _profiles = new Dictionary<string, Profile>();
             string[] fileNames = Directory.GetFiles(dir, "*" + Extention);
 
-            Dictionary<string, string> temp = new Dictionary<string, string>();
+            Dictionary<string, string> pathsByName = new Dictionary<string, string>();
             foreach (string fileName in fileNames)
             {
-                temp.Add(Path.GetFileNameWithoutExtension(fileName).ToLower(), fileName);
+                pathsByName.Add(Path.GetFileNameWithoutExtension(fileName).ToLower(), fileName);
             }
 
-            if (temp.ContainsKey(Default.Name))
+            if (pathsByName.ContainsKey(Default.Name))
             {
-                Default.Path = temp[Default.Name];
+                Default.Path = pathsByName[Default.Name];
                 _profiles.Add(Default.Name, Default);
             }
             else
@@ -64,9 +64,9 @@ namespace Ralrilor.Digest
                 _profiles.Add(Default.Name, Default);
             }
 
-            if (temp.ContainsKey(Last.Name))
+            if (pathsByName.ContainsKey(Last.Name))
             {
-                Last.Path = temp[Last.Name];
+                Last.Path = pathsByName[Last.Name];
                 _profiles.Add(Last.Name, Last);
             }
 

@@ -93,11 +93,11 @@ namespace Ralrilor.Digest
 
         void SetName(string name)
         {
-            foreach(TemplatesManager.Template te in templatesListBox.Items)
+            foreach(TemplatesManager.Template template in templatesListBox.Items)
             {
-                if (TemplatesManager.Template.EqualsFileNames(te.FileNameWithoutExtention, name))
+                if (TemplatesManager.Template.EqualsFileNames(template.FileNameWithoutExtention, name))
                 {
-                    templatesListBox.SelectedItem = te;
+                    templatesListBox.SelectedItem = template;
                 }
             }
         }

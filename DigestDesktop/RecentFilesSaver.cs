@@ -23,9 +23,9 @@ namespace Ralrilor.Digest
                     if (storedfiles.ContainsValue(f) == false)
                     {
                         storedfiles.Add(storedfiles.Count, f);
-                        XmlElement nd = doc.CreateElement("File");
-                        nd.InnerText = f;
-                        doc.DocumentElement.AppendChild(nd);
+                        XmlElement fileElement = doc.CreateElement("File");
+                        fileElement.InnerText = f;
+                        doc.DocumentElement.AppendChild(fileElement);
 
                         if (storedfiles.Count == count)
                         {

@@ -51,8 +51,8 @@ namespace Ralrilor.Digest
         /// </summary>
         private void ClickButton(DevComponents.DotNetBar.ButtonX button)
         {
-            var met = button.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
-            met.Invoke(button, null);
+            var onClick = button.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            onClick.Invoke(button, null);
         }
 
         #region Events

@@ -18,11 +18,11 @@ namespace Ralrilor.Digest
         string GetWordsRelativeString(TextProcessParams param, CultureInfo lang)
         {
             string wordsRelative = "";
-            foreach (WeightedWordItem ww in param.LocalStopWords)
+            foreach (WeightedWordItem word in param.LocalStopWords)
             {
-                if (ww.Language == lang)
+                if (word.Language == lang)
                 {
-                    wordsRelative = wordsRelative + ww.Word + "   ";
+                    wordsRelative = wordsRelative + word.Word + "   ";
                 }
             }
             return wordsRelative;
