@@ -28,7 +28,7 @@ namespace Ralrilor.Digest
             _button = button;
             _owner = owner;
             _button.Click += new EventHandler(_button_Click);
-            _form.WordsChanged+=new EventHandler(_form_TextChanged);
+            _form.WordsChanged+=new EventHandler(_form_WordsChanged);
             TranslationManager.LanguageChanged += new EventHandler(TranslationManager_LanguageChanged);
         }
 
@@ -42,7 +42,7 @@ namespace Ralrilor.Digest
             SetButtonToolTip();
         }
 
-        void _form_TextChanged(object sender, EventArgs e)
+        void _form_WordsChanged(object sender, EventArgs e)
         {
             OnChanged(sender);
         }

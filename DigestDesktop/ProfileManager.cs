@@ -93,9 +93,9 @@ namespace Ralrilor.Digest
             {
                 try
                 {
-                    using (StreamReader fs = new StreamReader(prof.Path))
+                    using (StreamReader reader = new StreamReader(prof.Path))
                     {
-                        return new TextProcessParams(fs.ReadToEnd());
+                        return new TextProcessParams(reader.ReadToEnd());
                     }
                 }
                 catch (Exception)

@@ -63,9 +63,9 @@ namespace Ralrilor.Digest
             SetChecked(settings.Requisitions, Requisitions.Source, _sourceButton);
         }
 
-        private void SetChecked(Requisitions reqCurrent, Requisitions real, ButtonItem item)
+        private void SetChecked(Requisitions reqCurrent, Requisitions requisition, ButtonItem item)
         {
-            if ((reqCurrent & real) != Requisitions.None)
+            if ((reqCurrent & requisition) != Requisitions.None)
             {
                 item.Checked = true;
             }
@@ -85,11 +85,11 @@ namespace Ralrilor.Digest
             SetInSettings(settings, Requisitions.Source, _sourceButton);
         }
         
-        private void SetInSettings(TextProcessParams settings, Requisitions real, ButtonItem item)
+        private void SetInSettings(TextProcessParams settings, Requisitions requisition, ButtonItem item)
         {
             if (item.Checked)
             {
-                settings.Requisitions |= real;
+                settings.Requisitions |= requisition;
             }
         }
     }

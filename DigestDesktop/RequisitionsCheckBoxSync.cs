@@ -72,9 +72,9 @@ namespace Ralrilor.Digest
             SetChecked(settings, Requisitions.Source, _source);
         }
 
-        private void SetChecked(TextProcessParams settings, Requisitions digest, CheckBoxItem item)
+        private void SetChecked(TextProcessParams settings, Requisitions requisition, CheckBoxItem item)
         {
-            if ((settings.Requisitions & digest) != 0)
+            if ((settings.Requisitions & requisition) != 0)
             {
                 item.Checked = true;
             }
@@ -100,11 +100,11 @@ namespace Ralrilor.Digest
 
         }
 
-        private void SetInSettings(TextProcessParams settings, Requisitions digest, CheckBoxItem item)
+        private void SetInSettings(TextProcessParams settings, Requisitions requisition, CheckBoxItem item)
         {
             if (item.Checked)
             {
-                settings.Requisitions = settings.Requisitions | digest;
+                settings.Requisitions = settings.Requisitions | requisition;
             }
         }
     }

@@ -89,7 +89,7 @@ namespace Ralrilor.Digest
             return XmlUtility.Obj2XmlStr(this);
         }
 
-        private SettingsFormManager StringToXml()
+        private SettingsFormManager LoadFromFile()
         {
             return XmlUtility.XmlStr2Obj<SettingsFormManager>(LoadStrFromFile(FilePath));
         }

@@ -44,7 +44,7 @@ namespace Ralrilor.Digest
         }
         public delegate void FileAccessEventHandler(object sender, FileAccessEventArgs args);
         public event FileAccessEventHandler AccessDenied;
-        protected virtual void OnFileAccessEventHandler(FileAccessEventArgs args)
+        protected virtual void OnAccessDenied(FileAccessEventArgs args)
         {
             if (AccessDenied != null)
             {
@@ -62,9 +62,9 @@ namespace Ralrilor.Digest
 
             XmlElement extRoot = CreateNewXmlElement(doc, root, _elementExtRootName, "");
             // No list, like an empty one, means files of every extension.
-            foreach (string exp in Extensions ?? new List<string>())
+            foreach (string extension in Extensions ?? new List<string>())
             {
-                CreateNewXmlElement(doc, extRoot, _elementExtName, exp);
+                CreateNewXmlElement(doc, extRoot, _elementExtName, extension);
             }
             using (StreamWriter stream = new StreamWriter(filePath))
             {
@@ -121,7 +121,7 @@ namespace Ralrilor.Digest
                     }
                     catch
                     {
-                        OnFileAccessEventHandler(new FileAccessEventArgs(fi.FullName));
+                        OnAccessDenied(new FileAccessEventArgs(fi.FullName));
                     }
                 }
             }
@@ -152,9 +152,9 @@ namespace Ralrilor.Digest
         {
             if (_Extensions == null || _Extensions.Count == 0)
                 return true;
-            foreach (String exp in _Extensions)
+            foreach (String extension in _Extensions)
             {
-                if (string.Compare(exp, finfoInTargDir.Extension, true) == 0)
+                if (string.Compare(extension, finfoInTargDir.Extension, true) == 0)
                     return true;
             }
             return false;
