@@ -14,13 +14,13 @@ namespace Ralrilor.Digest
         public ConversionRadioButtonsSync(CheckBoxItem prefferVector, CheckBoxItem onlyVector, CheckBoxItem prefferOCR, CheckBoxItem onlyOCR)
         {
             this._prefferVector = prefferVector;
-            this._prefferVector.Tag = (TextProcessParams.OcrConverterSelectionParams)TextProcessParams.OcrConverterSelectionParams.PreferFileConverter;
+            this._prefferVector.Tag = TextProcessParams.OcrConverterSelectionParams.PreferFileConverter;
             this._onlyVector = onlyVector;
-            this._onlyVector.Tag =  (TextProcessParams.OcrConverterSelectionParams)TextProcessParams.OcrConverterSelectionParams.OnlyFileConverter;
+            this._onlyVector.Tag =  TextProcessParams.OcrConverterSelectionParams.OnlyFileConverter;
             this._prefferOCR = prefferOCR;
-            this._prefferOCR.Tag =  (TextProcessParams.OcrConverterSelectionParams)TextProcessParams.OcrConverterSelectionParams.PreferOpticConverter;
+            this._prefferOCR.Tag =  TextProcessParams.OcrConverterSelectionParams.PreferOpticConverter;
             this._onlyOCR = onlyOCR;
-            this._onlyOCR.Tag =  (TextProcessParams.OcrConverterSelectionParams)TextProcessParams.OcrConverterSelectionParams.OnlyOpticConverter;
+            this._onlyOCR.Tag =  TextProcessParams.OcrConverterSelectionParams.OnlyOpticConverter;
 
             _items.Add(_prefferVector);
             _items.Add(_onlyVector);

@@ -71,7 +71,7 @@ namespace Ralrilor.Digest
             int i;
             for (i = storedfiles.Count; i > 0; i--)
             {
-                files.Push(storedfiles[i - 1].ToString());
+                files.Push(storedfiles[i - 1]);
             }
             return files;
         }
