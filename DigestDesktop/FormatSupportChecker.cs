@@ -32,8 +32,7 @@ namespace Ralrilor.Digest
                 reader.XmlResolver = null;
                 while (reader.Read())
                 {
-                    XmlNodeType type = reader.NodeType;
-                    if (type == XmlNodeType.Element)
+                    if (reader.NodeType == XmlNodeType.Element)
                     {
                         if (reader.Name == _nodeName)
                             masks = reader.ReadString();

@@ -82,8 +82,7 @@ namespace Ralrilor.Digest
             {
                 return name;
             }
-            string s = name.Substring(0, _maxNameLength-1);
-            return s + "...";
+            return name.Substring(0, _maxNameLength-1) + "...";
         }
 
         void button_Click(object sender, EventArgs e)

@@ -55,8 +55,7 @@ namespace Ralrilor.Digest
                     reader.XmlResolver = null;
                     while (reader.Read())
                     {
-                        XmlNodeType type = reader.NodeType;
-                        if (type == XmlNodeType.Text)
+                        if (reader.NodeType == XmlNodeType.Text)
                         {
                             storedfiles.Add(storedfiles.Count, reader.Value);
                         }

@@ -87,11 +87,9 @@ namespace Ralrilor.Digest
             doc.XmlResolver = null;
             doc.Load(filePath);
 
-            string folder = doc.DocumentElement[_elementFolderName].InnerText;
-            result._Folder = folder;
+            result._Folder = doc.DocumentElement[_elementFolderName].InnerText;
 
-            string timeout = doc.DocumentElement[_elementTimeoutName].InnerText;
-            result._Timeout = Convert.ToInt32(timeout);
+            result._Timeout = Convert.ToInt32(doc.DocumentElement[_elementTimeoutName].InnerText);
 
             XmlElement extRootElem = doc.DocumentElement[_elementExtRootName];
             result._Extensions = new List<string>();
@@ -110,8 +108,7 @@ namespace Ralrilor.Digest
         public void Erase()
         {
             DirectoryInfo di = new DirectoryInfo(_Folder);
-            FileSystemInfo[] finfos = di.GetFileSystemInfos();
-            foreach (FileSystemInfo fi in finfos)
+            foreach (FileSystemInfo fi in di.GetFileSystemInfos())
             {
                 if (NeedToDeleteFile(fi))
                 {
