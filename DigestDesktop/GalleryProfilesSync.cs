@@ -58,9 +58,9 @@ namespace Ralrilor.Digest
         public void Update()
         {
             _gallery.SubItems.Clear();
-            foreach (TemplatesManager.Template te in _templateManager.Templates)
+            foreach (TemplatesManager.Template template in _templateManager.Templates)
             {
-                _gallery.SubItems.Add(CreateButton(te));
+                _gallery.SubItems.Add(CreateButton(template));
             }
         }
 
@@ -82,8 +82,7 @@ namespace Ralrilor.Digest
             {
                 return name;
             }
-            string s = name.Substring(0, _maxNameLength-1);
-            return s + "...";
+            return name.Substring(0, _maxNameLength-1) + "...";
         }
 
         void button_Click(object sender, EventArgs e)
@@ -93,9 +92,9 @@ namespace Ralrilor.Digest
 
         public void SetActiveProfile(string name)
         {
-            foreach (ButtonItem ss in _gallery.SubItems)
+            foreach (ButtonItem button in _gallery.SubItems)
             {
-                ss.Checked = false;
+                button.Checked = false;
             }
 
             if (name == null)
@@ -103,11 +102,11 @@ namespace Ralrilor.Digest
                 return;
             }
 
-            foreach (ButtonItem ss in _gallery.SubItems)
+            foreach (ButtonItem button in _gallery.SubItems)
             {
-                if (string.Compare(ss.Tag as string, name, true) == 0)
+                if (string.Compare(button.Tag as string, name, true) == 0)
                 {
-                    ss.Checked = true;
+                    button.Checked = true;
                     break;
                 }
             }
@@ -115,11 +114,11 @@ namespace Ralrilor.Digest
 
         public string GetActiveProfile()
         {
-            foreach (ButtonItem ss in _gallery.SubItems)
+            foreach (ButtonItem button in _gallery.SubItems)
             {
-                if (ss.Checked)
+                if (button.Checked)
                 {
-                    return ss.Tag as string;
+                    return button.Tag as string;
                 }
             }
             return null;

@@ -23,9 +23,9 @@ namespace Ralrilor.Digest
                     if (storedfiles.ContainsValue(f) == false)
                     {
                         storedfiles.Add(storedfiles.Count, f);
-                        XmlElement nd = doc.CreateElement("File");
-                        nd.InnerText = f;
-                        doc.DocumentElement.AppendChild(nd);
+                        XmlElement fileElement = doc.CreateElement("File");
+                        fileElement.InnerText = f;
+                        doc.DocumentElement.AppendChild(fileElement);
 
                         if (storedfiles.Count == count)
                         {
@@ -55,8 +55,7 @@ namespace Ralrilor.Digest
                     reader.XmlResolver = null;
                     while (reader.Read())
                     {
-                        XmlNodeType type = reader.NodeType;
-                        if (type == XmlNodeType.Text)
+                        if (reader.NodeType == XmlNodeType.Text)
                         {
                             storedfiles.Add(storedfiles.Count, reader.Value);
                         }
@@ -71,7 +70,7 @@ namespace Ralrilor.Digest
             int i;
             for (i = storedfiles.Count; i > 0; i--)
             {
-                files.Push(storedfiles[i - 1].ToString());
+                files.Push(storedfiles[i - 1]);
             }
             return files;
         }

@@ -15,13 +15,13 @@ namespace Ralrilor.Digest
         private List<ButtonItem> _items = new List<ButtonItem>();
 
         public RequisitionsButtonsSync(ButtonItem digestButton,        ButtonItem keywordsButton,
-                                       ButtonItem entititesButton,     ButtonItem sourceButton,
+                                       ButtonItem entitiesButton,      ButtonItem sourceButton,
                                        CheckBoxItem digest,            CheckBoxItem keywords,
                                        CheckBoxItem entities,          CheckBoxItem source)
         {
             _digestButton = digestButton;
             _keywordsButton = keywordsButton;
-            _entitiesButton = entititesButton;
+            _entitiesButton = entitiesButton;
             _sourceButton = sourceButton;
             _digestButton.Tag = digest;
             _keywordsButton.Tag = keywords;
@@ -63,9 +63,9 @@ namespace Ralrilor.Digest
             SetChecked(settings.Requisitions, Requisitions.Source, _sourceButton);
         }
 
-        private void SetChecked(Requisitions reqCurrent, Requisitions real, ButtonItem item)
+        private void SetChecked(Requisitions reqCurrent, Requisitions requisition, ButtonItem item)
         {
-            if ((reqCurrent & real) != Requisitions.None)
+            if ((reqCurrent & requisition) != Requisitions.None)
             {
                 item.Checked = true;
             }
@@ -85,11 +85,11 @@ namespace Ralrilor.Digest
             SetInSettings(settings, Requisitions.Source, _sourceButton);
         }
         
-        private void SetInSettings(TextProcessParams settings, Requisitions real, ButtonItem item)
+        private void SetInSettings(TextProcessParams settings, Requisitions requisition, ButtonItem item)
         {
             if (item.Checked)
             {
-                settings.Requisitions |= real;
+                settings.Requisitions |= requisition;
             }
         }
     }

@@ -21,7 +21,7 @@ namespace Ralrilor.Digest
 
         private List<CheckBoxItem> _items = new List<CheckBoxItem>(); 
         public RequisitionsCheckBoxSync(CheckBoxItem digest, CheckBoxItem keywords, CheckBoxItem entities, CheckBoxItem source, 
-                                        ButtonItem digestButton, ButtonItem keywordsButton, ButtonItem entititesButton, ButtonItem sourceButton)
+                                        ButtonItem digestButton, ButtonItem keywordsButton, ButtonItem entitiesButton, ButtonItem sourceButton)
         {
             _digest = digest;
             _keywords = keywords;
@@ -32,7 +32,7 @@ namespace Ralrilor.Digest
             // comparison.
             _digest.Tag = digestButton;
             _keywords.Tag = keywordsButton;
-            _entities.Tag = entititesButton;
+            _entities.Tag = entitiesButton;
             _source.Tag = sourceButton;
 
             _items.Add(_digest);
@@ -72,9 +72,9 @@ namespace Ralrilor.Digest
             SetChecked(settings, Requisitions.Source, _source);
         }
 
-        private void SetChecked(TextProcessParams settings, Requisitions digest, CheckBoxItem item)
+        private void SetChecked(TextProcessParams settings, Requisitions requisition, CheckBoxItem item)
         {
-            if ((settings.Requisitions & digest) != 0)
+            if ((settings.Requisitions & requisition) != 0)
             {
                 item.Checked = true;
             }
@@ -100,11 +100,11 @@ namespace Ralrilor.Digest
 
         }
 
-        private void SetInSettings(TextProcessParams settings, Requisitions digest, CheckBoxItem item)
+        private void SetInSettings(TextProcessParams settings, Requisitions requisition, CheckBoxItem item)
         {
             if (item.Checked)
             {
-                settings.Requisitions = settings.Requisitions | digest;
+                settings.Requisitions = settings.Requisitions | requisition;
             }
         }
     }

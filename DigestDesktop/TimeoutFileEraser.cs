@@ -44,7 +44,7 @@ namespace Ralrilor.Digest
         }
         public delegate void FileAccessEventHandler(object sender, FileAccessEventArgs args);
         public event FileAccessEventHandler AccessDenied;
-        protected virtual void OnFileAccessEventHandler(FileAccessEventArgs args)
+        protected virtual void OnAccessDenied(FileAccessEventArgs args)
         {
             if (AccessDenied != null)
             {
@@ -62,9 +62,9 @@ namespace Ralrilor.Digest
 
             XmlElement extRoot = CreateNewXmlElement(doc, root, _elementExtRootName, "");
             // No list, like an empty one, means files of every extension.
-            foreach (string exp in Extensions ?? new List<string>())
+            foreach (string extension in Extensions ?? new List<string>())
             {
-                CreateNewXmlElement(doc, extRoot, _elementExtName, exp);
+                CreateNewXmlElement(doc, extRoot, _elementExtName, extension);
             }
             using (StreamWriter stream = new StreamWriter(filePath))
             {
@@ -87,11 +87,9 @@ namespace Ralrilor.Digest
             doc.XmlResolver = null;
             doc.Load(filePath);
 
-            string folder = doc.DocumentElement[_elementFolderName].InnerText;
-            result._Folder = folder;
+            result._Folder = doc.DocumentElement[_elementFolderName].InnerText;
 
-            string timeout = doc.DocumentElement[_elementTimeoutName].InnerText;
-            result._Timeout = Convert.ToInt32(timeout);
+            result._Timeout = Convert.ToInt32(doc.DocumentElement[_elementTimeoutName].InnerText);
 
             XmlElement extRootElem = doc.DocumentElement[_elementExtRootName];
             result._Extensions = new List<string>();
@@ -110,8 +108,7 @@ namespace Ralrilor.Digest
         public void Erase()
         {
             DirectoryInfo di = new DirectoryInfo(_Folder);
-            FileSystemInfo[] finfos = di.GetFileSystemInfos();
-            foreach (FileSystemInfo fi in finfos)
+            foreach (FileSystemInfo fi in di.GetFileSystemInfos())
             {
                 if (NeedToDeleteFile(fi))
                 {
@@ -121,7 +118,7 @@ namespace Ralrilor.Digest
                     }
                     catch
                     {
-                        OnFileAccessEventHandler(new FileAccessEventArgs(fi.FullName));
+                        OnAccessDenied(new FileAccessEventArgs(fi.FullName));
                     }
                 }
             }
@@ -152,9 +149,9 @@ namespace Ralrilor.Digest
         {
             if (_Extensions == null || _Extensions.Count == 0)
                 return true;
-            foreach (String exp in _Extensions)
+            foreach (String extension in _Extensions)
             {
-                if (string.Compare(exp, finfoInTargDir.Extension, true) == 0)
+                if (string.Compare(extension, finfoInTargDir.Extension, true) == 0)
                     return true;
             }
             return false;
