@@ -220,22 +220,22 @@ namespace Ralrilor.Digest
 
         private static String ShowConversionScenario(TextProcessParams settings)
         {
-            String arxiv="<b>" + messageConverterScenario + "</b>: ";
+            String caption="<b>" + messageConverterScenario + "</b>: ";
             switch (settings.Ocr)
             {
                 case TextProcessParams.OcrConverterSelectionParams.OCROnly:
-                    return FormRow(Resource.SettingsRowHtml,arxiv+messageConverterOCROnly);
+                    return FormRow(Resource.SettingsRowHtml,caption+messageConverterOCROnly);
 
                 case TextProcessParams.OcrConverterSelectionParams.PreferOCR:
-                    return FormRow(Resource.SettingsRowHtml, arxiv + messageConverterPreferOCR);
+                    return FormRow(Resource.SettingsRowHtml, caption + messageConverterPreferOCR);
 
                 case TextProcessParams.OcrConverterSelectionParams.PreferVector:
-                    return FormRow(Resource.SettingsRowHtml, arxiv + messageConverterPreferVector);
+                    return FormRow(Resource.SettingsRowHtml, caption + messageConverterPreferVector);
 
                 case TextProcessParams.OcrConverterSelectionParams.VectorOnly:
-                    return FormRow(Resource.SettingsRowHtml, arxiv + messageConverterVectorOnly);
+                    return FormRow(Resource.SettingsRowHtml, caption + messageConverterVectorOnly);
             }
-            return arxiv;
+            return caption;
 
         }
 

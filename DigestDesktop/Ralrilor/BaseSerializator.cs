@@ -11,7 +11,7 @@ namespace Ralrilor
 	[Serializable]
 	public class BaseSerializator
 	{
-		#region Static Methods
+		#region Methods
 		public void SaveToFile(String fileName)
 		{
 			String path = Path.GetDirectoryName(fileName);

@@ -374,7 +374,7 @@ namespace Ralrilor.Digest.View
         /// Adds the overall root entry only when SourceListView produces non-empty HTML; the second
         /// parameter is the tree itself.
         /// </summary>
-        private void AddRoot( TextProcessingResult result, TreeView rootNode)
+        private void AddRoot( TextProcessingResult result, TreeView tree)
         {
             SourceListView view = new SourceListView( result);
 
@@ -383,7 +383,7 @@ namespace Ralrilor.Digest.View
                 TreeNode node = new TreeNode(view.Title);
                 SetImageInTreeNode(node, icoNameRoot);
                 node.Tag = DigestUriFormer.FormRootView();
-                rootNode.Nodes.Add(node);
+                tree.Nodes.Add(node);
             }
         }
 
@@ -483,10 +483,10 @@ namespace Ralrilor.Digest.View
 
         private void FillEntityNode(Document document, string docId, TreeNode node, EntityType type)
         {
-            List<Entity> links =
+            List<Entity> entities =
                 document.GetEntities(type);
 
-            FillEntityNodes(document, docId, node, links);
+            FillEntityNodes(document, docId, node, entities);
         }
 
         /// <summary>

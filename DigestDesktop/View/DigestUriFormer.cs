@@ -40,9 +40,9 @@ namespace Ralrilor.Digest.View
         }
 
         public static String FormEntity(String DocumentID,
-            EntityType entityType, String value, bool decode)
+            EntityType entityType, String value, bool escape)
         {
-            if (decode)
+            if (escape)
             {
                 return Uri.EscapeUriString(macroDocument + QuotedStr(DocumentID) +
                     macroElement + QuotedStr(entityType.ToString()) +
@@ -64,9 +64,9 @@ namespace Ralrilor.Digest.View
         }
 
         public static String FormDigestSentence(String DocumentID,
-           String value, bool decode)
+           String value, bool escape)
         {
-            if (decode)
+            if (escape)
             {
                 return Uri.EscapeUriString(macroDocument + QuotedStr(DocumentID) +
                     macroElement + QuotedStr(macroSentence) +

@@ -31,22 +31,22 @@ namespace Ralrilor.Digest.View
 
         private string FormEntities()
         {
-            String addressesAsHtmlString = "";
+            String entitiesAsHtmlString = "";
             List<Entity> entities = Document.GetEntities(EntityType);
 
-            int suffix = 0;
+            int index = 0;
             foreach (Entity curr in entities)
             { 
-                String linkNameString = DigestUriFormer.FormEntity(DocId, curr.EntityType, HttpUtility.HtmlEncode(suffix.ToString()), true);
+                String linkNameString = DigestUriFormer.FormEntity(DocId, curr.EntityType, HttpUtility.HtmlEncode(index.ToString()), true);
                 String linkedString = Resource.LinkedColoredSentence.Replace(macroLink, linkNameString);
 
                 String entityTextWithLink = linkedString.Replace(macroTextForLink, HttpUtility.HtmlEncode(ConvertEntity(curr.Text)));
 
-                addressesAsHtmlString += Resource.Entity.Replace(macroEntity, entityTextWithLink);
-                suffix++;
+                entitiesAsHtmlString += Resource.Entity.Replace(macroEntity, entityTextWithLink);
+                index++;
             }
 
-            return addressesAsHtmlString;
+            return entitiesAsHtmlString;
         }                
     }
 

@@ -39,9 +39,9 @@ namespace Iveonik.Controls
 		private bool _DocLoaded;
 
 		private HtmlDocument _hookedDocument;
-		private string _characterMacro = "character";
+		private string _characterUnit = "character";
 		private string _section = "WebContextMenu";
-		private List<string> _filename = new List<string>();
+		private List<string> _droppedFiles = new List<string>();
 
 		private bool _onePress = true;
 
@@ -233,15 +233,15 @@ namespace Iveonik.Controls
         {
             if (forward)
             {
-                range.moveStart(_characterMacro, startPosition);
-                range.moveEnd(_characterMacro, startPosition);
-                range.moveStart(_characterMacro, 1);
+                range.moveStart(_characterUnit, startPosition);
+                range.moveEnd(_characterUnit, startPosition);
+                range.moveStart(_characterUnit, 1);
             }
             else
             {
-                range.moveEnd(_characterMacro, -startPosition);
-                range.moveEnd(_characterMacro, -1);
-                range.moveStart(_characterMacro, -startPosition);
+                range.moveEnd(_characterUnit, -startPosition);
+                range.moveEnd(_characterUnit, -1);
+                range.moveStart(_characterUnit, -startPosition);
             }
         }
 
@@ -302,7 +302,7 @@ namespace Iveonik.Controls
 							}
 							else
 							{
-								range.moveStart(_characterMacro, text.Length);
+								range.moveStart(_characterUnit, text.Length);
 								range.select();
 								range.scrollIntoView(!forward);
 							}
@@ -976,7 +976,7 @@ namespace Iveonik.Controls
             }
         }
 
-        #region delegates
+        #region shell32 imports
 
         [DllImport("shell32.dll", EntryPoint = "DragQueryFile")]
         private static extern Int32 DragQueryFile(IntPtr hdrop, Int32 ifile, System.Text.StringBuilder fname, Int32 fnsize);
@@ -992,7 +992,7 @@ namespace Iveonik.Controls
         {
             if (m.Msg == 0x0233)    // WM_DROPFILES = 0x0233 (dec 563)
             {
-                _filename.Clear();
+                _droppedFiles.Clear();
                 // Retrieve the number of files dragged
                 Int32 nFiles = DragQueryFile(m.WParam, -1, null, 0);
                 for (Int32 k = 0; k < nFiles; k++)
@@ -1006,7 +1006,7 @@ namespace Iveonik.Controls
 
                 DragFinish(m.WParam);
 
-                OnDragDropIE(_filename);
+                OnDragDropIE(_droppedFiles);
 
                 return true;
             }
@@ -1021,7 +1021,7 @@ namespace Iveonik.Controls
                 if (System.IO.File.Exists(file))
                 {
 
-                    _filename.Add(file);
+                    _droppedFiles.Add(file);
 
                 }
             }

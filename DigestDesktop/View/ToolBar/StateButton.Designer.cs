@@ -38,13 +38,13 @@ namespace Ralrilor.Digest.View.ToolBar
             this.caption.BackColor = System.Drawing.Color.Transparent;
             this.caption.ForeColor = System.Drawing.Color.White;
             this.caption.Name = "caption";
-            this.caption.MouseLeave += new System.EventHandler(this.pictureBox_MouseLeave);
+            this.caption.MouseLeave += new System.EventHandler(this.StateButton_MouseLeave);
             this.caption.Click += new System.EventHandler(this.caption_Click);
-            this.caption.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseDown);
+            this.caption.MouseDown += new System.Windows.Forms.MouseEventHandler(this.StateButton_MouseDown);
             this.caption.MouseMove += new System.Windows.Forms.MouseEventHandler(this.StateButton_MouseMove);
-            this.caption.MouseEnter += new System.EventHandler(this.pictureBox_MouseEnter);
+            this.caption.MouseEnter += new System.EventHandler(this.StateButton_MouseEnter);
             this.caption.MouseHover += new System.EventHandler(this.StateButton_MouseHover);
-            this.caption.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseUp);
+            this.caption.MouseUp += new System.Windows.Forms.MouseEventHandler(this.StateButton_MouseUp);
             // 
             // StateButton
             // 
@@ -53,13 +53,13 @@ namespace Ralrilor.Digest.View.ToolBar
             this.BackColor = System.Drawing.Color.Transparent;
             this.Controls.Add(this.caption);
             this.Name = "StateButton";
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseDown);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.StateButton_MouseDown);
             this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.StateButton_MouseMove);
-            this.MouseClick += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseUp);
-            this.MouseEnter += new System.EventHandler(this.pictureBox_MouseEnter);
-            this.MouseLeave += new System.EventHandler(this.pictureBox_MouseLeave);
+            this.MouseClick += new System.Windows.Forms.MouseEventHandler(this.StateButton_MouseUp);
+            this.MouseEnter += new System.EventHandler(this.StateButton_MouseEnter);
+            this.MouseLeave += new System.EventHandler(this.StateButton_MouseLeave);
             this.MouseHover += new System.EventHandler(this.StateButton_MouseHover);
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseUp);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.StateButton_MouseUp);
             this.EnabledChanged += new System.EventHandler(this.StateButton_EnabledChanged);
             this.ResumeLayout(false);
 

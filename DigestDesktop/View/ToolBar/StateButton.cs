@@ -58,26 +58,26 @@ namespace Ralrilor.Digest.View.ToolBar
 
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
         }
-        private void pictureBox_MouseDown(object sender, MouseEventArgs e)
+        private void StateButton_MouseDown(object sender, MouseEventArgs e)
         {
             // Each swap is skipped when its image is null, so a state with no image keeps the
             // current look.
             if (mousePressImage != null)
                 BackgroundImage = mousePressImage;
         }
-        private void pictureBox_MouseEnter(object sender, EventArgs e)
+        private void StateButton_MouseEnter(object sender, EventArgs e)
         {
             if (MouseEnterImage != null)
                 BackgroundImage = MouseEnterImage;
         }
 
-        private void pictureBox_MouseLeave(object sender, EventArgs e)
+        private void StateButton_MouseLeave(object sender, EventArgs e)
         {
             if (unFocusedImage != null)
                 BackgroundImage = unFocusedImage;
         }
 
-        private void pictureBox_MouseUp(object sender, MouseEventArgs e)
+        private void StateButton_MouseUp(object sender, MouseEventArgs e)
         {
             if (unFocusedImage != null)
                 BackgroundImage = unFocusedImage;
@@ -94,7 +94,7 @@ namespace Ralrilor.Digest.View.ToolBar
             // coordinates, so X = -3 or X = Width counts as leaving.
             if (e.X < 0 || e.Y < 0 || e.X >= Width || e.Y >= Height)
             {
-                pictureBox_MouseLeave(sender, new EventArgs());
+                StateButton_MouseLeave(sender, new EventArgs());
             }
         }
 
