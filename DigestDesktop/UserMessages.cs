@@ -20,7 +20,7 @@ namespace Ralrilor.Digest
         public static string SaveWords = "Words have been changed. Save?";
         public static string HelpFileNotFound = "Sorry, but help file not found.";
         public static string CannotSaveDigest = "Can not save digest.";
-        public static string SuccessfullRocessing = "Processing was finshed succeessfully";
+        public static string SuccessfulProcessing = "Processing was finshed succeessfully";
 		public static string SystemProfileCannotDelete="System template can not be deleted. It can be only applied.";
 		public static string SystemProfileCannotRename="System template can not be renamed. It can be only applied.";
 		public static string ProfileNameExists = "Template with same name already exists. Please, give your template other name. ";
@@ -118,7 +118,7 @@ namespace Ralrilor.Digest
             TranslateItem("SourceCanNotBeShown",ref SourceCanNotBeShown);
             TranslateItem("NeedDoubleClickForViewingSource",ref NeedDoubleClickForViewingSource);
   	        TranslateItem("TemplateSameNameExists", ref TemplateSameNameExists );
-            TranslateItem("SuccessfullRocessing",ref SuccessfullRocessing);
+            TranslateItem("SuccessfullRocessing",ref SuccessfulProcessing);
             TranslateItem("ErrorInTcpConnection",ref ErrorInTcpConnection);
             TranslateItem("ErrorBigQuerySize",ref ErrorBigQuerySize);
 

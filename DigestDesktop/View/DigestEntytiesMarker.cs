@@ -41,14 +41,14 @@ namespace Ralrilor.Digest.View
             StringBuilder resultStr = new StringBuilder();
             if (!String.IsNullOrEmpty(Document.Text) && Document.Paragraphs != null)
             {
-                List<Fragment> allEntytiFragments = new List<Fragment>(); 
-                allEntytiFragments .AddRange(_entity.Entries);
+                List<Fragment> allEntityFragments = new List<Fragment>(); 
+                allEntityFragments.AddRange(_entity.Entries);
                
-                allEntytiFragments.Sort(CompareByStart);
+                allEntityFragments.Sort(CompareByStart);
                 
                 foreach (Paragraph paragraph in Document.Paragraphs)
                 {
-                    if (!ContainEntity(paragraph, allEntytiFragments))
+                    if (!ContainEntity(paragraph, allEntityFragments))
                     {
                         resultStr.Append(Resource.SourceParagraph.Replace(macroSourceParagraph, HttpUtility.HtmlEncode(paragraph.Text)));
                         continue;
@@ -58,7 +58,7 @@ namespace Ralrilor.Digest.View
                     int currSourceStart = paragraph.Start;
                     List<Fragment> currEntryList = new List<Fragment>();
 
-                    foreach (Fragment entryFragment in allEntytiFragments)
+                    foreach (Fragment entryFragment in allEntityFragments)
                     {
                         if (entryFragment.Start >= paragraph.Start + paragraph.Length)
                             break;
@@ -80,7 +80,7 @@ namespace Ralrilor.Digest.View
 
                     foreach (Fragment entryFragment in currEntryList)
                     {
-                        allEntytiFragments.Remove(entryFragment);
+                        allEntityFragments.Remove(entryFragment);
                     }
 
                     resultStr.Append(Resource.SourceParagraph.Replace(macroSourceParagraph, paragraphSB.ToString()));                                        

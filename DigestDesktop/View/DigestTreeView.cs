@@ -4,7 +4,7 @@
  * sentences and entity groups, each tagged with an address from DigestUriFormer. When the focused
  * tree is about to change selection, the change is cancelled and NeedNavigateElement is raised
  * with the node's tag instead. The viewer then calls NavigateElement, which finds the node whose
- * unescaped tag matches and selects it, while the _isInitiatior flag alternates between these two
+ * unescaped tag matches and selects it, while the _isInitiator flag alternates between these two
  * paths.
  */
 using System;
@@ -84,7 +84,7 @@ namespace Ralrilor.Digest.View
         /// clears it when it raises the request and sets it again on the following selection
         /// change, which it lets through.
         /// </summary>
-        private bool _isInitiatior = true;
+        private bool _isInitiator = true;
 
         #region IDigestNavigator Members
 
@@ -142,7 +142,7 @@ namespace Ralrilor.Digest.View
                         node.Parent.Expand();
                     }
                     // Setting SelectedNode raises BeforeSelect; it passes when the tree is
-                    // unfocused or when _isInitiatior was cleared by the request that led here.
+                    // unfocused or when _isInitiator was cleared by the request that led here.
                     SelectedNode = node;
                     break;
                 }
@@ -309,7 +309,7 @@ namespace Ralrilor.Digest.View
                         AddDigest(document, docId, rootNode);
                     }
                     
-                    AddEntyties(document, docId, rootNode);
+                    AddEntities(document, docId, rootNode);
 
                 }
 
@@ -393,27 +393,27 @@ namespace Ralrilor.Digest.View
         /// child per entity and their own icon. The other groups are headers without children or
         /// image key.
         /// </summary>
-        private void AddEntyties(Document document, string docId, TreeNode rootNode)
+        private void AddEntities(Document document, string docId, TreeNode rootNode)
         {
             //Addresses
             if (document.GetEntities(EntityType.Address).Count > 0)
             {
                 rootNode.Nodes.Add(
-                    FormEnitiesNode(new AddressesView(document, docId), docId));
+                    FormEntitiesNode(new AddressesView(document, docId), docId));
             }
 
             //Commons
             if (document.GetEntities(EntityType.Common).Count > 0)
             {
                 rootNode.Nodes.Add(
-                    FormEnitiesNode(new CommonsView(document, docId), docId));
+                    FormEntitiesNode(new CommonsView(document, docId), docId));
             }
 
             //GeoPlaces
             if (document.GetEntities(EntityType.GeoPlace).Count > 0)
             {
                 rootNode.Nodes.Add(
-                    FormEnitiesNode(new GeoPlacesView(document, docId), docId));
+                    FormEntitiesNode(new GeoPlacesView(document, docId), docId));
             }
 
             //Keywords
@@ -423,7 +423,7 @@ namespace Ralrilor.Digest.View
 
                 // Keywords use KeywordsMarker for child titles; the other expandable groups use
                 // DigestEntytiesMarker.
-                TreeNode node = FormEnitiesNode(new KeywordsView(document, docId), docId);
+                TreeNode node = FormEntitiesNode(new KeywordsView(document, docId), docId);
                 FillKeywordNode(document, docId, node);
                 SetImageInTreeNode(node, icoNameKeyword);
                 rootNode.Nodes.Add(node);
@@ -433,7 +433,7 @@ namespace Ralrilor.Digest.View
             if (document.GetEntities(EntityType.Number).Count > 0)
             {
                 TreeNode node =
-                    FormEnitiesNode(new NumbersView(document, docId), docId);  
+                    FormEntitiesNode(new NumbersView(document, docId), docId);  
                 FillEntityNode(document, docId, node, EntityType.Number);
                 SetImageInTreeNode(node, icoNameNumber);
                 rootNode.Nodes.Add(node);
@@ -443,14 +443,14 @@ namespace Ralrilor.Digest.View
             if (document.GetEntities(EntityType.Person).Count > 0)
             {
                 rootNode.Nodes.Add(
-                    FormEnitiesNode(new PersonsView(document, docId), docId));
+                    FormEntitiesNode(new PersonsView(document, docId), docId));
             }
 
             //PhoneNumbers
             if (document.GetEntities(EntityType.PhoneNumber).Count > 0)
             {
                 rootNode.Nodes.Add(
-                    FormEnitiesNode(new PhoneNumbersView(document, docId), docId));
+                    FormEntitiesNode(new PhoneNumbersView(document, docId), docId));
             }
 
 
@@ -459,7 +459,7 @@ namespace Ralrilor.Digest.View
             {
 
                 TreeNode node =
-                    FormEnitiesNode(new LinksView(document, docId), docId);
+                    FormEntitiesNode(new LinksView(document, docId), docId);
 
                 FillEntityNode(document, docId, node, EntityType.Link);
                 SetImageInTreeNode(node, icoNameLink);
@@ -472,7 +472,7 @@ namespace Ralrilor.Digest.View
             {
 
                 TreeNode node =
-                    FormEnitiesNode(new AdditionalKeywordsView(document, docId), docId);
+                    FormEntitiesNode(new AdditionalKeywordsView(document, docId), docId);
 
                 FillEntityNode(document, docId, node, EntityType.AdditionalKeyword);
                 SetImageInTreeNode(node, icoNameAdditionalKeyword);
@@ -533,10 +533,10 @@ namespace Ralrilor.Digest.View
 
             foreach (Entity entity in entities)
             {
-                TreeNode entyNode =
-                    FormEnitiesViewNode(new DigestEntytiesMarker(document, entity), entity, docId, entNumber);
+                TreeNode entityNode =
+                    FormEntitiesViewNode(new DigestEntytiesMarker(document, entity), entity, docId, entNumber);
 
-                rootNode.Nodes.Add(entyNode);
+                rootNode.Nodes.Add(entityNode);
 
                 entNumber++;
             }
@@ -552,10 +552,10 @@ namespace Ralrilor.Digest.View
 
             foreach (Entity entity in entities)
             {
-                TreeNode entyNode =
-                    FormEnitiesViewNode(new KeywordsMarker(document, entity), entity, docId, entNumber);
+                TreeNode entityNode =
+                    FormEntitiesViewNode(new KeywordsMarker(document, entity), entity, docId, entNumber);
 
-                rootNode.Nodes.Add(entyNode);
+                rootNode.Nodes.Add(entityNode);
 
                 entNumber++;
             }
@@ -566,7 +566,7 @@ namespace Ralrilor.Digest.View
         /// The marker supplies the title; the tag combines document id, entity type and zero-based
         /// index.
         /// </summary>
-        private TreeNode FormEnitiesViewNode(DigestEntytiesMarker entityMarker, Entity entity, string docId, int entNumber)
+        private TreeNode FormEntitiesViewNode(DigestEntytiesMarker entityMarker, Entity entity, string docId, int entNumber)
         {
             TreeNode node =  new TreeNode(entityMarker.Title);
             node.Tag = DigestUriFormer.FormEntity(docId, entity.EntityType, entNumber.ToString(), true);
@@ -662,7 +662,7 @@ namespace Ralrilor.Digest.View
         /// Group header with its title from the view and a tag naming the document and entity type;
         /// callers add children and an icon when needed.
         /// </summary>
-        private TreeNode FormEnitiesNode(EntitiesView entitiesView, string docId)
+        private TreeNode FormEntitiesNode(EntitiesView entitiesView, string docId)
         {
             
             TreeNode entitiesNode = new TreeNode(entitiesView.Title);
@@ -673,7 +673,7 @@ namespace Ralrilor.Digest.View
 
         /// <summary>
         /// Turns a user's selection into a navigation request. When the tree is focused and
-        /// _isInitiatior is set, the flag is cleared, NeedNavigateElement is raised with the node's
+        /// _isInitiator is set, the flag is cleared, NeedNavigateElement is raised with the node's
         /// tag and the selection is cancelled. The next BeforeSelect, for instance from
         /// NavigateElement setting SelectedNode, takes the else branch, proceeds and re-arms the
         /// flag. Selections while unfocused pass through directly.
@@ -681,9 +681,9 @@ namespace Ralrilor.Digest.View
         private void DigestTreeView_BeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
             
-            if (Focused && _isInitiatior)
+            if (Focused && _isInitiator)
             {
-                _isInitiatior = false;
+                _isInitiator = false;
 
                 NavigateElementEventArgs args = new NavigateElementEventArgs(e.Node.Tag.ToString());
                 OnNeedNavigateElement(args);
@@ -692,7 +692,7 @@ namespace Ralrilor.Digest.View
             }
             else
             {
-                _isInitiatior = true;
+                _isInitiator = true;
             }
         }
 

@@ -24,9 +24,9 @@ namespace Ralrilor.Digest.View
             }
         }
 
-        protected virtual String ConvertEntity(String entitity)
+        protected virtual String ConvertEntity(String entity)
         {
-            return entitity;
+            return entity;
         }
 
         private string FormEntities()

@@ -32,11 +32,11 @@ namespace Ralrilor.Digest.View
         /// <summary>
         /// Converter for entities before visualization.
         /// </summary>
-        /// <param name="entitity">Input.</param>
+        /// <param name="entity">Input.</param>
         /// <returns>Converted entity.</returns>
-        protected override string ConvertEntity(string entitity)
+        protected override string ConvertEntity(string entity)
         {
-            return entitity.ToUpper();
+            return entity.ToUpper();
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace Ralrilor.Digest.View
         /// Built fresh on each list rebuild from the view's settings; Install replaces its Settings
         /// with the chosen template's.
         /// </summary>
-        private TemplatesManager.CurrentSettingsTemplate _currentSettignsTemplate; 
+        private TemplatesManager.CurrentSettingsTemplate _currentSettingsTemplate; 
 
         public UserProfileControl(TemplatesManager templateManager, SettingsSyncManager settingsSyncManager)
         {
@@ -40,11 +40,11 @@ namespace Ralrilor.Digest.View
             // params object.
             TextProcessParams param = new TextProcessParams();
             _settingsManager.GetTextSettingsFromView(param);
-            _currentSettignsTemplate = new TemplatesManager.CurrentSettingsTemplate(param);
-            templatesListBox.Items.Add(_currentSettignsTemplate);
-            foreach (TemplatesManager.Template tempalte in _templateManager.Templates)
+            _currentSettingsTemplate = new TemplatesManager.CurrentSettingsTemplate(param);
+            templatesListBox.Items.Add(_currentSettingsTemplate);
+            foreach (TemplatesManager.Template template in _templateManager.Templates)
             {
-                templatesListBox.Items.Add(tempalte);
+                templatesListBox.Items.Add(template);
             }
             // Clear resets the selection to -1, so selecting index 0 always raises
             // SelectedIndexChanged, which shows the current settings and enables Save.
@@ -121,7 +121,7 @@ namespace Ralrilor.Digest.View
             {
                 // Returns the accepted name, or null when the user cancels, in which case the list
                 // is left alone.
-                string name = UserTemplateInteractor.SaveTemplate(new TemplateNameForm(), _templateManager, _currentSettignsTemplate.Settings);
+                string name = UserTemplateInteractor.SaveTemplate(new TemplateNameForm(), _templateManager, _currentSettingsTemplate.Settings);
                 if (!string.IsNullOrEmpty(name))
                     Refresh(name);
             }
@@ -178,8 +178,8 @@ namespace Ralrilor.Digest.View
             {
                 // Loads the selected template, keeps it as the current entry's settings, and
                 // pushes it to every settings page through the sync manager.
-                _currentSettignsTemplate.Settings= (templatesListBox.SelectedItem as TemplatesManager.Template).Load();
-                _settingsManager.SetTextSettingsToView(_currentSettignsTemplate.Settings);
+                _currentSettingsTemplate.Settings= (templatesListBox.SelectedItem as TemplatesManager.Template).Load();
+                _settingsManager.SetTextSettingsToView(_currentSettingsTemplate.Settings);
             }
             catch (Exception ex)
             { MessageBox.Show(ex.Message, UserMessages.Error, MessageBoxButtons.OK, MessageBoxIcon.Error); }
