@@ -248,34 +248,34 @@ namespace Ralrilor.Digest
 			StringBuilder rows = new StringBuilder();
 
 			rows.AppendLine(FormRow(Resource.SettingsRowHtml, caption));
-			Dictionary<CultureInfo, String> dwords = new Dictionary<CultureInfo, string>();
+			Dictionary<CultureInfo, String> wordsByLanguage = new Dictionary<CultureInfo, string>();
 
 			foreach (WeightedWordItem word in words)
 			{
-				if (dwords.ContainsKey(word.Language))
+				if (wordsByLanguage.ContainsKey(word.Language))
 				{
-					dwords[word.Language] = dwords[word.Language] + ' ' + word.Word;
+					wordsByLanguage[word.Language] = wordsByLanguage[word.Language] + ' ' + word.Word;
 				}
 				else
 				{
-					dwords.Add(word.Language, word.Word);
+					wordsByLanguage.Add(word.Language, word.Word);
 				}
 			}
 
-			foreach (CultureInfo language in dwords.Keys)
+			foreach (CultureInfo language in wordsByLanguage.Keys)
 			{
-				rows.AppendLine(FormWords(dwords, language));
+				rows.AppendLine(FormWords(wordsByLanguage, language));
 			}
 			return rows.ToString();
 		}
 
-		private static string FormWords(Dictionary<CultureInfo, string> dwords, CultureInfo lang)
+		private static string FormWords(Dictionary<CultureInfo, string> wordsByLanguage, CultureInfo lang)
 		{
 			String res = Resource.Words.Replace(macroLanguage, lang.NativeName);
 			String strWord = "";
-			if (dwords.ContainsKey(lang))
+			if (wordsByLanguage.ContainsKey(lang))
 			{
-				strWord = dwords[lang];
+				strWord = wordsByLanguage[lang];
 				if (String.IsNullOrEmpty(strWord))
 				{
 					strWord = "";

@@ -32,14 +32,14 @@ namespace Ralrilor.Digest
 		{
 			get
 			{
-				String _rootDataDirPath = Path.Combine(
+				String rootDataDirPath = Path.Combine(
 					Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
 					RootDirectoryName);
-				if (!Directory.Exists(_rootDataDirPath))
+				if (!Directory.Exists(rootDataDirPath))
 				{
-					Directory.CreateDirectory(_rootDataDirPath);
+					Directory.CreateDirectory(rootDataDirPath);
 				}
-				return _rootDataDirPath;
+				return rootDataDirPath;
 			}
 		}
 
@@ -168,23 +168,23 @@ namespace Ralrilor.Digest
 			{
 				if (_ExeDirectory == null)
 				{
-					string cb = "";
+					string assemblyPath = "";
 					try
 					{
-						cb = new Uri(Assembly.GetEntryAssembly().CodeBase).LocalPath;
+						assemblyPath = new Uri(Assembly.GetEntryAssembly().CodeBase).LocalPath;
 					}
 					catch
 					{
 						try
 						{
-							cb = new Uri(Assembly.GetCallingAssembly().CodeBase).LocalPath;
+							assemblyPath = new Uri(Assembly.GetCallingAssembly().CodeBase).LocalPath;
 						}
 						catch
 						{
-							 cb = new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
+							 assemblyPath = new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath;
 						 }
 					}
-					_ExeDirectory = Path.GetDirectoryName(cb);
+					_ExeDirectory = Path.GetDirectoryName(assemblyPath);
 				}
 				return _ExeDirectory;
 			}

@@ -28,10 +28,10 @@ namespace Ralrilor.Digest
         }
         private static string AllowTemplateName(ITemplateNameDialog nameDialog, string name, TemplatesManager templatemanager)
         {
-            bool break1 = false;
+            bool done = false;
             // The loop ends only through a return. A bad or reserved name shows a message and asks
             // again, starting from the original name each time.
-            while (!break1)
+            while (!done)
             {
                 if (nameDialog.EnterName(name) == DialogResult.OK)
                 {
@@ -64,29 +64,29 @@ namespace Ralrilor.Digest
         /// Example: "my:profile" fails on the ':' character and " work" fails on its leading space,
         /// while "work " passes; an empty string also fails.
         /// </summary>
-        private static bool ValidFileName(string st)
+        private static bool ValidFileName(string name)
         {
-            char[] arr=Path.GetInvalidFileNameChars();
-            foreach (char c in arr)
+            char[] invalidChars=Path.GetInvalidFileNameChars();
+            foreach (char c in invalidChars)
             {
-                if (st.IndexOf(c) != -1)
+                if (name.IndexOf(c) != -1)
                     return false;
             }
-            if (st.Length == 0)
+            if (name.Length == 0)
                 return false;
-            if (st[0] == ' ')
+            if (name[0] == ' ')
                 return false;
             return true;
         }
         public static string RenameTemplate(ITemplateNameDialog nameDialog, string name, TemplatesManager templatemanager)
         {
-            string n = AllowTemplateName(nameDialog, name, templatemanager);
-            if (n != null)
+            string newName = AllowTemplateName(nameDialog, name, templatemanager);
+            if (newName != null)
             {
                 // The old name is also the dialog's starting text, and choosing the profile's own
                 // name leads to the same-name question.
-                templatemanager.RenameProfile(name, n);
-                return n;
+                templatemanager.RenameProfile(name, newName);
+                return newName;
             }
             return null;
         }

@@ -35,9 +35,9 @@ namespace Ralrilor
 					xmlReader.XmlResolver = null;
 					if (serializer.CanDeserialize(xmlReader))
 					{
-						using (StreamReader reader2 = new StreamReader(fileName))
+						using (StreamReader deserializationReader = new StreamReader(fileName))
 						{
-							return serializer.Deserialize(reader2);
+							return serializer.Deserialize(deserializationReader);
 						}
 					}
 					else

@@ -35,12 +35,12 @@ namespace Ralrilor.Digest.View
             List<Entity> entities = Document.GetEntities(EntityType);
 
             int index = 0;
-            foreach (Entity curr in entities)
+            foreach (Entity entity in entities)
             { 
-                String linkNameString = DigestUriFormer.FormEntity(DocId, curr.EntityType, HttpUtility.HtmlEncode(index.ToString()), true);
+                String linkNameString = DigestUriFormer.FormEntity(DocId, entity.EntityType, HttpUtility.HtmlEncode(index.ToString()), true);
                 String linkedString = Resource.LinkedColoredSentence.Replace(macroLink, linkNameString);
 
-                String entityTextWithLink = linkedString.Replace(macroTextForLink, HttpUtility.HtmlEncode(ConvertEntity(curr.Text)));
+                String entityTextWithLink = linkedString.Replace(macroTextForLink, HttpUtility.HtmlEncode(ConvertEntity(entity.Text)));
 
                 entitiesAsHtmlString += Resource.Entity.Replace(macroEntity, entityTextWithLink);
                 index++;

@@ -82,60 +82,60 @@ namespace Ralrilor.Digest.View
             return resultStr;
         }
 
-        public static String FormErrors(List<LogMessage> errors, String st)
+        public static String FormErrors(List<LogMessage> errors, String html)
         {
             String errorsAsHtmlString = Resource.NoErrorsBlock_;
             if (errors.Count > 0)
                 errorsAsHtmlString = CreateMessages(errors, macroErrors, Resource.ExistErrorsBlock);
 
-            st = st.Replace(macroErrorsBlock, errorsAsHtmlString);
-            return st;
+            html = html.Replace(macroErrorsBlock, errorsAsHtmlString);
+            return html;
         }
 
-        public static String FormWarnings(List<LogMessage> warnings, String st)
+        public static String FormWarnings(List<LogMessage> warnings, String html)
         {
             String warningsAsHtmlString = Resource.NoWarningsBlock;
             if (warnings.Count > 0)
                 warningsAsHtmlString = CreateMessages(warnings, macroWarnings, Resource.ExistWarningsBlock);
-            st = st.Replace(macroWarningsBlock, warningsAsHtmlString);
-            return st;
+            html = html.Replace(macroWarningsBlock, warningsAsHtmlString);
+            return html;
         }
 
         public static string CreateMessages(List<LogMessage> messages, String blockQualifier, String elementAsHtml)
         {
-            String str = "";
+            String paragraphs = "";
             foreach (LogMessage message in messages)
-                str += MakeParagraphString(message.Text);
-            return elementAsHtml.Replace(blockQualifier, str);        
+                paragraphs += MakeParagraphString(message.Text);
+            return elementAsHtml.Replace(blockQualifier, paragraphs);        
         }
 
-        public static String MakeParagraphString(String st)
+        public static String MakeParagraphString(String text)
         {
-            return "<p>" + st + "</p>";
+            return "<p>" + text + "</p>";
         }
 
-        protected virtual String Translate(String st)
+        protected virtual String Translate(String html)
         {
             //Translate
-            st = st.Replace(macroFileTranslate, Evmenex.Controls.TranslationManager.GetString(BlockName, "File", "File"));
+            html = html.Replace(macroFileTranslate, Evmenex.Controls.TranslationManager.GetString(BlockName, "File", "File"));
             if (Document.HaveErrors())
-                st = st.Replace(macroErrorsTranslate, Evmenex.Controls.TranslationManager.GetString(BlockName, "Errors", "Errors"));
+                html = html.Replace(macroErrorsTranslate, Evmenex.Controls.TranslationManager.GetString(BlockName, "Errors", "Errors"));
             else
             {
-                st = st.Replace(macroErrorsTranslate, "");
-                st = st.Replace(macroNoErrorsTranslate, "");
+                html = html.Replace(macroErrorsTranslate, "");
+                html = html.Replace(macroNoErrorsTranslate, "");
             }
 
             if (Document.HaveWarnings())
-                st = st.Replace(macroWarningsTranslate, Evmenex.Controls.TranslationManager.GetString(BlockName, "Warnings", "Warnings"));
+                html = html.Replace(macroWarningsTranslate, Evmenex.Controls.TranslationManager.GetString(BlockName, "Warnings", "Warnings"));
             else
             {
-                st = st.Replace(macroWarningsTranslate, "");
-                st = st.Replace(macroNoWarningsTranslate, "");
+                html = html.Replace(macroWarningsTranslate, "");
+                html = html.Replace(macroNoWarningsTranslate, "");
             }
             macroNoSourceMessage = Evmenex.Controls.TranslationManager.GetString(BlockName, "macroNoSourceMessage", "Highlighting of the selected element is impossible because the source is missing. The source may be missing if you didn't select source in text process settings or the source's size is too large (>500 000 symbols)");
             //\Translate
-            return st;
+            return html;
         }
     }
 }

@@ -135,9 +135,9 @@ namespace Ralrilor.Digest.View
 						var indexSlash = source.IndexOf("\\");
 						if (indexSlash <= 0)
 						{
-							String str = source.Substring(0, source.LastIndexOf(DocIdSeparator));
-							var nd = new SourceTreeNode(str, Convert.ToInt32(GetDocID(source)), FormUri(GetDocID(source), str, false));
-							Nodes.Add(nd);
+							String fileName = source.Substring(0, source.LastIndexOf(DocIdSeparator));
+							var node = new SourceTreeNode(fileName, Convert.ToInt32(GetDocID(source)), FormUri(GetDocID(source), fileName, false));
+							Nodes.Add(node);
 							deletedSource.Add(source);
 						}
 					}
@@ -150,8 +150,8 @@ namespace Ralrilor.Digest.View
 						return;
 					}
 					var realFilesFromArchive = CutFilesFromSameArchive(workSource,archive);
-					var nd1 = new SourceTreeNode(archive, FormUri(GetDocID(realFilesFromArchive[0]), archive, false), realFilesFromArchive);
-					Nodes.Add(nd1);
+					var archiveNode = new SourceTreeNode(archive, FormUri(GetDocID(realFilesFromArchive[0]), archive, false), realFilesFromArchive);
+					Nodes.Add(archiveNode);
 				}
 			}
 
@@ -285,8 +285,8 @@ namespace Ralrilor.Digest.View
 			///<param name="archive">имя архива</param>
 			private static List<String> CutFilesFromSameArchive(List<String> files, String archive)
 			{
-				var sl = new List<String>();
-				var del = new List<String>();
+				var archiveFiles = new List<String>();
+				var takenFiles = new List<String>();
 
 				var cnt = 0;
 				foreach (var file in files)
@@ -294,17 +294,17 @@ namespace Ralrilor.Digest.View
 					cnt++;
 					if (file.IndexOf(archive + "\\") == 0)
 					{
-						var str = file.Substring(archive.Length + 1);
-						sl.Add(str);
-						del.Add(file);
+						var pathInArchive = file.Substring(archive.Length + 1);
+						archiveFiles.Add(pathInArchive);
+						takenFiles.Add(file);
 					}
 				}
 
-				foreach (var stDel in del)
+				foreach (var takenFile in takenFiles)
 				{
-					files.Remove(stDel);
+					files.Remove(takenFile);
 				}
-				return sl;
+				return archiveFiles;
 			}
 		}
 	}

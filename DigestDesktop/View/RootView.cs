@@ -196,32 +196,32 @@ namespace Ralrilor.Digest.View
         /// <summary>
         /// Performs string translation if needed.
         /// </summary>
-        /// <param name="st">String to be translated.</param>
+        /// <param name="html">String to be translated.</param>
         /// <returns>Translated string.</returns>
-        private string Translate(string st)
+        private string Translate(string html)
         {
-            st = st.Replace(macroFilesTranslate, 
+            html = html.Replace(macroFilesTranslate, 
                 TranslationManager.GetString(BlockName, "Files",
                     "Files"));
-            st = st.Replace(macroErrorsTranslate,
+            html = html.Replace(macroErrorsTranslate,
                 TranslationManager.GetString(BlockName, "Errors",
                     "Errors"));
-            st = st.Replace(macroWarningsTranslate,
+            html = html.Replace(macroWarningsTranslate,
                 TranslationManager.GetString(BlockName, "Warnings",
                     "Warnings"));
-            st = st.Replace(macroRequisitionsTranslate,
+            html = html.Replace(macroRequisitionsTranslate,
                 TranslationManager.GetString(BlockName, "Requisitions",
                     "Requisitions"));
-            st = st.Replace(macroNoErrorsTranslate,
+            html = html.Replace(macroNoErrorsTranslate,
                 TranslationManager.GetString(BlockName, "No_errors_occured",
                     "no errors occured"));
-            st = st.Replace(macroNoWarningsTranslate,
+            html = html.Replace(macroNoWarningsTranslate,
                 TranslationManager.GetString(BlockName, "No_warnings_occured",
                     "no warnings occured"));
-            st = st.Replace(macroConverterScenarioTranslate,
+            html = html.Replace(macroConverterScenarioTranslate,
                 TranslationManager.GetString(BlockName, "Convertion_scenario",
                     "Convertion scenario"));
-            return st;
+            return html;
         }
     }
 }

@@ -352,18 +352,18 @@ namespace Iveonik.Controls
             IHighlightRenderingServices HRS = (IHighlightRenderingServices)doc;
             IMarkupServices MS = (IMarkupServices)doc;
             IDisplayServices DS = (IDisplayServices)doc;
-            IHTMLRenderStyle _renderStyle;
+            IHTMLRenderStyle renderStyle;
 
 
             // Create sampble renderStyle
-            _renderStyle = doc.createRenderStyle(null);
+            renderStyle = doc.createRenderStyle(null);
 
-            _renderStyle.defaultTextSelection = highlightstyle.DefaultTextSelection;
-            _renderStyle.textBackgroundColor = highlightstyle.TextBackgroundColor;
-            _renderStyle.textColor = highlightstyle.TextColor;
-            _renderStyle.textDecoration = highlightstyle.TextDecoration;
-            _renderStyle.textDecorationColor = highlightstyle.TextDecorationColor;
-            _renderStyle.textUnderlineStyle = highlightstyle.TextUnderlineStyle;
+            renderStyle.defaultTextSelection = highlightstyle.DefaultTextSelection;
+            renderStyle.textBackgroundColor = highlightstyle.TextBackgroundColor;
+            renderStyle.textColor = highlightstyle.TextColor;
+            renderStyle.textDecoration = highlightstyle.TextDecoration;
+            renderStyle.textDecorationColor = highlightstyle.TextDecorationColor;
+            renderStyle.textUnderlineStyle = highlightstyle.TextUnderlineStyle;
             
             DS.CreateDisplayPointer(out start_point);
             DS.CreateDisplayPointer(out end_point);
@@ -377,7 +377,7 @@ namespace Iveonik.Controls
                 range.collapse(false);
                 start_point.MoveToMarkupPointer(text_start, null);
                 end_point.MoveToMarkupPointer(text_end, null);
-                HRS.AddSegment(start_point, end_point, _renderStyle, out isegment);
+                HRS.AddSegment(start_point, end_point, renderStyle, out isegment);
             }
         }
 
@@ -944,9 +944,9 @@ namespace Iveonik.Controls
 				try
 				{
 
-					using (SearchDialog sd = new SearchDialog(this))
+					using (SearchDialog dialog = new SearchDialog(this))
 					{
-						sd.ShowDialog(this);
+						dialog.ShowDialog(this);
 					}
 				}
 				catch
@@ -1045,15 +1045,15 @@ namespace Iveonik.Controls
         private void SaveCurrentSettingsForIE(string fileName)
         {
             //reading of registry information into keys/values pairs using dictionary
-            using (RegistryKey rgKey1 = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\"))
+            using (RegistryKey ieMainKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\"))
             {
 
                 Dictionary<string, string> dicIEinfo = new Dictionary<string, string>();
-                string[] collectionIEnames = rgKey1.GetValueNames();
+                string[] collectionIEnames = ieMainKey.GetValueNames();
 
                 foreach (var item in collectionIEnames)
                 {
-                    dicIEinfo.Add(item, rgKey1.GetValue(item).ToString());
+                    dicIEinfo.Add(item, ieMainKey.GetValue(item).ToString());
 
                 }
 
@@ -1078,13 +1078,13 @@ namespace Iveonik.Controls
             //code for setting security of registration branch to writing
             string userName = System.Environment.UserDomainName + "\\" + System.Environment.UserName;
 
-            RegistrySecurity rs1 = new RegistrySecurity();
+            RegistrySecurity security = new RegistrySecurity();
             RegistryAccessRule rule = new RegistryAccessRule(userName,
                 RegistryRights.FullControl,
                 InheritanceFlags.ContainerInherit,
                 PropagationFlags.None,
                 AccessControlType.Allow);
-            rs1.AddAccessRule(rule);
+            security.AddAccessRule(rule);
 
             //reading of file into keys/values pairs using dictionary
             Dictionary<string, string> dicFileInfo = new Dictionary<string, string>();
@@ -1100,7 +1100,7 @@ namespace Iveonik.Controls
             }
 
             //setting new registry information
-            using (RegistryKey rgKey3 = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\",
+            using (RegistryKey ieMainKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\",
                 RegistryKeyPermissionCheck.ReadWriteSubTree, rule.RegistryRights))
             {
 
@@ -1108,7 +1108,7 @@ namespace Iveonik.Controls
                 {
                     try
                     {
-                        rgKey3.SetValue(pair.Key.ToString(), pair.Value.ToString());
+                        ieMainKey.SetValue(pair.Key.ToString(), pair.Value.ToString());
                     }
                     catch { }
                 }
