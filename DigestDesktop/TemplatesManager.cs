@@ -353,7 +353,7 @@ namespace Ralrilor.Digest
 
             public override string ToString()
             {
-                return UserMessages.Default; ;
+                return UserMessages.Default;
             }
 
             public override TextProcessParams Load()
@@ -379,7 +379,7 @@ namespace Ralrilor.Digest
             }
             public override string ToString()
             {
-                return UserMessages.CurrentSettings; ;
+                return UserMessages.CurrentSettings;
             }
             /// <summary>
             /// No name or folder; hands back the stored settings object itself, so changes made to

@@ -44,15 +44,12 @@ namespace Ralrilor.Digest.View
             {
             foreach (Paragraph paragraph in Document.Paragraphs)
             {
-                StringBuilder paragraphSB = new StringBuilder();
-                StringBuilder sentenceSB = new StringBuilder();
                 String sentenceStr = HttpUtility.HtmlEncode(_sentence);
                 String preParagraphStr = HttpUtility.HtmlEncode(paragraph.Text);
 
-                sentenceSB.Append(Resource.EntityMarkerBlock.Replace(macroEntity, sentenceStr));
-                paragraphSB.Append(preParagraphStr.Replace(sentenceStr, sentenceSB.ToString()));
+                String markedSentence = Resource.EntityMarkerBlock.Replace(macroEntity, sentenceStr);
                     
-                resultStr.Append(Resource.SourceParagraph.Replace(macroSourceParagraph, paragraphSB.ToString()));                    
+                resultStr.Append(Resource.SourceParagraph.Replace(macroSourceParagraph, preParagraphStr.Replace(sentenceStr, markedSentence)));                    
             }
             }
             else

@@ -200,7 +200,6 @@ namespace Ralrilor.Digest.View
             if (ShowLines && treeImageList != null && e.Node.ImageKey == icoNameEmpty )
             {
                 int w = treeImageList.ImageSize.Width;
-                int h = treeImageList.ImageSize.Height;
 
                 // Centre of the icon slot, half an image width plus three pixels left of the text
                 // bounds. With 16-pixel images and Bounds.Left 60, pixel is 49. With Top 20 and

@@ -288,10 +288,8 @@ namespace Ralrilor.Digest.View
 				var archiveFiles = new List<String>();
 				var takenFiles = new List<String>();
 
-				var cnt = 0;
 				foreach (var file in files)
 				{
-					cnt++;
 					if (file.IndexOf(archive + "\\") == 0)
 					{
 						var pathInArchive = file.Substring(archive.Length + 1);

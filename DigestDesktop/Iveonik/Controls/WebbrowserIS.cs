@@ -347,7 +347,7 @@ namespace Iveonik.Controls
 
             IHTMLDocument4 doc = this.Document.DomDocument as IHTMLDocument4;
             IHTMLBodyElement body = (IHTMLBodyElement)this.Document.Body.DomElement;
-            IHTMLTxtRange range = (IHTMLTxtRange)body.createTextRange();
+            IHTMLTxtRange range = body.createTextRange();
 
             IHighlightRenderingServices HRS = (IHighlightRenderingServices)doc;
             IMarkupServices MS = (IMarkupServices)doc;
@@ -1061,7 +1061,7 @@ namespace Iveonik.Controls
                 {
                     foreach (KeyValuePair<string, string> pair in dicIEinfo)
                     {
-                        outfile.WriteLine(pair.Key.ToString() + '|' + pair.Value.ToString());
+                        outfile.WriteLine(pair.Key + '|' + pair.Value);
                     }
                 }
 
@@ -1108,7 +1108,7 @@ namespace Iveonik.Controls
                 {
                     try
                     {
-                        ieMainKey.SetValue(pair.Key.ToString(), pair.Value.ToString());
+                        ieMainKey.SetValue(pair.Key, pair.Value);
                     }
                     catch { }
                 }
