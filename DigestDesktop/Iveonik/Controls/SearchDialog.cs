@@ -20,11 +20,11 @@ namespace Iveonik.Controls
         /// Static, so the text survives between dialog instances: saved on Disposed, restored in
         /// the constructor.
         /// </summary>
-        static string _last = null;
+        static string _lastSearchText = null;
 
         static string _message = "Finished searching in document.";
         static string _windowCaption = "Find";
-        static string _searchMessage = "Iveonik.Controls.SearchDialog";
+        static string _section = "Iveonik.Controls.SearchDialog";
 
         private CheckBox matchCase;
         private CheckBox matchWholeWord;
@@ -43,10 +43,10 @@ namespace Iveonik.Controls
             _browser = browser;
             InitializeComponent();
             downButton.Checked = true;
-            searchString.Text = _last;
+            searchString.Text = _lastSearchText;
             Translate();
-            // On first use _last is null and the TextBox then reports an empty string, so Find
-            // starts disabled.
+            // On first use _lastSearchText is null and the TextBox then reports an empty string, so
+            // Find starts disabled.
             findButton.Enabled = searchString.Text.Length > 0;
 
             this.Disposed += new EventHandler(SearchDialog_Disposed);
@@ -60,7 +60,7 @@ namespace Iveonik.Controls
 
         void SearchDialog_Disposed(object sender, EventArgs e)
         {
-            _last = searchString.Text;
+            _lastSearchText = searchString.Text;
         }
 
         private void findButton_Click(object sender, EventArgs e)
@@ -80,8 +80,8 @@ namespace Iveonik.Controls
         {
             // Replaces the static text, so later dialogs start from the translated value; it runs
             // again whenever the language changes.
-            _message = Evmenex.Controls.TranslationManager.GetString(_searchMessage, "_message", _message);
-            this.Text = Evmenex.Controls.TranslationManager.GetString(_searchMessage, "_windowCaption", _windowCaption);   
+            _message = Evmenex.Controls.TranslationManager.GetString(_section, "_message", _message);
+            this.Text = Evmenex.Controls.TranslationManager.GetString(_section, "_windowCaption", _windowCaption);   
         }
 
         private void translationAgent1_LanguageChanged(object sender, EventArgs e)
