@@ -24,29 +24,29 @@ namespace Ralrilor.Digest.View
             }
         }
 
-        protected virtual String ConvertEntity(String entitity)
+        protected virtual String ConvertEntity(String entity)
         {
-            return entitity;
+            return entity;
         }
 
         private string FormEntities()
         {
-            String addressesAsHtmlString = "";
+            String entitiesAsHtmlString = "";
             List<Entity> entities = Document.GetEntities(EntityType);
 
-            int suffix = 0;
-            foreach (Entity curr in entities)
+            int index = 0;
+            foreach (Entity entity in entities)
             { 
-                String linkNameString = DigestUriFormer.FormEntity(DocId, curr.EntityType, HttpUtility.HtmlEncode(suffix.ToString()), true);
+                String linkNameString = DigestUriFormer.FormEntity(DocId, entity.EntityType, HttpUtility.HtmlEncode(index.ToString()), true);
                 String linkedString = Resource.LinkedColoredSentence.Replace(macroLink, linkNameString);
 
-                String entityTextWithLink = linkedString.Replace(macroTextForLink, HttpUtility.HtmlEncode(ConvertEntity(curr.Text)));
+                String entityTextWithLink = linkedString.Replace(macroTextForLink, HttpUtility.HtmlEncode(ConvertEntity(entity.Text)));
 
-                addressesAsHtmlString += Resource.Entity.Replace(macroEntity, entityTextWithLink);
-                suffix++;
+                entitiesAsHtmlString += Resource.Entity.Replace(macroEntity, entityTextWithLink);
+                index++;
             }
 
-            return addressesAsHtmlString;
+            return entitiesAsHtmlString;
         }                
     }
 

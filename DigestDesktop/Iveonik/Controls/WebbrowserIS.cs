@@ -39,9 +39,9 @@ namespace Iveonik.Controls
 		private bool _DocLoaded;
 
 		private HtmlDocument _hookedDocument;
-		private string _characterMacro = "character";
+		private string _characterUnit = "character";
 		private string _section = "WebContextMenu";
-		private List<string> _filename = new List<string>();
+		private List<string> _droppedFiles = new List<string>();
 
 		private bool _onePress = true;
 
@@ -233,15 +233,15 @@ namespace Iveonik.Controls
         {
             if (forward)
             {
-                range.moveStart(_characterMacro, startPosition);
-                range.moveEnd(_characterMacro, startPosition);
-                range.moveStart(_characterMacro, 1);
+                range.moveStart(_characterUnit, startPosition);
+                range.moveEnd(_characterUnit, startPosition);
+                range.moveStart(_characterUnit, 1);
             }
             else
             {
-                range.moveEnd(_characterMacro, -startPosition);
-                range.moveEnd(_characterMacro, -1);
-                range.moveStart(_characterMacro, -startPosition);
+                range.moveEnd(_characterUnit, -startPosition);
+                range.moveEnd(_characterUnit, -1);
+                range.moveStart(_characterUnit, -startPosition);
             }
         }
 
@@ -302,7 +302,7 @@ namespace Iveonik.Controls
 							}
 							else
 							{
-								range.moveStart(_characterMacro, text.Length);
+								range.moveStart(_characterUnit, text.Length);
 								range.select();
 								range.scrollIntoView(!forward);
 							}
@@ -347,23 +347,23 @@ namespace Iveonik.Controls
 
             IHTMLDocument4 doc = this.Document.DomDocument as IHTMLDocument4;
             IHTMLBodyElement body = (IHTMLBodyElement)this.Document.Body.DomElement;
-            IHTMLTxtRange range = (IHTMLTxtRange)body.createTextRange();
+            IHTMLTxtRange range = body.createTextRange();
 
             IHighlightRenderingServices HRS = (IHighlightRenderingServices)doc;
             IMarkupServices MS = (IMarkupServices)doc;
             IDisplayServices DS = (IDisplayServices)doc;
-            IHTMLRenderStyle _renderStyle;
+            IHTMLRenderStyle renderStyle;
 
 
             // Create sampble renderStyle
-            _renderStyle = doc.createRenderStyle(null);
+            renderStyle = doc.createRenderStyle(null);
 
-            _renderStyle.defaultTextSelection = highlightstyle.DefaultTextSelection;
-            _renderStyle.textBackgroundColor = highlightstyle.TextBackgroundColor;
-            _renderStyle.textColor = highlightstyle.TextColor;
-            _renderStyle.textDecoration = highlightstyle.TextDecoration;
-            _renderStyle.textDecorationColor = highlightstyle.TextDecorationColor;
-            _renderStyle.textUnderlineStyle = highlightstyle.TextUnderlineStyle;
+            renderStyle.defaultTextSelection = highlightstyle.DefaultTextSelection;
+            renderStyle.textBackgroundColor = highlightstyle.TextBackgroundColor;
+            renderStyle.textColor = highlightstyle.TextColor;
+            renderStyle.textDecoration = highlightstyle.TextDecoration;
+            renderStyle.textDecorationColor = highlightstyle.TextDecorationColor;
+            renderStyle.textUnderlineStyle = highlightstyle.TextUnderlineStyle;
             
             DS.CreateDisplayPointer(out start_point);
             DS.CreateDisplayPointer(out end_point);
@@ -377,7 +377,7 @@ namespace Iveonik.Controls
                 range.collapse(false);
                 start_point.MoveToMarkupPointer(text_start, null);
                 end_point.MoveToMarkupPointer(text_end, null);
-                HRS.AddSegment(start_point, end_point, _renderStyle, out isegment);
+                HRS.AddSegment(start_point, end_point, renderStyle, out isegment);
             }
         }
 
@@ -944,9 +944,9 @@ namespace Iveonik.Controls
 				try
 				{
 
-					using (SearchDialog sd = new SearchDialog(this))
+					using (SearchDialog dialog = new SearchDialog(this))
 					{
-						sd.ShowDialog(this);
+						dialog.ShowDialog(this);
 					}
 				}
 				catch
@@ -976,7 +976,7 @@ namespace Iveonik.Controls
             }
         }
 
-        #region delegates
+        #region shell32 imports
 
         [DllImport("shell32.dll", EntryPoint = "DragQueryFile")]
         private static extern Int32 DragQueryFile(IntPtr hdrop, Int32 ifile, System.Text.StringBuilder fname, Int32 fnsize);
@@ -992,7 +992,7 @@ namespace Iveonik.Controls
         {
             if (m.Msg == 0x0233)    // WM_DROPFILES = 0x0233 (dec 563)
             {
-                _filename.Clear();
+                _droppedFiles.Clear();
                 // Retrieve the number of files dragged
                 Int32 nFiles = DragQueryFile(m.WParam, -1, null, 0);
                 for (Int32 k = 0; k < nFiles; k++)
@@ -1006,7 +1006,7 @@ namespace Iveonik.Controls
 
                 DragFinish(m.WParam);
 
-                OnDragDropIE(_filename);
+                OnDragDropIE(_droppedFiles);
 
                 return true;
             }
@@ -1021,7 +1021,7 @@ namespace Iveonik.Controls
                 if (System.IO.File.Exists(file))
                 {
 
-                    _filename.Add(file);
+                    _droppedFiles.Add(file);
 
                 }
             }
@@ -1045,15 +1045,15 @@ namespace Iveonik.Controls
         private void SaveCurrentSettingsForIE(string fileName)
         {
             //reading of registry information into keys/values pairs using dictionary
-            using (RegistryKey rgKey1 = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\"))
+            using (RegistryKey ieMainKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\"))
             {
 
                 Dictionary<string, string> dicIEinfo = new Dictionary<string, string>();
-                string[] collectionIEnames = rgKey1.GetValueNames();
+                string[] collectionIEnames = ieMainKey.GetValueNames();
 
                 foreach (var item in collectionIEnames)
                 {
-                    dicIEinfo.Add(item, rgKey1.GetValue(item).ToString());
+                    dicIEinfo.Add(item, ieMainKey.GetValue(item).ToString());
 
                 }
 
@@ -1061,7 +1061,7 @@ namespace Iveonik.Controls
                 {
                     foreach (KeyValuePair<string, string> pair in dicIEinfo)
                     {
-                        outfile.WriteLine(pair.Key.ToString() + '|' + pair.Value.ToString());
+                        outfile.WriteLine(pair.Key + '|' + pair.Value);
                     }
                 }
 
@@ -1078,13 +1078,13 @@ namespace Iveonik.Controls
             //code for setting security of registration branch to writing
             string userName = System.Environment.UserDomainName + "\\" + System.Environment.UserName;
 
-            RegistrySecurity rs1 = new RegistrySecurity();
+            RegistrySecurity security = new RegistrySecurity();
             RegistryAccessRule rule = new RegistryAccessRule(userName,
                 RegistryRights.FullControl,
                 InheritanceFlags.ContainerInherit,
                 PropagationFlags.None,
                 AccessControlType.Allow);
-            rs1.AddAccessRule(rule);
+            security.AddAccessRule(rule);
 
             //reading of file into keys/values pairs using dictionary
             Dictionary<string, string> dicFileInfo = new Dictionary<string, string>();
@@ -1100,7 +1100,7 @@ namespace Iveonik.Controls
             }
 
             //setting new registry information
-            using (RegistryKey rgKey3 = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\",
+            using (RegistryKey ieMainKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\",
                 RegistryKeyPermissionCheck.ReadWriteSubTree, rule.RegistryRights))
             {
 
@@ -1108,7 +1108,7 @@ namespace Iveonik.Controls
                 {
                     try
                     {
-                        rgKey3.SetValue(pair.Key.ToString(), pair.Value.ToString());
+                        ieMainKey.SetValue(pair.Key, pair.Value);
                     }
                     catch { }
                 }
