@@ -451,8 +451,7 @@ namespace Evmenex.Controls
                         }
                     else if (curSym == '#')
                         {
-                        char quotedChar = ReadQuotedChar(val, ref i);
-                        res.Append(quotedChar);
+                        res.Append(ReadQuotedChar(val, ref i));
                         }
                     else
                         {

@@ -133,29 +133,25 @@ namespace Evmenex.Controls
 
         public static string GetString(string sectionName, string varName, string defValue)
             {
-            LngFile fl = CurrentFile;
-            return fl.GetString(sectionName, varName, defValue);
+            return CurrentFile.GetString(sectionName, varName, defValue);
             }
 
 
         public static int GetInt(string sectionName, string varName, int defValue)
             {
-            LngFile fl = CurrentFile;
-            return fl.GetInt(sectionName, varName, defValue);
+            return CurrentFile.GetInt(sectionName, varName, defValue);
             }
 
 
         public static string GetString(string langID, string sectionName, string varName, string defValue)
             {
-            LngFile fl = GetFileForID(langID);
-            return fl.GetString(sectionName, varName, defValue);
+            return GetFileForID(langID).GetString(sectionName, varName, defValue);
             }
 
 
         public static int GetInt(string langID, string sectionName, string varName, int defValue)
             {
-            LngFile fl = GetFileForID(langID);
-            return fl.GetInt(sectionName, varName, defValue);
+            return GetFileForID(langID).GetInt(sectionName, varName, defValue);
             }
 
         private static void SetCurrentFile()
