@@ -23,24 +23,24 @@ namespace Torvovio.Text
         #endregion
         #region control codes
         public const char CR = '\r';
-        public const ushort _CR = (ushort)CR;
+        public const ushort _CR = CR;
         public const char LF = '\n';
-        public const ushort _LF = (ushort)LF;
+        public const ushort _LF = LF;
         public const char ParagraphSeparator = '\u2029';
-        public const ushort _ParagraphSeparator = (ushort)ParagraphSeparator;
+        public const ushort _ParagraphSeparator = ParagraphSeparator;
         public const char CharNull = '\0';
-        public const ushort _CharNull = (ushort)CharNull;
+        public const ushort _CharNull = CharNull;
         public const char Tab = '\t';
-        public const ushort _Tab = (ushort)Tab;
+        public const ushort _Tab = Tab;
         public const char LineSeparator = '\u2028';
-        public const ushort _LineSeparator = (ushort)LineSeparator;
+        public const ushort _LineSeparator = LineSeparator;
         public const char Space = ' ';
-        public const ushort _Space = (ushort)Space;
+        public const ushort _Space = Space;
         public const char TripleDot = '…';
-        public const ushort _TripleDot = (ushort)TripleDot;
+        public const ushort _TripleDot = TripleDot;
         public const string CRLF = "\r\n";
         public const char UTF16Mark = '\uFFFE';
-        public const ushort _UTF16Mark = (ushort)UTF16Mark;
+        public const ushort _UTF16Mark = UTF16Mark;
         #endregion
         #region RLE constants
         internal const uint uintRLEPrefix = 0xCCCC0000;
@@ -99,41 +99,41 @@ namespace Torvovio.Text
                     SetBitInByte(i, cmsk_WordsElements | cmsk_WordsFirstElements);
             }
 
-            SetBitInByte((int)'-', cmsk_WordsElements);
-            SetBitInByte((int)'\'', cmsk_WordsElements);
+            SetBitInByte('-', cmsk_WordsElements);
+            SetBitInByte('\'', cmsk_WordsElements);
                    
-            SetBitInByte((int)'.', cmsk_SentenceTerminate);
-            SetBitInByte((int)'!', cmsk_SentenceTerminate);
-            SetBitInByte((int)'?', cmsk_SentenceTerminate);
-            SetBitInByte((int)'…', cmsk_SentenceTerminate);                                        
+            SetBitInByte('.', cmsk_SentenceTerminate);
+            SetBitInByte('!', cmsk_SentenceTerminate);
+            SetBitInByte('?', cmsk_SentenceTerminate);
+            SetBitInByte('…', cmsk_SentenceTerminate);                                        
 
-            SetBitInByte((int)'\n', cmsk_ParagraphTerminate);
-            SetBitInByte((int)'\r', cmsk_ParagraphTerminate);
-            SetBitInByte((int)'\u2029', cmsk_ParagraphTerminate);
+            SetBitInByte('\n', cmsk_ParagraphTerminate);
+            SetBitInByte('\r', cmsk_ParagraphTerminate);
+            SetBitInByte('\u2029', cmsk_ParagraphTerminate);
 
-            SetBitInByte((int)'\t', cmsk_WhiteSpaces);
-            SetBitInByte((int)' ', cmsk_WhiteSpaces);
+            SetBitInByte('\t', cmsk_WhiteSpaces);
+            SetBitInByte(' ', cmsk_WhiteSpaces);
 
-            SetBitInByte((int)'\t', cmsk_Spaces);
-            SetBitInByte((int)' ', cmsk_Spaces);
-            SetBitInByte((int)'\n', cmsk_Spaces);
-            SetBitInByte((int)'\r', cmsk_Spaces);
+            SetBitInByte('\t', cmsk_Spaces);
+            SetBitInByte(' ', cmsk_Spaces);
+            SetBitInByte('\n', cmsk_Spaces);
+            SetBitInByte('\r', cmsk_Spaces);
 
-            SetBitInByte((int)'\u2029', cmsk_Spaces);
-            SetBitInByte((int)'\u2028', cmsk_Spaces);
+            SetBitInByte('\u2029', cmsk_Spaces);
+            SetBitInByte('\u2028', cmsk_Spaces);
 
-            SetBitInByte((int)'\n', cmsk_CR_or_LF);
-            SetBitInByte((int)'\r', cmsk_CR_or_LF);
+            SetBitInByte('\n', cmsk_CR_or_LF);
+            SetBitInByte('\r', cmsk_CR_or_LF);
 
             // URL's
-            SetBitInByte((int)'H', cmsk_URLFirstChar);
-            SetBitInByte((int)'h', cmsk_URLFirstChar);
-            SetBitInByte((int)'F', cmsk_URLFirstChar);
-            SetBitInByte((int)'f', cmsk_URLFirstChar);
-            SetBitInByte((int)'M', cmsk_URLFirstChar);
-            SetBitInByte((int)'m', cmsk_URLFirstChar);
-            SetBitInByte((int)'W', cmsk_URLFirstChar);
-            SetBitInByte((int)'w', cmsk_URLFirstChar);
+            SetBitInByte('H', cmsk_URLFirstChar);
+            SetBitInByte('h', cmsk_URLFirstChar);
+            SetBitInByte('F', cmsk_URLFirstChar);
+            SetBitInByte('f', cmsk_URLFirstChar);
+            SetBitInByte('M', cmsk_URLFirstChar);
+            SetBitInByte('m', cmsk_URLFirstChar);
+            SetBitInByte('W', cmsk_URLFirstChar);
+            SetBitInByte('w', cmsk_URLFirstChar);
             
             SetBitInBytes(cmsk_URLValidChar, "abcdefghijklmnopqrstuvwxyz");
             SetBitInBytes(cmsk_URLValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
@@ -292,7 +292,7 @@ namespace Torvovio.Text
 		{
             #region check text format		
             bool res = false;
-			int pTextEnd = (int)text.Length;
+			int pTextEnd = text.Length;
 			if( pTextEnd == 0 ) return res;
 			int	NumberOfParagraph = 0, CountParagrafShortThanWidthOfDisplay = 0 , p = 0;
 			while( p < pTextEnd )
@@ -320,7 +320,7 @@ namespace Torvovio.Text
         {
             #region check text format		
             bool res = false;
-            int pTextEnd = (int)text.Length;
+            int pTextEnd = text.Length;
             if (pTextEnd == 0) return res;
             int NumberOfParagraph = 0, CountParagrafShortThanWidthOfDisplay = 0, p = 0;
             while (p < pTextEnd)
@@ -681,7 +681,7 @@ namespace Torvovio.Text
         {
             if ((source != null) && (source.Length > 0))
             {
-                byte[] res = new byte[(int)(source[0] + (source[1] << 8) + (source[2] << 16) + (source[3] << 24))];
+                byte[] res = new byte[source[0] + (source[1] << 8) + (source[2] << 16) + (source[3] << 24)];
                 uint len = (uint)source.Length;
                 uint i = 4, j = 0;
                 while (i < len)
@@ -711,7 +711,7 @@ namespace Torvovio.Text
         public static byte[] StripIntArByBytes(byte[] intAr)
         {
             int numOfInt = intAr.Length;
-            if (((uint)numOfInt & 3) != 0)
+            if ((numOfInt & 3) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 4", "intAr");
             byte[] res = new byte[intAr.Length];
             int groupLength = (numOfInt >> 2);
@@ -740,7 +740,7 @@ namespace Torvovio.Text
         public static byte[] StripShortArByBytes(byte[] shortAr)
         {
             int numOfint16 = shortAr.Length;
-            if (((uint)numOfint16 & 1) != 0)
+            if ((numOfint16 & 1) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 2", "shortAr");
             byte[] res = new byte[shortAr.Length];
             int groupLength = (numOfint16 >> 1);
@@ -769,7 +769,7 @@ namespace Torvovio.Text
         public static byte[] GatherBytesIntoIntAr(byte[] intAr)
         {
             int numOfInt = intAr.Length;
-            if (((uint)numOfInt & 3) != 0)
+            if ((numOfInt & 3) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 4", "intAr");
             byte[] res = new byte[intAr.Length];
             int groupLength = (numOfInt >> 2);
@@ -783,7 +783,7 @@ namespace Torvovio.Text
         {
             if ((intAr == null) || (intAr.Length == 0))
                 return new int[0];
-            if (((uint)intAr.Length & 3) != 0)
+            if ((intAr.Length & 3) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 4", "intAr");
 
             int[] res = new int[intAr.Length / 4];
@@ -801,7 +801,7 @@ namespace Torvovio.Text
         {
             if ((shortAr == null) || (shortAr.Length == 0))
                 return new short[0];
-            if (((uint)shortAr.Length & 1) != 0)
+            if ((shortAr.Length & 1) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 2", "shortAr");
 
             short[] res = new short[shortAr.Length / 2];
@@ -819,7 +819,7 @@ namespace Torvovio.Text
         public static byte[] GatherBytesIntoShortAr(byte[] shortAr)
         {
             int numOfInt16 = shortAr.Length;
-            if (((uint)numOfInt16 & 1) != 0)
+            if ((numOfInt16 & 1) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 2", "shortAr");
             byte[] res = new byte[shortAr.Length];
             int groupLength = (numOfInt16 >> 1);
@@ -874,12 +874,12 @@ namespace Torvovio.Text
         }
         public static int HaveOnly1SetBit(ulong mask)
         {
-            if( unchecked(mask > (ulong)(uint.MaxValue)) )
+            if( unchecked(mask > uint.MaxValue) )
             {
-                if ((unchecked(mask & (ulong)(uint.MaxValue))) == 0)
-                    return HaveOnly1SetBit((uint)(unchecked((mask >> 32) & (ulong)(uint.MaxValue)))) + 32;
+                if ((unchecked(mask & uint.MaxValue)) == 0)
+                    return HaveOnly1SetBit((uint)(unchecked((mask >> 32) & uint.MaxValue))) + 32;
             }
-            else return HaveOnly1SetBit((uint)(unchecked(mask & (ulong)(uint.MaxValue))));
+            else return HaveOnly1SetBit((uint)(unchecked(mask & uint.MaxValue)));
             return -1000;
         }
         #endregion bits work
