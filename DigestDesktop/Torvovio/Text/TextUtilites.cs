@@ -109,7 +109,7 @@ namespace Torvovio.Text
 
             SetBitInByte('\n', cmsk_ParagraphTerminate);
             SetBitInByte('\r', cmsk_ParagraphTerminate);
-            SetBitInByte('\u2029', cmsk_ParagraphTerminate);
+            SetBitInByte(ParagraphSeparator, cmsk_ParagraphTerminate);
 
             SetBitInByte('\t', cmsk_WhiteSpaces);
             SetBitInByte(' ', cmsk_WhiteSpaces);
@@ -119,8 +119,8 @@ namespace Torvovio.Text
             SetBitInByte('\n', cmsk_Spaces);
             SetBitInByte('\r', cmsk_Spaces);
 
-            SetBitInByte('\u2029', cmsk_Spaces);
-            SetBitInByte('\u2028', cmsk_Spaces);
+            SetBitInByte(ParagraphSeparator, cmsk_Spaces);
+            SetBitInByte(LineSeparator, cmsk_Spaces);
 
             SetBitInByte('\n', cmsk_CR_or_LF);
             SetBitInByte('\r', cmsk_CR_or_LF);
