@@ -256,7 +256,7 @@ namespace Torvovio.Text
             FileStream fs = new FileStream(fileName, FileMode.Create);
             try
             {
-                UnicodeEncoding ueLE = new UnicodeEncoding(!littleEndian, false);
+                UnicodeEncoding ue = new UnicodeEncoding(!littleEndian, false);
                 if (writeFFFEmark)
                     if (littleEndian)
                     {
@@ -268,7 +268,7 @@ namespace Torvovio.Text
                         fs.WriteByte(0xFE);
                         fs.WriteByte(0xFF);
                     }
-                byte[] bytes = ueLE.GetBytes(text);
+                byte[] bytes = ue.GetBytes(text);
                 fs.Write(bytes, 0, bytes.Length);
             }
             finally
@@ -503,18 +503,18 @@ namespace Torvovio.Text
             if (ansiString.Length > 0)
             {
                 char[] uniStringBuffer = new char[ansiString.Length];
-                int pt;
+                int written;
 
                 fixed (byte* ansiBuf = ansiString)
                 fixed (char* uniBuf = uniStringBuffer)
-                    pt = TextUtilites.MultiByteToWideChar(
+                    written = TextUtilites.MultiByteToWideChar(
                           TextUtilites.CP_ACP,
                           0,
                           ansiBuf,
                           ansiString.Length,
                           uniBuf,
                           uniStringBuffer.Length);
-                return new string(uniStringBuffer, 0, pt);
+                return new string(uniStringBuffer, 0, written);
             }
             else
                 return "";
@@ -710,11 +710,11 @@ namespace Torvovio.Text
         #region interleaving
         public static byte[] StripIntArByBytes(byte[] intAr)
         {
-            int numOfInt = intAr.Length;
-            if ((numOfInt & 3) != 0)
+            int numOfBytes = intAr.Length;
+            if ((numOfBytes & 3) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 4", "intAr");
             byte[] res = new byte[intAr.Length];
-            int groupLength = (numOfInt >> 2);
+            int groupLength = (numOfBytes >> 2);
             for(int i = 0; i < groupLength; i++)
                 for(int j = 0; j < 4; j++)
                     res[i+groupLength*j] = intAr[i*4+j];
@@ -739,11 +739,11 @@ namespace Torvovio.Text
 
         public static byte[] StripShortArByBytes(byte[] shortAr)
         {
-            int numOfint16 = shortAr.Length;
-            if ((numOfint16 & 1) != 0)
+            int numOfBytes = shortAr.Length;
+            if ((numOfBytes & 1) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 2", "shortAr");
             byte[] res = new byte[shortAr.Length];
-            int groupLength = (numOfint16 >> 1);
+            int groupLength = (numOfBytes >> 1);
             for (int i = 0; i < groupLength; i++)
                 for (int j = 0; j < 2; j++)
                     res[i + groupLength * j] = shortAr[i * 2 + j];
@@ -768,11 +768,11 @@ namespace Torvovio.Text
 
         public static byte[] GatherBytesIntoIntAr(byte[] intAr)
         {
-            int numOfInt = intAr.Length;
-            if ((numOfInt & 3) != 0)
+            int numOfBytes = intAr.Length;
+            if ((numOfBytes & 3) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 4", "intAr");
             byte[] res = new byte[intAr.Length];
-            int groupLength = (numOfInt >> 2);
+            int groupLength = (numOfBytes >> 2);
             for (int i = 0; i < groupLength; i++)
                 for (int j = 0; j < 4; j++)
                     res[i * 4 + j] = intAr[i + groupLength * j];
@@ -818,11 +818,11 @@ namespace Torvovio.Text
 
         public static byte[] GatherBytesIntoShortAr(byte[] shortAr)
         {
-            int numOfInt16 = shortAr.Length;
-            if ((numOfInt16 & 1) != 0)
+            int numOfBytes = shortAr.Length;
+            if ((numOfBytes & 1) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 2", "shortAr");
             byte[] res = new byte[shortAr.Length];
-            int groupLength = (numOfInt16 >> 1);
+            int groupLength = (numOfBytes >> 1);
             for (int i = 0; i < groupLength; i++)
                 for (int j = 0; j < 2; j++)
                     res[i * 2 + j] = shortAr[i + groupLength * j];
