@@ -888,145 +888,145 @@ namespace Torvovio.Text
         unsafe public static byte[] ConvertToBytes(ulong value)
 		{
 			byte[] res = new byte[sizeof(ulong)];
-			byte *p_ul = (byte *)&value;
+			byte *p_value = (byte *)&value;
 			fixed(byte* p_resBuf = res)
 			{
 				byte *p_arBuf = p_resBuf;
-				for(int i = 0; i < sizeof(ulong); i++, p_arBuf++, p_ul++)
-					*p_arBuf = *p_ul;
+				for(int i = 0; i < sizeof(ulong); i++, p_arBuf++, p_value++)
+					*p_arBuf = *p_value;
 			}
 			return res;
 		}
         unsafe public static byte[] ConvertToBytes(long value)
         {
             byte[] res = new byte[sizeof(long)];
-            byte* p_ul = (byte*)&value;
+            byte* p_value = (byte*)&value;
             fixed (byte* p_resBuf = res)
             {
                 byte* p_arBuf = p_resBuf;
-                for (int i = 0; i < sizeof(long); i++, p_arBuf++, p_ul++)
-                    *p_arBuf = *p_ul;
+                for (int i = 0; i < sizeof(long); i++, p_arBuf++, p_value++)
+                    *p_arBuf = *p_value;
             }
             return res;
         }
 		unsafe public static byte[] ConvertToBytes(uint value)
 		{
 			byte[] res = new byte[sizeof(uint)];
-			byte *p_ul = (byte *)&value;
+			byte *p_value = (byte *)&value;
 			fixed(byte* p_resBuf = res)
 			{
 				byte *p_arBuf = p_resBuf;
-				for(int i = 0; i < sizeof(uint); i++, p_arBuf++, p_ul++)
-					*p_arBuf = *p_ul;
+				for(int i = 0; i < sizeof(uint); i++, p_arBuf++, p_value++)
+					*p_arBuf = *p_value;
 			}
 			return res;
 		}
         unsafe public static byte[] ConvertToBytes(int value)
         {
             byte[] res = new byte[sizeof(int)];
-            byte* p_ul = (byte*)&value;
+            byte* p_value = (byte*)&value;
             fixed (byte* p_resBuf = res)
             {
                 byte* p_arBuf = p_resBuf;
-                for (int i = 0; i < sizeof(int); i++, p_arBuf++, p_ul++)
-                    *p_arBuf = *p_ul;
+                for (int i = 0; i < sizeof(int); i++, p_arBuf++, p_value++)
+                    *p_arBuf = *p_value;
             }
             return res;
         }
         unsafe public static byte[] ConvertToBytes(ushort value)
         {
             byte[] res = new byte[sizeof(ushort)];
-            byte* p_ul = (byte*)&value;
+            byte* p_value = (byte*)&value;
             fixed (byte* p_resBuf = res)
             {
                 byte* p_arBuf = p_resBuf;
-                for (int i = 0; i < sizeof(ushort); i++, p_arBuf++, p_ul++)
-                    *p_arBuf = *p_ul;
+                for (int i = 0; i < sizeof(ushort); i++, p_arBuf++, p_value++)
+                    *p_arBuf = *p_value;
             }
             return res;
         }
         unsafe public static byte[] ConvertToBytes(short value)
         {
             byte[] res = new byte[sizeof(short)];
-            byte* p_ul = (byte*)&value;
+            byte* p_value = (byte*)&value;
             fixed (byte* p_resBuf = res)
             {
                 byte* p_arBuf = p_resBuf;
-                for (int i = 0; i < sizeof(short); i++, p_arBuf++, p_ul++)
-                    *p_arBuf = *p_ul;
+                for (int i = 0; i < sizeof(short); i++, p_arBuf++, p_value++)
+                    *p_arBuf = *p_value;
             }
             return res;
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, ulong value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(ulong); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, long value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(long); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, uint value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(uint); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, int value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(int); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, ushort value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(ushort); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, short value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(short); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
 
         unsafe public static ulong ReadULongFromByteArray(byte[] buf, int pos)
         {
             ulong res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(ulong) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
         unsafe public static uint ReadUIntFromByteArray(byte[] buf, int pos)
         {
             uint res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(uint) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
         unsafe public static ushort ReadUShortFromByteArray(byte[] buf, int pos)
         {
             ushort res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(ushort) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
@@ -1034,36 +1034,36 @@ namespace Torvovio.Text
         unsafe public static long ReadLongFromByteArray(byte[] buf, int pos)
         {
             long res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(long) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
         unsafe public static int ReadIntFromByteArray(byte[] buf, int pos)
         {
             int res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(int) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
         unsafe public static short ReadShortFromByteArray(byte[] buf, int pos)
         {
             short res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(short) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
