@@ -77,8 +77,8 @@ namespace Torvovio.Text
         public static bool IsNotXML10ValidChar(char c) { return (TextUtilites.symbols[c] & cmsk_XML10ValidChar) == 0; }
         #endregion
         #region internal control char sets functions
-        private static void SetBitInByte(int byteIdx, ushort mask) { TextUtilites.symbols[byteIdx] |= mask; }
-        private static void SetBitInBytes(ushort mask, string chars)
+        private static void SetBitForChar(int charCode, ushort mask) { TextUtilites.symbols[charCode] |= mask; }
+        private static void SetBitForChars(ushort mask, string chars)
         {
             foreach(char c in chars)
                 TextUtilites.symbols[c] |= mask;
@@ -96,59 +96,59 @@ namespace Torvovio.Text
             {
                 TextUtilites.symbols[i] = 0;
                 if (char.IsLetterOrDigit((char)i))
-                    SetBitInByte(i, cmsk_WordsElements | cmsk_WordsFirstElements);
+                    SetBitForChar(i, cmsk_WordsElements | cmsk_WordsFirstElements);
             }
 
-            SetBitInByte('-', cmsk_WordsElements);
-            SetBitInByte('\'', cmsk_WordsElements);
+            SetBitForChar('-', cmsk_WordsElements);
+            SetBitForChar('\'', cmsk_WordsElements);
                    
-            SetBitInByte('.', cmsk_SentenceTerminate);
-            SetBitInByte('!', cmsk_SentenceTerminate);
-            SetBitInByte('?', cmsk_SentenceTerminate);
-            SetBitInByte('…', cmsk_SentenceTerminate);                                        
+            SetBitForChar('.', cmsk_SentenceTerminate);
+            SetBitForChar('!', cmsk_SentenceTerminate);
+            SetBitForChar('?', cmsk_SentenceTerminate);
+            SetBitForChar('…', cmsk_SentenceTerminate);                                        
 
-            SetBitInByte('\n', cmsk_ParagraphTerminate);
-            SetBitInByte('\r', cmsk_ParagraphTerminate);
-            SetBitInByte(ParagraphSeparator, cmsk_ParagraphTerminate);
+            SetBitForChar('\n', cmsk_ParagraphTerminate);
+            SetBitForChar('\r', cmsk_ParagraphTerminate);
+            SetBitForChar(ParagraphSeparator, cmsk_ParagraphTerminate);
 
-            SetBitInByte('\t', cmsk_WhiteSpaces);
-            SetBitInByte(' ', cmsk_WhiteSpaces);
+            SetBitForChar('\t', cmsk_WhiteSpaces);
+            SetBitForChar(' ', cmsk_WhiteSpaces);
 
-            SetBitInByte('\t', cmsk_Spaces);
-            SetBitInByte(' ', cmsk_Spaces);
-            SetBitInByte('\n', cmsk_Spaces);
-            SetBitInByte('\r', cmsk_Spaces);
+            SetBitForChar('\t', cmsk_Spaces);
+            SetBitForChar(' ', cmsk_Spaces);
+            SetBitForChar('\n', cmsk_Spaces);
+            SetBitForChar('\r', cmsk_Spaces);
 
-            SetBitInByte(ParagraphSeparator, cmsk_Spaces);
-            SetBitInByte(LineSeparator, cmsk_Spaces);
+            SetBitForChar(ParagraphSeparator, cmsk_Spaces);
+            SetBitForChar(LineSeparator, cmsk_Spaces);
 
-            SetBitInByte('\n', cmsk_CR_or_LF);
-            SetBitInByte('\r', cmsk_CR_or_LF);
+            SetBitForChar('\n', cmsk_CR_or_LF);
+            SetBitForChar('\r', cmsk_CR_or_LF);
 
             // URL's
-            SetBitInByte('H', cmsk_URLFirstChar);
-            SetBitInByte('h', cmsk_URLFirstChar);
-            SetBitInByte('F', cmsk_URLFirstChar);
-            SetBitInByte('f', cmsk_URLFirstChar);
-            SetBitInByte('M', cmsk_URLFirstChar);
-            SetBitInByte('m', cmsk_URLFirstChar);
-            SetBitInByte('W', cmsk_URLFirstChar);
-            SetBitInByte('w', cmsk_URLFirstChar);
+            SetBitForChar('H', cmsk_URLFirstChar);
+            SetBitForChar('h', cmsk_URLFirstChar);
+            SetBitForChar('F', cmsk_URLFirstChar);
+            SetBitForChar('f', cmsk_URLFirstChar);
+            SetBitForChar('M', cmsk_URLFirstChar);
+            SetBitForChar('m', cmsk_URLFirstChar);
+            SetBitForChar('W', cmsk_URLFirstChar);
+            SetBitForChar('w', cmsk_URLFirstChar);
             
-            SetBitInBytes(cmsk_URLValidChar, "abcdefghijklmnopqrstuvwxyz");
-            SetBitInBytes(cmsk_URLValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
-            SetBitInBytes(cmsk_URLValidChar, "0123456789");
-            SetBitInBytes(cmsk_URLValidChar, "+-.;?:@&=+%/\\");
-            SetBitInBytes(cmsk_URLValidChar, "(),$_!");
+            SetBitForChars(cmsk_URLValidChar, "abcdefghijklmnopqrstuvwxyz");
+            SetBitForChars(cmsk_URLValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
+            SetBitForChars(cmsk_URLValidChar, "0123456789");
+            SetBitForChars(cmsk_URLValidChar, "+-.;?:@&=+%/\\");
+            SetBitForChars(cmsk_URLValidChar, "(),$_!");
 
-            SetBitInBytes(cmsk_URLUserNameValidChar, "abcdefghijklmnopqrstuvwxyz");
-            SetBitInBytes(cmsk_URLUserNameValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
-            SetBitInBytes(cmsk_URLUserNameValidChar, "0123456789");
-            SetBitInBytes(cmsk_URLUserNameValidChar, "-._");
+            SetBitForChars(cmsk_URLUserNameValidChar, "abcdefghijklmnopqrstuvwxyz");
+            SetBitForChars(cmsk_URLUserNameValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
+            SetBitForChars(cmsk_URLUserNameValidChar, "0123456789");
+            SetBitForChars(cmsk_URLUserNameValidChar, "-._");
             
             // XML valid characters
             // Char	   ::=   	#x9 | #xA | #xD | [#x20-#xD7FF] | [#xE000-#xFFFD] | [#x10000-#x10FFFF]
-            SetBitInBytes(cmsk_XML10ValidChar, "\x09\x0A\x0D");
+            SetBitForChars(cmsk_XML10ValidChar, "\x09\x0A\x0D");
             SetBitInDiapasone(cmsk_XML10ValidChar, 0x20, 0xD7FF);//([chStart], [chEnd])
             SetBitInDiapasone(cmsk_XML10ValidChar, 0xE000, 0xFFFD);//([chStart], [chEnd])
 
