@@ -23,24 +23,24 @@ namespace Torvovio.Text
         #endregion
         #region control codes
         public const char CR = '\r';
-        public const ushort _CR = (ushort)CR;
+        public const ushort _CR = CR;
         public const char LF = '\n';
-        public const ushort _LF = (ushort)LF;
+        public const ushort _LF = LF;
         public const char ParagraphSeparator = '\u2029';
-        public const ushort _ParagraphSeparator = (ushort)ParagraphSeparator;
+        public const ushort _ParagraphSeparator = ParagraphSeparator;
         public const char CharNull = '\0';
-        public const ushort _CharNull = (ushort)CharNull;
+        public const ushort _CharNull = CharNull;
         public const char Tab = '\t';
-        public const ushort _Tab = (ushort)Tab;
+        public const ushort _Tab = Tab;
         public const char LineSeparator = '\u2028';
-        public const ushort _LineSeparator = (ushort)LineSeparator;
+        public const ushort _LineSeparator = LineSeparator;
         public const char Space = ' ';
-        public const ushort _Space = (ushort)Space;
+        public const ushort _Space = Space;
         public const char TripleDot = '…';
-        public const ushort _TripleDot = (ushort)TripleDot;
+        public const ushort _TripleDot = TripleDot;
         public const string CRLF = "\r\n";
         public const char UTF16Mark = '\uFFFE';
-        public const ushort _UTF16Mark = (ushort)UTF16Mark;
+        public const ushort _UTF16Mark = UTF16Mark;
         #endregion
         #region RLE constants
         internal const uint uintRLEPrefix = 0xCCCC0000;
@@ -77,8 +77,8 @@ namespace Torvovio.Text
         public static bool IsNotXML10ValidChar(char c) { return (TextUtilites.symbols[c] & cmsk_XML10ValidChar) == 0; }
         #endregion
         #region internal control char sets functions
-        private static void SetBitInByte(int byteIdx, ushort mask) { TextUtilites.symbols[byteIdx] |= mask; }
-        private static void SetBitInBytes(ushort mask, string chars)
+        private static void SetBitForChar(int charCode, ushort mask) { TextUtilites.symbols[charCode] |= mask; }
+        private static void SetBitForChars(ushort mask, string chars)
         {
             foreach(char c in chars)
                 TextUtilites.symbols[c] |= mask;
@@ -96,59 +96,59 @@ namespace Torvovio.Text
             {
                 TextUtilites.symbols[i] = 0;
                 if (char.IsLetterOrDigit((char)i))
-                    SetBitInByte(i, cmsk_WordsElements | cmsk_WordsFirstElements);
+                    SetBitForChar(i, cmsk_WordsElements | cmsk_WordsFirstElements);
             }
 
-            SetBitInByte((int)'-', cmsk_WordsElements);
-            SetBitInByte((int)'\'', cmsk_WordsElements);
+            SetBitForChar('-', cmsk_WordsElements);
+            SetBitForChar('\'', cmsk_WordsElements);
                    
-            SetBitInByte((int)'.', cmsk_SentenceTerminate);
-            SetBitInByte((int)'!', cmsk_SentenceTerminate);
-            SetBitInByte((int)'?', cmsk_SentenceTerminate);
-            SetBitInByte((int)'…', cmsk_SentenceTerminate);                                        
+            SetBitForChar('.', cmsk_SentenceTerminate);
+            SetBitForChar('!', cmsk_SentenceTerminate);
+            SetBitForChar('?', cmsk_SentenceTerminate);
+            SetBitForChar('…', cmsk_SentenceTerminate);                                        
 
-            SetBitInByte((int)'\n', cmsk_ParagraphTerminate);
-            SetBitInByte((int)'\r', cmsk_ParagraphTerminate);
-            SetBitInByte((int)'\u2029', cmsk_ParagraphTerminate);
+            SetBitForChar('\n', cmsk_ParagraphTerminate);
+            SetBitForChar('\r', cmsk_ParagraphTerminate);
+            SetBitForChar(ParagraphSeparator, cmsk_ParagraphTerminate);
 
-            SetBitInByte((int)'\t', cmsk_WhiteSpaces);
-            SetBitInByte((int)' ', cmsk_WhiteSpaces);
+            SetBitForChar('\t', cmsk_WhiteSpaces);
+            SetBitForChar(' ', cmsk_WhiteSpaces);
 
-            SetBitInByte((int)'\t', cmsk_Spaces);
-            SetBitInByte((int)' ', cmsk_Spaces);
-            SetBitInByte((int)'\n', cmsk_Spaces);
-            SetBitInByte((int)'\r', cmsk_Spaces);
+            SetBitForChar('\t', cmsk_Spaces);
+            SetBitForChar(' ', cmsk_Spaces);
+            SetBitForChar('\n', cmsk_Spaces);
+            SetBitForChar('\r', cmsk_Spaces);
 
-            SetBitInByte((int)'\u2029', cmsk_Spaces);
-            SetBitInByte((int)'\u2028', cmsk_Spaces);
+            SetBitForChar(ParagraphSeparator, cmsk_Spaces);
+            SetBitForChar(LineSeparator, cmsk_Spaces);
 
-            SetBitInByte((int)'\n', cmsk_CR_or_LF);
-            SetBitInByte((int)'\r', cmsk_CR_or_LF);
+            SetBitForChar('\n', cmsk_CR_or_LF);
+            SetBitForChar('\r', cmsk_CR_or_LF);
 
             // URL's
-            SetBitInByte((int)'H', cmsk_URLFirstChar);
-            SetBitInByte((int)'h', cmsk_URLFirstChar);
-            SetBitInByte((int)'F', cmsk_URLFirstChar);
-            SetBitInByte((int)'f', cmsk_URLFirstChar);
-            SetBitInByte((int)'M', cmsk_URLFirstChar);
-            SetBitInByte((int)'m', cmsk_URLFirstChar);
-            SetBitInByte((int)'W', cmsk_URLFirstChar);
-            SetBitInByte((int)'w', cmsk_URLFirstChar);
+            SetBitForChar('H', cmsk_URLFirstChar);
+            SetBitForChar('h', cmsk_URLFirstChar);
+            SetBitForChar('F', cmsk_URLFirstChar);
+            SetBitForChar('f', cmsk_URLFirstChar);
+            SetBitForChar('M', cmsk_URLFirstChar);
+            SetBitForChar('m', cmsk_URLFirstChar);
+            SetBitForChar('W', cmsk_URLFirstChar);
+            SetBitForChar('w', cmsk_URLFirstChar);
             
-            SetBitInBytes(cmsk_URLValidChar, "abcdefghijklmnopqrstuvwxyz");
-            SetBitInBytes(cmsk_URLValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
-            SetBitInBytes(cmsk_URLValidChar, "0123456789");
-            SetBitInBytes(cmsk_URLValidChar, "+-.;?:@&=+%/\\");
-            SetBitInBytes(cmsk_URLValidChar, "(),$_!");
+            SetBitForChars(cmsk_URLValidChar, "abcdefghijklmnopqrstuvwxyz");
+            SetBitForChars(cmsk_URLValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
+            SetBitForChars(cmsk_URLValidChar, "0123456789");
+            SetBitForChars(cmsk_URLValidChar, "+-.;?:@&=+%/\\");
+            SetBitForChars(cmsk_URLValidChar, "(),$_!");
 
-            SetBitInBytes(cmsk_URLUserNameValidChar, "abcdefghijklmnopqrstuvwxyz");
-            SetBitInBytes(cmsk_URLUserNameValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
-            SetBitInBytes(cmsk_URLUserNameValidChar, "0123456789");
-            SetBitInBytes(cmsk_URLUserNameValidChar, "-._");
+            SetBitForChars(cmsk_URLUserNameValidChar, "abcdefghijklmnopqrstuvwxyz");
+            SetBitForChars(cmsk_URLUserNameValidChar, "ABCDEFGHIJKLMNOPQRSTUVWXYZ");
+            SetBitForChars(cmsk_URLUserNameValidChar, "0123456789");
+            SetBitForChars(cmsk_URLUserNameValidChar, "-._");
             
             // XML valid characters
             // Char	   ::=   	#x9 | #xA | #xD | [#x20-#xD7FF] | [#xE000-#xFFFD] | [#x10000-#x10FFFF]
-            SetBitInBytes(cmsk_XML10ValidChar, "\x09\x0A\x0D");
+            SetBitForChars(cmsk_XML10ValidChar, "\x09\x0A\x0D");
             SetBitInDiapasone(cmsk_XML10ValidChar, 0x20, 0xD7FF);//([chStart], [chEnd])
             SetBitInDiapasone(cmsk_XML10ValidChar, 0xE000, 0xFFFD);//([chStart], [chEnd])
 
@@ -256,7 +256,7 @@ namespace Torvovio.Text
             FileStream fs = new FileStream(fileName, FileMode.Create);
             try
             {
-                UnicodeEncoding ueLE = new UnicodeEncoding(!littleEndian, false);
+                UnicodeEncoding ue = new UnicodeEncoding(!littleEndian, false);
                 if (writeFFFEmark)
                     if (littleEndian)
                     {
@@ -268,7 +268,7 @@ namespace Torvovio.Text
                         fs.WriteByte(0xFE);
                         fs.WriteByte(0xFF);
                     }
-                byte[] bytes = ueLE.GetBytes(text);
+                byte[] bytes = ue.GetBytes(text);
                 fs.Write(bytes, 0, bytes.Length);
             }
             finally
@@ -292,7 +292,7 @@ namespace Torvovio.Text
 		{
             #region check text format		
             bool res = false;
-			int pTextEnd = (int)text.Length;
+			int pTextEnd = text.Length;
 			if( pTextEnd == 0 ) return res;
 			int	NumberOfParagraph = 0, CountParagrafShortThanWidthOfDisplay = 0 , p = 0;
 			while( p < pTextEnd )
@@ -320,7 +320,7 @@ namespace Torvovio.Text
         {
             #region check text format		
             bool res = false;
-            int pTextEnd = (int)text.Length;
+            int pTextEnd = text.Length;
             if (pTextEnd == 0) return res;
             int NumberOfParagraph = 0, CountParagrafShortThanWidthOfDisplay = 0, p = 0;
             while (p < pTextEnd)
@@ -503,18 +503,18 @@ namespace Torvovio.Text
             if (ansiString.Length > 0)
             {
                 char[] uniStringBuffer = new char[ansiString.Length];
-                int pt;
+                int written;
 
                 fixed (byte* ansiBuf = ansiString)
                 fixed (char* uniBuf = uniStringBuffer)
-                    pt = TextUtilites.MultiByteToWideChar(
+                    written = TextUtilites.MultiByteToWideChar(
                           TextUtilites.CP_ACP,
                           0,
                           ansiBuf,
                           ansiString.Length,
                           uniBuf,
                           uniStringBuffer.Length);
-                return new string(uniStringBuffer, 0, pt);
+                return new string(uniStringBuffer, 0, written);
             }
             else
                 return "";
@@ -681,7 +681,7 @@ namespace Torvovio.Text
         {
             if ((source != null) && (source.Length > 0))
             {
-                byte[] res = new byte[(int)(source[0] + (source[1] << 8) + (source[2] << 16) + (source[3] << 24))];
+                byte[] res = new byte[source[0] + (source[1] << 8) + (source[2] << 16) + (source[3] << 24)];
                 uint len = (uint)source.Length;
                 uint i = 4, j = 0;
                 while (i < len)
@@ -710,11 +710,11 @@ namespace Torvovio.Text
         #region interleaving
         public static byte[] StripIntArByBytes(byte[] intAr)
         {
-            int numOfInt = intAr.Length;
-            if (((uint)numOfInt & 3) != 0)
+            int numOfBytes = intAr.Length;
+            if ((numOfBytes & 3) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 4", "intAr");
             byte[] res = new byte[intAr.Length];
-            int groupLength = (numOfInt >> 2);
+            int groupLength = (numOfBytes >> 2);
             for(int i = 0; i < groupLength; i++)
                 for(int j = 0; j < 4; j++)
                     res[i+groupLength*j] = intAr[i*4+j];
@@ -739,11 +739,11 @@ namespace Torvovio.Text
 
         public static byte[] StripShortArByBytes(byte[] shortAr)
         {
-            int numOfint16 = shortAr.Length;
-            if (((uint)numOfint16 & 1) != 0)
+            int numOfBytes = shortAr.Length;
+            if ((numOfBytes & 1) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 2", "shortAr");
             byte[] res = new byte[shortAr.Length];
-            int groupLength = (numOfint16 >> 1);
+            int groupLength = (numOfBytes >> 1);
             for (int i = 0; i < groupLength; i++)
                 for (int j = 0; j < 2; j++)
                     res[i + groupLength * j] = shortAr[i * 2 + j];
@@ -768,11 +768,11 @@ namespace Torvovio.Text
 
         public static byte[] GatherBytesIntoIntAr(byte[] intAr)
         {
-            int numOfInt = intAr.Length;
-            if (((uint)numOfInt & 3) != 0)
+            int numOfBytes = intAr.Length;
+            if ((numOfBytes & 3) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 4", "intAr");
             byte[] res = new byte[intAr.Length];
-            int groupLength = (numOfInt >> 2);
+            int groupLength = (numOfBytes >> 2);
             for (int i = 0; i < groupLength; i++)
                 for (int j = 0; j < 4; j++)
                     res[i * 4 + j] = intAr[i + groupLength * j];
@@ -783,7 +783,7 @@ namespace Torvovio.Text
         {
             if ((intAr == null) || (intAr.Length == 0))
                 return new int[0];
-            if (((uint)intAr.Length & 3) != 0)
+            if ((intAr.Length & 3) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 4", "intAr");
 
             int[] res = new int[intAr.Length / 4];
@@ -801,7 +801,7 @@ namespace Torvovio.Text
         {
             if ((shortAr == null) || (shortAr.Length == 0))
                 return new short[0];
-            if (((uint)shortAr.Length & 1) != 0)
+            if ((shortAr.Length & 1) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 2", "shortAr");
 
             short[] res = new short[shortAr.Length / 2];
@@ -818,11 +818,11 @@ namespace Torvovio.Text
 
         public static byte[] GatherBytesIntoShortAr(byte[] shortAr)
         {
-            int numOfInt16 = shortAr.Length;
-            if (((uint)numOfInt16 & 1) != 0)
+            int numOfBytes = shortAr.Length;
+            if ((numOfBytes & 1) != 0)
                 throw new System.ArgumentException("Source array size must be divisible to 2", "shortAr");
             byte[] res = new byte[shortAr.Length];
-            int groupLength = (numOfInt16 >> 1);
+            int groupLength = (numOfBytes >> 1);
             for (int i = 0; i < groupLength; i++)
                 for (int j = 0; j < 2; j++)
                     res[i * 2 + j] = shortAr[i + groupLength * j];
@@ -874,12 +874,12 @@ namespace Torvovio.Text
         }
         public static int HaveOnly1SetBit(ulong mask)
         {
-            if( unchecked(mask > (ulong)(uint.MaxValue)) )
+            if( unchecked(mask > uint.MaxValue) )
             {
-                if ((unchecked(mask & (ulong)(uint.MaxValue))) == 0)
-                    return HaveOnly1SetBit((uint)(unchecked((mask >> 32) & (ulong)(uint.MaxValue)))) + 32;
+                if ((unchecked(mask & uint.MaxValue)) == 0)
+                    return HaveOnly1SetBit((uint)(unchecked((mask >> 32) & uint.MaxValue))) + 32;
             }
-            else return HaveOnly1SetBit((uint)(unchecked(mask & (ulong)(uint.MaxValue))));
+            else return HaveOnly1SetBit((uint)(unchecked(mask & uint.MaxValue)));
             return -1000;
         }
         #endregion bits work
@@ -888,145 +888,145 @@ namespace Torvovio.Text
         unsafe public static byte[] ConvertToBytes(ulong value)
 		{
 			byte[] res = new byte[sizeof(ulong)];
-			byte *p_ul = (byte *)&value;
+			byte *p_value = (byte *)&value;
 			fixed(byte* p_resBuf = res)
 			{
 				byte *p_arBuf = p_resBuf;
-				for(int i = 0; i < sizeof(ulong); i++, p_arBuf++, p_ul++)
-					*p_arBuf = *p_ul;
+				for(int i = 0; i < sizeof(ulong); i++, p_arBuf++, p_value++)
+					*p_arBuf = *p_value;
 			}
 			return res;
 		}
         unsafe public static byte[] ConvertToBytes(long value)
         {
             byte[] res = new byte[sizeof(long)];
-            byte* p_ul = (byte*)&value;
+            byte* p_value = (byte*)&value;
             fixed (byte* p_resBuf = res)
             {
                 byte* p_arBuf = p_resBuf;
-                for (int i = 0; i < sizeof(long); i++, p_arBuf++, p_ul++)
-                    *p_arBuf = *p_ul;
+                for (int i = 0; i < sizeof(long); i++, p_arBuf++, p_value++)
+                    *p_arBuf = *p_value;
             }
             return res;
         }
 		unsafe public static byte[] ConvertToBytes(uint value)
 		{
 			byte[] res = new byte[sizeof(uint)];
-			byte *p_ul = (byte *)&value;
+			byte *p_value = (byte *)&value;
 			fixed(byte* p_resBuf = res)
 			{
 				byte *p_arBuf = p_resBuf;
-				for(int i = 0; i < sizeof(uint); i++, p_arBuf++, p_ul++)
-					*p_arBuf = *p_ul;
+				for(int i = 0; i < sizeof(uint); i++, p_arBuf++, p_value++)
+					*p_arBuf = *p_value;
 			}
 			return res;
 		}
         unsafe public static byte[] ConvertToBytes(int value)
         {
             byte[] res = new byte[sizeof(int)];
-            byte* p_ul = (byte*)&value;
+            byte* p_value = (byte*)&value;
             fixed (byte* p_resBuf = res)
             {
                 byte* p_arBuf = p_resBuf;
-                for (int i = 0; i < sizeof(int); i++, p_arBuf++, p_ul++)
-                    *p_arBuf = *p_ul;
+                for (int i = 0; i < sizeof(int); i++, p_arBuf++, p_value++)
+                    *p_arBuf = *p_value;
             }
             return res;
         }
         unsafe public static byte[] ConvertToBytes(ushort value)
         {
             byte[] res = new byte[sizeof(ushort)];
-            byte* p_ul = (byte*)&value;
+            byte* p_value = (byte*)&value;
             fixed (byte* p_resBuf = res)
             {
                 byte* p_arBuf = p_resBuf;
-                for (int i = 0; i < sizeof(ushort); i++, p_arBuf++, p_ul++)
-                    *p_arBuf = *p_ul;
+                for (int i = 0; i < sizeof(ushort); i++, p_arBuf++, p_value++)
+                    *p_arBuf = *p_value;
             }
             return res;
         }
         unsafe public static byte[] ConvertToBytes(short value)
         {
             byte[] res = new byte[sizeof(short)];
-            byte* p_ul = (byte*)&value;
+            byte* p_value = (byte*)&value;
             fixed (byte* p_resBuf = res)
             {
                 byte* p_arBuf = p_resBuf;
-                for (int i = 0; i < sizeof(short); i++, p_arBuf++, p_ul++)
-                    *p_arBuf = *p_ul;
+                for (int i = 0; i < sizeof(short); i++, p_arBuf++, p_value++)
+                    *p_arBuf = *p_value;
             }
             return res;
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, ulong value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(ulong); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, long value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(long); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, uint value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(uint); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, int value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(int); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, ushort value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(ushort); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
         unsafe public static void WriteToByteArray(ref byte[] buf, int pos, short value)
         {
-            byte* p_buf = (byte*)&value;
+            byte* p_value = (byte*)&value;
             for (int i = pos; i < pos + sizeof(short); i++)
-                buf[i] = *(p_buf++);
+                buf[i] = *(p_value++);
         }
 
         unsafe public static ulong ReadULongFromByteArray(byte[] buf, int pos)
         {
             ulong res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(ulong) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
         unsafe public static uint ReadUIntFromByteArray(byte[] buf, int pos)
         {
             uint res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(uint) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
         unsafe public static ushort ReadUShortFromByteArray(byte[] buf, int pos)
         {
             ushort res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(ushort) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
@@ -1034,36 +1034,36 @@ namespace Torvovio.Text
         unsafe public static long ReadLongFromByteArray(byte[] buf, int pos)
         {
             long res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(long) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
         unsafe public static int ReadIntFromByteArray(byte[] buf, int pos)
         {
             int res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(int) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
         unsafe public static short ReadShortFromByteArray(byte[] buf, int pos)
         {
             short res = 0;
-            byte* p_buf = (byte*)&res;
-            fixed (byte* p_buf1 = buf)
+            byte* p_res = (byte*)&res;
+            fixed (byte* p_buf = buf)
             {
-                byte* p_buf2 = p_buf1 + pos;
+                byte* p_bufPos = p_buf + pos;
                 for (int i = (sizeof(short) - 1); i >= 0; i--)
-                    *(p_buf++) = *(p_buf2++);
+                    *(p_res++) = *(p_bufPos++);
             }
             return res;
         }
