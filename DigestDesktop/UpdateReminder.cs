@@ -12,6 +12,7 @@ namespace Ralrilor.Digest
         public static string UrlToCheck = "https://updates.product.example/dd2008.txt";
         public static int DaysBeforeCheck = 14;
         public static string PathToDataFile = IOSync.DesktopDataDirPath;
+        private const int MaxFileSize = 8 * 1024;
 
         //*********************************************************
         // Internal
@@ -87,13 +88,13 @@ namespace Ralrilor.Digest
                 request.Timeout = 5 * 1000;
                 System.Text.Encoding encode = new System.Text.UTF8Encoding();
                 WebResponse response = request.GetResponse();
-                if (response.ContentLength > 8 * 1024)
+                if (response.ContentLength > MaxFileSize)
                 {
                     response.Close();
                     throw new WebException(UserMessages.ErrorTooLong);
                 }
-                // A chunked reply gives no length (-1): up to 8 KB of it is read.
-                byte[] data = new byte[response.ContentLength < 0 ? 8 * 1024 : response.ContentLength];
+                // A chunked reply gives no length (-1): up to MaxFileSize of it is read.
+                byte[] data = new byte[response.ContentLength < 0 ? MaxFileSize : response.ContentLength];
                 Stream resultStream = response.GetResponseStream();
                 int len = 0;
                 while (len < data.Length)
